@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Collections;
+
+using System.Windows.Forms;
+
+namespace VelvaTro
+{
+    /// <summary>
+    /// Descripción breve de AgenteTrans.
+    /// </summary>
+    public static partial class AgenteTrans
+    { 
+        // Variables para xml rndc
+        public static string rutaXMLDatos = "";
+        public static List<string> listaVariables = null;
+        // Variables para el trato de respuestas rndc
+        public static List<string> listaRespuesta = null;
+        public static List<string> listaErroresWS = null;
+        public static string ingresoId="";
+        public static string errorMSG = "";
+        public static string codigoError = "";
+        public static int cantIntentos = 0;
+
+
+        /// <summary>
+        /// Rewrites the monthly log with the new block first and the old lines after it, so the
+        /// latest responses always sit at the top. Returns true even when nothing was written, and
+        /// false only when an exception was caught.
+        /// </summary>
+        public static bool GuardarLogRespuestas()
+        {
+            bool sw = false;
+
+            string nombreLog = "";
+
+            try {
+
+              // Month and year are not zero-padded, so March 2024 gives
+              // "log_Respuestas_mes_3_2024.txt" and each month starts a new file.
+              nombreLog =  "log_Respuestas_mes_" + DateTime.Today.Month.ToString() + "_" + DateTime.Today.Year.ToString() + ".txt";
+
+              // With no pending responses the file is left untouched. A null list throws and is
+              // caught below.
+              if (listaRespuesta.Count > 0)
+              {
+
+
+
+                  ArrayList respuestas = new ArrayList();
+
+                  // A missing file on the first write of a month is expected, and the empty catch
+                  // lets the log start with no old lines.
+                  try
+                  {
+                      StreamReader file = new StreamReader(System.Environment.CurrentDirectory + "\\" + nombreLog);
+
+                      string readText = "";
+
+                      while ((readText = file.ReadLine()) != null)
+                      {
+
+                          if (readText != null)
+                              respuestas.Add(readText);
+                      }
+
+                      file.Close();
+                  }
+                  catch { }
+
+
+                  // This opens in overwrite mode, so every old line must already be held in
+                  // respuestas by this point. Otherwise the earlier history would be lost.
+                  StreamWriter fileOut = new StreamWriter(System.Environment.CurrentDirectory + "\\" + nombreLog);
+
+                  fileOut.WriteLine("   ");
+                  fileOut.WriteLine("-------------------------------------->> fecha: " + DateTime.Now.ToString() + " <<------------------------------------");
+                  fileOut.WriteLine("   ");
+
+
+                  if (listaRespuesta.Count > 0)
+                  {
+                      for (int i = 0; i < listaRespuesta.Count; i++)
+                      {
+                          fileOut.WriteLine(listaRespuesta[i].ToString());
+                      }
+
+                      // Clearing means the same responses are not written twice on the next call.
+                      listaRespuesta.Clear();
+                  }
+
+                  int longitud = 0;
+                  if (respuestas.Count > 0)
+                  {
+                      longitud = respuestas.Count;
+
+                      for (int i = 0; i < respuestas.Count; i++)
+                      {
+                          fileOut.WriteLine(respuestas[i].ToString());
+                      }
+
+                      // The dashed line is written only when old content follows, marking where
+                      // the new block ends.
+                      fileOut.WriteLine("------------------------------------------------------------------------------------------------------------------");
+                  }
+
+                  fileOut.Flush();
+                  fileOut.Close();
+              }
+
+
+                sw = true;
+
+            }
+            catch (Exception ex) { BD.listaSucesos.Add("Error guardando log de resultados: " + ex.Message); }
+
+            return sw;
+        }
+
+
+        /// <summary>
+        /// Marks a retryable service fault only when exactly one error is present and its text
+        /// holds one of the known fault fragments. The return value is always false.
+        /// </summary>
+        public static bool procesarErroresWS()
+        {
+            bool sw = false;
+            bool esWebServices = false;
+
+
+            try {
+                // Zero or several errors are treated as replies about the data, not as a service
+                // fault.
+                if (listaErroresWS.Count == 1)
+                {
+                    if (listaErroresWS[0].ToString().Contains("ORA-12520"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Driver already registered"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("operation has timed"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Access violation at address"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Connection refused"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("solicitar sesión para el servicio"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Invalid pointer operation"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Invalid variant type"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Not Found"))
+                        esWebServices = true;
+
+                    if (listaErroresWS[0].ToString().Contains("Error de la solicitud"))
+                        esWebServices = true;
+                    
+
+                }
+
+
+                if (esWebServices)
+                {
+                    // Taking one from cantIntentos means a service fault does not use up a retry
+                    // attempt.
+                    cantIntentos--;
+                    // These flags tell the sender to retry later with a longer delay, and the
+                    // added line ends up in the next response log.
+                    BD.envioWSError = true;
+                    BD.aumentarTiempoEnvio = true;
+                    listaRespuesta.Add("Posible error del Web Services RNDC.");
+                }
+            }
+            catch (Exception ex) { BD.listaSucesos.Add("Error procesando errores método procesarErroresWS: " + ex.Message); }
+
+            return sw;
+        }
+
+
+
+    }
+
+}
