@@ -742,3 +742,20 @@ public class BD
         { }
     }
 }
+
+/// <summary>
+/// Config passwords use the same scheme as Conexion.txt (BD.EncriptarDesencriptarCadena, each
+/// character to 255 - c), which is its own inverse.
+/// </summary>
+public static class Encript
+{
+    public static string Encriptar(string cadena)
+    {
+        return BD.EncriptarDesencriptarCadena(cadena);
+    }
+
+    public static string Desencriptar(string cadena)
+    {
+        return BD.EncriptarDesencriptarCadena(cadena);
+    }
+}

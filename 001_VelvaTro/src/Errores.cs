@@ -27,7 +27,7 @@ static public class Errores
             ParameterDirection[] direccionParametros = { ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input };
             object[] valoresParametros = { numeroOrdenPedido, descripcion, fechaHora, numeroTabla, codigoAutorizacion, numeroMultipedido };
             accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 6);
-            accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ExecuteNonQuery);
+            accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
         }
         catch
         {
@@ -84,7 +84,7 @@ static public class Errores
                     direccionParametros = new ParameterDirection[] { ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input };
                     valoresParametros = new object[] { numeroOrdenPedido, valor, tabla };
                     BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 3);
-                    BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ExecuteNonQuery);
+                    BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
                     return valor;
                 }
                 catch
@@ -131,7 +131,7 @@ static public class Errores
                     direccionParametros = new ParameterDirection[] { ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input };
                     valoresParametros = new object[] { numeroAutorizacion, valor };
                     BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 2);
-                    BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ExecuteNonQuery);
+                    BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
                     return valor;
                 }
                 catch
@@ -161,7 +161,7 @@ static public class Errores
 	        ParameterDirection[] direccionParametros = { ParameterDirection.Input, ParameterDirection.Input, ParameterDirection.Input };
 	        object[] valoresParametros = { numeroOrdenPedido, cant, tabla };
 	        BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 3);
-	        BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ExecuteScalar);
+	        BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 	    }
 	    catch (Exception e)
 	    {
@@ -233,7 +233,7 @@ static public class Errores
 	        ParameterDirection[] direccionParametros = { ParameterDirection.Input };
 	        object[] valoresParametros = { cant };
 	        BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 1);
-	        BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ExecuteScalar);
+	        BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 	        BD.accesoDatos.Desconectarse();
 	    }
 	    catch (Exception e)
