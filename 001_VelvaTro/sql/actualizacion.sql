@@ -1,0 +1,31 @@
+-- Brings the database to this version of the program (ClassActualizarBDVersion runs it at start).
+-- Each table is created only when it is missing, so running the script again changes nothing.
+-- Batches are separated by lines holding only GO.
+
+-- ===== General: configuration, errors, attempts, send log =====
+IF OBJECT_ID('configuracion') IS NULL CREATE TABLE configuracion (id int identity(1,1) primary key, cantIntentos int, multipedido int)
+GO
+IF OBJECT_ID('Error') IS NULL CREATE TABLE Error (id int identity(1,1) primary key, numeroOrdenPedido bigint, descripcion varchar(max), fechaHora datetime, numeroTabla varchar(50), codigoAutorizacion varchar(50))
+GO
+IF OBJECT_ID('CantIntentos') IS NULL CREATE TABLE CantIntentos (numeroOrdenPedido bigint, cant int, tabla int)
+GO
+IF OBJECT_ID('CantIntentosMultipedido') IS NULL CREATE TABLE CantIntentosMultipedido (codigoautorizacion varchar(50), cant int)
+GO
+IF OBJECT_ID('ws_config') IS NULL CREATE TABLE ws_config (id int identity(1,1) primary key, aplicacion varchar(20), version varchar(10), licencia varchar(100), usuario varchar(100), password varchar(100), nit_empresa varchar(20), cantIntentos int, tiempo_auto bit, tiempo_envio decimal(18,0), simulacion bit, fecha varchar(30))
+GO
+-- BD.GuardarLogPrev and BDTrans.GuardarLog write different columns of it.
+IF OBJECT_ID('ws_log') IS NULL CREATE TABLE ws_log (id int identity(1,1) primary key, fecha varchar(30), respuesta varchar(max), detalle varchar(max), proceso int, tipo_log varchar(20), xml_enviado varchar(max), xml_recibido varchar(max), sql varchar(max), id_proceso int, llave varchar(100), cod_error varchar(50), fch bigint)
+GO
+
+-- ===== previsora =====
+
+-- ===== trans =====
+
+-- ===== sicom =====
+
+-- ===== satrack =====
+
+-- ===== alarmas =====
+
+-- ===== repdoc =====
+
