@@ -1,4 +1,4 @@
-namespace Vendedores.Properties {
+namespace VelvaTro.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
