@@ -28,4 +28,29 @@ GO
 -- ===== alarmas =====
 
 -- ===== repdoc =====
+-- Envíos de documentos; filtros: id;codigo;compañía;número inicial;número final;fecha inicial;fecha final (nómina: el periodo).
+IF OBJECT_ID('rep_log_rep') IS NULL CREATE TABLE rep_log_rep (id int identity(1,1) primary key, id_cliente varchar(50), email_cliente varchar(500), nombre_cliente varchar(200), fecha smalldatetime, enviado bit, error varchar(max), cant_intentos int, filtros varchar(500), fecha_completa varchar(30), cant_rep int, inactivo bit, formato varchar(200), codigo_egr varchar(20), documento int)
+GO
+-- Tipos de documento (documento 1) y de comprobante (documento 0). Columnas de selectCliente: documento, nombre, correo;
+-- en las consultas @tipodoc, @cia, @ini, @fin, @fechaini, @fechafin, @egr (y @periodo, @mes en nómina) se reemplazan por la selección.
+IF OBJECT_ID('rep_tiposdoc') IS NULL CREATE TABLE rep_tiposdoc (id int identity(1,1) primary key, codigo varchar(20), nombre varchar(100), sp_formato varchar(100), parametros varchar(500), parametrosGen varchar(500), formulas varchar(500), asuntoCorreo varchar(200), cuerpoCorreo varchar(max), selectCliente varchar(max), selectMin varchar(max), selectMax varchar(max), nombreFormatoCR varchar(200), documento bit)
+GO
+IF OBJECT_ID('rep_tiposdoc_egr') IS NULL CREATE TABLE rep_tiposdoc_egr (id int identity(1,1) primary key, codigo varchar(20), nombre varchar(100), sp_formato varchar(100), parametros varchar(500), parametrosGen varchar(500), formulas varchar(500), asuntoCorreo varchar(200), cuerpoCorreo varchar(max), selectCliente varchar(max), selectMin varchar(max), selectMax varchar(max), nombreFormatoCR varchar(200))
+GO
+IF OBJECT_ID('rep_tiposdoc_nom') IS NULL CREATE TABLE rep_tiposdoc_nom (id int identity(1,1) primary key, codigo varchar(20), nombre varchar(100), sp_formato varchar(100), parametros varchar(500), parametrosGen varchar(500), formulas varchar(500), asuntoCorreo varchar(200), cuerpoCorreo varchar(max), selectCliente varchar(max), selectMin varchar(max), selectMax varchar(max), nombreFormatoCR varchar(200))
+GO
+IF OBJECT_ID('tiposcom') IS NULL CREATE TABLE tiposcom (idCom varchar(20), tipoCom varchar(100), esEgreso bit, inactivo bit)
+GO
+IF OBJECT_ID('companias') IS NULL CREATE TABLE companias (idCia varchar(20), compania varchar(100))
+GO
+IF OBJECT_ID('TiposDocCons') IS NULL CREATE TABLE TiposDocCons (idDoc varchar(20), idCia varchar(20), formato varchar(20), resolucion varchar(100), FechaRes datetime, RangoNum varchar(100), Prefijo varchar(20))
+GO
+IF OBJECT_ID('sys_fmtdoc') IS NULL CREATE TABLE sys_fmtdoc (IdForma int, idDoc varchar(20), Descripcion varchar(100), Formato varchar(200))
+GO
+IF OBJECT_ID('sys_tiposDoc') IS NULL CREATE TABLE sys_tiposDoc (idDoc varchar(20), tipodoc varchar(100))
+GO
+IF OBJECT_ID('adm_registro') IS NULL CREATE TABLE adm_registro (NitEmpresa varchar(20), DvNit varchar(2), RazonSocial varchar(200), Direccion varchar(200), telefono varchar(50), fax varchar(50), idlocal varchar(20), regimen varchar(100))
+GO
+IF OBJECT_ID('localidades') IS NULL CREATE TABLE localidades (idlocal varchar(20), localidad varchar(100))
+GO
 

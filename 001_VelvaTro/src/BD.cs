@@ -49,6 +49,15 @@ public class BD
     public static List<string> listaSQL = null;
     public static bool envioWSError = false;
 
+    // repdoc: documentos (listas, selección de FormDocumentosPrincipal/FormLogEnvio que lee FormDocumentos)
+    public static List<string> listaLog = new List<string>();
+    public static string nombreIcono = "";
+    public static DataTable listaDoc = new DataTable(), listaComprob = new DataTable(), listaComprobEGR = new DataTable(), listaCia = new DataTable(), configComprobEGR = new DataTable();
+    public static string codigoCompEGR = "", fechaIni = "", fechaFin = "", idCia = "", idCliente = "", tipoDoc = "", nombreFormato = "", periodoNomina = "", mesNomina = "", rutaReportes = "";
+    public static int numIni = 0, numFin = 0, posLista = 0;
+    public static List<VelvaTro.Formula> formulasDelXML = new List<VelvaTro.Formula>();
+    public static List<VelvaTro.Parametro> listaParametros = new List<VelvaTro.Parametro>();
+
     public static void leerConfigXML()
     {
         XmlDocument xmlDoc = new XmlDocument();

@@ -41,6 +41,7 @@ namespace VelvaTro.Tests
 
             // The program finds its schema and data files beside itself.
             CopiarCarpeta(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sql"), Path.Combine(Application.StartupPath, "sql"));
+            CopiarCarpeta(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Documentos"), Path.Combine(Application.StartupPath, "Documentos"));
         }
 
         public void Dispose()

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Xml;
-using VelvaTro.Accesodatos;
 using CrystalDecisions.Shared;
 using CrystalDecisions.Windows.Forms;
 

@@ -6,6 +6,7 @@ using System.Xml;
 using System.Collections.Generic;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
+using VelvaTro;
 
 namespace Vendedores
 {  

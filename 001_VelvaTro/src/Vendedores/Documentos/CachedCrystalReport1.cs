@@ -6,6 +6,7 @@ namespace Vendedores.Documentos
     using System.Drawing;
     using CrystalDecisions.CrystalReports.Engine;
     using CrystalDecisions.Shared;
+    using VelvaTro.Documentos;
 
     /// <summary>
     /// Contains a pregenerated snapshot of a report in the preview tab.  Can be cached.
