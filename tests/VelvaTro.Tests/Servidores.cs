@@ -96,9 +96,14 @@ namespace VelvaTro.Tests
         /// <summary>Points a service URL setting (App.config's applicationSettings) at the SOAP stand-in.</summary>
         public static void ApuntarServicio(string clave, string ruta)
         {
+            FijarUrl(clave, "http://127.0.0.1:" + PuertoSoap + ruta);
+        }
+
+        public static void FijarUrl(string clave, string url)
+        {
             Type tipo = typeof(BD).Assembly.GetType("VelvaTro.Properties.Settings");
             var defecto = (System.Configuration.ApplicationSettingsBase)tipo.GetProperty("Default").GetValue(null);
-            defecto[clave] = "http://127.0.0.1:" + PuertoSoap + ruta;
+            defecto[clave] = url;
         }
 
         static int PuertoLibre()
