@@ -26,9 +26,16 @@ GO
 
 -- ===== sicom =====
 
--- ===== satrack =====
-
 -- ===== alarmas =====
 
 -- ===== repdoc =====
 
+-- ===== satrack =====
+-- Manifests are written in dbmov and read through a view in dbCalvidor. This section goes last:
+-- it leaves the connection in dbCalvidor.
+IF OBJECT_ID('dbmov.dbo.Trn_TraManifiesto') IS NULL CREATE TABLE dbmov.dbo.Trn_TraManifiesto (pla_num bigint, pla_cia varchar(10), pla_veh varchar(10), pla_fec datetime, PLA_NRA int default 0, pla_err varchar(max), pla_int int default 0)
+GO
+USE dbCalvidor
+GO
+IF OBJECT_ID('dbo.Trn_TraManifiesto') IS NULL EXEC ('CREATE VIEW dbo.Trn_TraManifiesto AS SELECT pla_num Manifiesto, pla_cia idCia, pla_veh idVehiculo, pla_fec fecha, PLA_NRA nra, pla_int cantIntentos FROM dbmov.dbo.Trn_TraManifiesto')
+GO

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net.Security;
 using System.IO;
 using System.Xml;
+using VelvaTro;
 
 namespace Vendedores
 {
@@ -119,7 +120,7 @@ namespace Vendedores
 
                                 ClaseWSSatrack clWSSatrack = new ClaseWSSatrack(60000);           // Metodo del WS
 
-                                respuestaWS = clWSSatrack.consumirWebServices();         //consume el WS
+                                respuestaWS = clWSSatrack.consumirWebServices(row["placa"].ToString(), row["numero"].ToString());         //consume el WS
 
                                 // These defaults are kept when the service returns no table, so an
                                 // empty reply is recorded as code "0" and counts as a failed
@@ -161,7 +162,7 @@ namespace Vendedores
                                 posicion = "6";
                                 // The retry count is written whatever the reply. A failed write is
                                 // reported only when the service had returned success.
-                                respuestaCalvidor = BDSatrack.actualizarRespuesta("", "", "", intentos);
+                                respuestaCalvidor = BDSatrack.actualizarRespuesta(cod_errorWS, traceWS, row["compania"].ToString(), intentos, row["numero"].ToString());
                                 if (respuestaCalvidor == false)
                                 {
                                     if (cod_errorWS == "1")
@@ -216,7 +217,7 @@ namespace Vendedores
             string dirArchivoLogResp = "";
             try
             {
-                if (BDPrev.listaManif.Count > 0)
+                if (BDSatrack.listaResp.Count > 0)
                 {
 
                     int mes = DateTime.Today.Month;

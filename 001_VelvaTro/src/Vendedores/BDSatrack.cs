@@ -141,8 +141,9 @@ namespace Vendedores
         /// <param name="respuesta"></param>
         /// <param name="compania"></param>
         /// <param name="cantIntentos"></param>
+        /// <param name="numero"></param>
         /// <returns></returns>
-        public static bool actualizarRespuesta(string codigo, string respuesta, string compania, int cantIntentos)
+        public static bool actualizarRespuesta(string codigo, string respuesta, string compania, int cantIntentos, string numero)
         {
             bool retorno = false;
             string strCodigo = "";
@@ -166,7 +167,7 @@ namespace Vendedores
                     strCodigo = "update dbmov.dbo.Trn_TraManifiesto set PLA_NRA = @codigo"
                                     + ", pla_err = @respuesta"
                                     + ", pla_int = " + cantIntentos.ToString()
-                                    + "  where pla_num = @compania"
+                                    + "  where pla_num = @numero"
                                     + " and pla_cia = @compania"
                                     + "; ";
 
@@ -176,6 +177,7 @@ namespace Vendedores
                     comandoSQL.Parameters.AddWithValue("@codigo", codigo ?? "");
                     comandoSQL.Parameters.AddWithValue("@respuesta", respuesta);
                     comandoSQL.Parameters.AddWithValue("@compania", compania ?? "");
+                    comandoSQL.Parameters.AddWithValue("@numero", numero ?? "");
 
                     int tablaResultado = comandoSQL.ExecuteNonQuery();
 

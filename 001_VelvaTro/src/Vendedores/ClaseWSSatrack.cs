@@ -74,7 +74,7 @@ namespace Vendedores
         /// <summary>
         /// Metodo de Consumo de Web Services Satrack
         /// </summary>
-        public DataSet consumirWebServices()
+        public DataSet consumirWebServices(string placa, string codInt)
         {
             // On any exception an empty DataSet is returned, which AgenteSatrack.enviar records as
             // code "0". The message goes to both BD.listaSucesos and BDSatrack.listaResp, so
@@ -83,8 +83,6 @@ namespace Vendedores
             string resp = "";
             try
             {
-                string placa = "prueba";
-                string codInt = "pruyeba";
                 string tipoItinerario = "AAA";
                 string estado = "AAA";
                 int cantEventos = 0;

@@ -1,4 +1,4 @@
-namespace VelvaTro.ServicioWebSatrack {
+namespace Vendedores.ServicioWebSatrack {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     public delegate void AgregarItinerarioCompletedEventHandler(object sender, AgregarItinerarioCompletedEventArgs e);
