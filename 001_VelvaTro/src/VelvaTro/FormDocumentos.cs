@@ -160,6 +160,7 @@ namespace VelvaTro
             try
             {
                 using (MailMessage mensaje = new MailMessage())
+                using (Attachment pdf = new Attachment(adjunto))
                 {
                     foreach (string dest in destinatario.Split(','))
                         mensaje.To.Add(new MailAddress(dest.Trim()));
@@ -169,7 +170,7 @@ namespace VelvaTro
                     mensaje.Body = cuerpo;
                     mensaje.BodyEncoding = System.Text.Encoding.UTF8;
                     mensaje.IsBodyHtml = emailClass.html;
-                    mensaje.Attachments.Add(new Attachment(adjunto));
+                    mensaje.Attachments.Add(pdf);
 
                     SmtpClient smtp = new SmtpClient(emailClass.servidor, emailClass.puerto);
                     smtp.Credentials = new System.Net.NetworkCredential(emailClass.usuario, emailClass.pass);
