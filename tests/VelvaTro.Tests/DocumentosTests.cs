@@ -51,14 +51,16 @@ namespace VelvaTro.Tests
             return Encoding.ASCII.GetString(Convert.FromBase64String(m.Groups[1].Value.Replace("\r", "").Replace("\n", "")));
         }
 
-        /// <summary>Ejecuta la acción cerrando los MessageBox que abra.</summary>
-        static void CerrandoMensajes(Action accion)
+        /// <summary>Ejecuta la acción cerrando las ventanas modales (MessageBox, vista previa) que abra.</summary>
+        static List<string> CerrandoMensajes(Action accion)
         {
+            List<string> cerradas = new List<string>();
             Timer t = new Timer { Interval = 200 };
-            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.GetType().Name.Contains("MessageBox")) f.Close(); };
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) { cerradas.Add(f.GetType().Name); f.Close(); } };
             t.Start();
             accion();
             t.Dispose();
+            return cerradas;
         }
 
         static void Seleccion(int numIni, int numFin)
@@ -86,6 +88,10 @@ namespace VelvaTro.Tests
             ventana.Show();
             ventana.Controls.Find("textBoxNumIni", true)[0].Text = "1";
             ventana.Controls.Find("textBoxNumFin", true)[0].Text = "10";
+            // La vista previa muestra el documento del primer cliente sin enviar nada.
+            Assert.Equal(new[] { "FormImpPrueba" }, CerrandoMensajes(() => ((Button)ventana.Controls.Find("buttonVistaPrevia", true)[0]).PerformClick()));
+            Assert.Empty(Correos(uno));
+            Assert.Equal(0, Convert.ToInt32(Servidores.Escalar("select count(*) from rep_log_rep")));
             CerrandoMensajes(() => ((Button)ventana.Controls.Find("buttonEnviar", true)[0]).PerformClick());
             ventana.Close();
 
