@@ -25,6 +25,32 @@ GO
 -- ===== trans =====
 
 -- ===== sicom =====
+IF OBJECT_ID('Pedido') IS NULL CREATE TABLE Pedido (numeroOrdenPedido bigint, codigoAutorizacionOP varchar(50), numeroAutorizacionOP varchar(50), codigoAgente int)
+GO
+IF OBJECT_ID('Usuario') IS NULL CREATE TABLE Usuario (usuario varchar(50), passwordSicom varchar(100))
+GO
+IF OBJECT_ID('MotivoRechazo') IS NULL CREATE TABLE MotivoRechazo (codigo int, descripcion varchar(200))
+GO
+IF OBJECT_ID('PedidoAceptado') IS NULL CREATE TABLE PedidoAceptado (numeroOrdenPedido bigint, numeroAutorizacionOP varchar(50), estadoOrdenPedido varchar(20), multipedido int, codigoPlantaDespacho varchar(50), tipoTransporte varchar(50), placaTransporte varchar(20), placaRemolque varchar(20))
+GO
+IF OBJECT_ID('PedidoRechazado') IS NULL CREATE TABLE PedidoRechazado (numeroOrdenPedido bigint, numeroAutorizacionOP varchar(50), estadoOrdenPedido varchar(20), multipedido int, codigoMotivoRechazo int)
+GO
+IF OBJECT_ID('PedidoAnulado') IS NULL CREATE TABLE PedidoAnulado (numeroOrdenPedido bigint, numeroAutorizacionOP varchar(50), estadoOrdenPedido varchar(20), multipedido int)
+GO
+IF OBJECT_ID('PedidoDespachado') IS NULL CREATE TABLE PedidoDespachado (numeroOrdenPedido bigint, numeroAutorizacionOP varchar(50), estadoOrdenPedido varchar(20), multipedido int, tipoTransporte varchar(50), placaTransporte varchar(20), placaRemolque varchar(20), tipoTemperatura varchar(20), escalaTemperatura varchar(20), temperatura varchar(20), guiaUnicaTransporte varchar(50), vigenciaGuiaUnicaTransporte varchar(30), numeroFactura varchar(50))
+GO
+IF OBJECT_ID('PedidoCerrado') IS NULL CREATE TABLE PedidoCerrado (numeroOrdenPedido bigint, numeroAutorizacionOP varchar(50), estadoOrdenPedido varchar(20))
+GO
+IF OBJECT_ID('PedidoMultiple') IS NULL CREATE TABLE PedidoMultiple (id int identity(1,1) primary key, codigoautorizacion varchar(50), cantOP int, cantIntentos int, aceptado int, despachado int, anulado int, rechazado int, proceso int, estado varchar(20), fecha varchar(20), detalle varchar(max))
+GO
+IF OBJECT_ID('Producto') IS NULL CREATE TABLE Producto (numeroOrdenPedido bigint, codigoProducto varchar(50), volumenSugerido float)
+GO
+IF OBJECT_ID('ProductoAceptado') IS NULL CREATE TABLE ProductoAceptado (numeroOrdenPedido bigint, codigoProducto varchar(50), volumen float, estadoProducto varchar(20))
+GO
+IF OBJECT_ID('ProductoDespachado') IS NULL CREATE TABLE ProductoDespachado (numeroOrdenPedido bigint, codigoProducto varchar(50), volumen float, API float, estadoProducto varchar(20))
+GO
+IF OBJECT_ID('ProductoAceptadoMulti') IS NULL CREATE TABLE ProductoAceptadoMulti (codigoAutorizacion varchar(50), codigoProducto varchar(50), volumen float)
+GO
 
 -- ===== satrack =====
 

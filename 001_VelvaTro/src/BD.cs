@@ -49,6 +49,24 @@ public class BD
     public static List<string> listaSQL = null;
     public static bool envioWSError = false;
 
+    // sicom: multipedidos (AgentesMultipedido)
+    public static int idMultipedidoUltimo = 0;
+    public static List<string> listaLog = null;
+
+    public static void guardarLogDiario()
+    {
+        try
+        {
+            StreamWriter sw = new StreamWriter(Environment.CurrentDirectory + "\\logDiario(" + DateTime.Today.Day.ToString() + "_" + DateTime.Today.Month.ToString() + "_" + DateTime.Today.Year.ToString() + ").txt", true);
+            for (int i = 0; i < listaLog.Count; i++)
+                sw.WriteLine(String.Format("{0:dd/MM/yyyy HH:mm:ss}", DateTime.Now) + " " + listaLog[i]);
+            sw.Close();
+        }
+        catch
+        { }
+        listaLog = new List<string>();
+    }
+
     public static void leerConfigXML()
     {
         XmlDocument xmlDoc = new XmlDocument();

@@ -817,12 +817,12 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 //Actualiza estado de cada producto del pedido
                 BD.accesoDatos.PrepararComando(CommandType.Text, @"update ProductoAceptado set estadoProducto = 'ACEPTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
 
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -846,12 +846,12 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 //Actualiza estado de cada producto del pedido
                 BD.accesoDatos.PrepararComando(CommandType.Text, @"update ProductoAceptado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
 
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -874,7 +874,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -894,7 +894,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -918,7 +918,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -939,7 +939,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -963,12 +963,12 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 //Actualiza estado de cada producto del pedido
                 BD.accesoDatos.PrepararComando(CommandType.Text, @"update ProductoDespachado set estadoProducto = 'DESPACHADO'  where numeroOrdenPedido = @numeroOrdenPedido");
 
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -988,12 +988,12 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { numeroOrdenPedido },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 //Actualiza estado de cada producto del pedido
                 BD.accesoDatos.PrepararComando(CommandType.Text, @"update ProductoDespachado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
 
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1014,7 +1014,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input, ParameterDirection.Input },
                      new object[] { numeroOrdenPedido, numeroAutorizacionOP },
                      2);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Inserccion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.inserción);
             }
             catch (Exception ex)
             {
@@ -1083,7 +1083,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { codigoAutorizacion },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1107,7 +1107,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { codigoAutorizacion },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1131,7 +1131,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { codigoAutorizacion },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1155,7 +1155,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { codigoAutorizacion },
                      1);
-                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Actualizacion);
+                BD.accesoDatos.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 
             }
             catch (Exception ex)
@@ -1557,7 +1557,7 @@ namespace VelvaTro
                      1);
 
 
-                BD.accesoDatos1.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Inserccion);
+                BD.accesoDatos1.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.inserción);
                 // Returns 1 after the insert, including when it added no rows. Returns 0 only when
                 // it threw, and the error text itself is not kept.
                 retorno = 1;
@@ -1602,7 +1602,7 @@ namespace VelvaTro
                      new Object[] { codigoAutorizacion },
                      1);
 
-                BD.accesoDatos1.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.Inserccion);
+                BD.accesoDatos1.EjecutarConsulta(SqlServer2005AccesoDatos.SqlServerAccesoDatos.TipoOperacionSql.inserción);
                 retorno = 1;
             }
             catch

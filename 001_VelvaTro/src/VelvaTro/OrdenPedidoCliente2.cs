@@ -823,11 +823,11 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // No parameters are filled for this second statement, so @numeroOrdenPedido must
                 // still be bound from the preceding call.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoAceptado set estadoProducto = 'ACEPTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -849,11 +849,11 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // No parameters are filled for this second statement, so @numeroOrdenPedido must
                 // still be bound from the preceding call.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoAceptado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -875,7 +875,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -897,7 +897,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -919,7 +919,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -941,7 +941,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -963,11 +963,11 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // No parameters are filled for this second statement, so @numeroOrdenPedido must
                 // still be bound from the preceding call.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoDespachado set estadoProducto = 'DESPACHADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -989,11 +989,11 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { numeroOrdenPedido };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // No parameters are filled for this second statement, so @numeroOrdenPedido must
                 // still be bound from the preceding call.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoDespachado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -1018,7 +1018,7 @@ namespace VelvaTro
                 object[] valorParametros = { numeroOrdenPedido, numeroAutorizacionOP };
                 // The final argument matches the length of the parameter arrays, here 2.
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 2);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insert);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
             }
             catch (System.Exception e)
             {
@@ -1099,7 +1099,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { codigoAutorizacion };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -1119,7 +1119,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { codigoAutorizacion };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -1141,7 +1141,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { codigoAutorizacion };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -1161,7 +1161,7 @@ namespace VelvaTro
                 ParameterDirection[] direccionParametros = { ParameterDirection.Input };
                 object[] valorParametros = { codigoAutorizacion };
                 BD.accesoDatos.LLenarParametrosComando(parametros, tipoParametros, direccionParametros, valorParametros, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Update);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (System.Exception e)
             {
@@ -1657,7 +1657,7 @@ namespace VelvaTro
                 object[] valorParametro = { codigoAutorizacion };
                 BD.accesoDatos1.LLenarParametrosComando(parametro, tipoParametro, direccionParametro, valorParametro, 1);
 
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insert);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
 
                 resultado = 1;
             }
@@ -1694,7 +1694,7 @@ namespace VelvaTro
                 object[] valorParametro = { codigoAutorizacion };
                 BD.accesoDatos1.LLenarParametrosComando(parametro, tipoParametro, direccionParametro, valorParametro, 1);
 
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insert);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
 
                 resultado = 1;
             }

@@ -6,6 +6,7 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using System.Security.Cryptography;
 using System.Net.NetworkInformation;
+using VelvaTro;
 
 namespace Vendedores
 {
@@ -86,7 +87,7 @@ namespace Vendedores
                     pos = 2;
                     //Si la BD esta OK --> Buscar OP para Enviar
                     ordenPedidoClienteParaDespachar = null;
-                    ordenPedidoClienteParaDespachar = ordenPedidoCliente.BDDevolverPedidoMultiples();
+                    ordenPedidoClienteParaDespachar = ordenPedidoCliente.BDDevolverPedidoMultiples(0);
 
                     //Actualizar contadores  
                     BD.listaSucesos.Add("Cantidad de pedidos multiples: " + Convert.ToString(ordenPedidoClienteParaDespachar.Tables[0].Rows.Count));
