@@ -63,7 +63,7 @@ namespace VelvaTro
                     {
                         // Fewer than 100 rows resets the cursor to 0, so the next run starts again
                         // from the first group. Rows that are still unfinished then get another
-                        // pass; the row loop below overwrites this value.
+                        // pass.
                         if (ds.Tables[0].Rows.Count < 100)//Si tiene menos de cien filas pone BD.idMultipedidoUltimo = 0 con el objetivo de que se ejecute nuevamente para verificar que no queden sin procesar.
                         {
                             BD.idMultipedidoUltimo = 0;
@@ -124,10 +124,10 @@ namespace VelvaTro
 
                                 dc = ds.Tables[0].Columns["id"];
                                 idMulti = Convert.ToInt32(r[dc]);
-                                // This records the last group handled, so a later run resumes
-                                // after it. Because it is set per row, a full batch of 100 or more
-                                // leaves the cursor at the final id.
-                                BD.idMultipedidoUltimo = idMulti;
+                                // A full batch of 100 leaves the cursor at its last group, so a
+                                // later run resumes from it.
+                                if (ds.Tables[0].Rows.Count >= 100)
+                                    BD.idMultipedidoUltimo = idMulti;
                                 
                                 BD.listaSucesos.Add("Cantidad de subpedidos: " + cantOP.ToString());
                                 BD.listaSucesos.Add("Multipedido ID =  " + idMulti.ToString());
