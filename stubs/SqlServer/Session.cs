@@ -46,7 +46,7 @@ sealed partial class Session
                 }
             }
         }
-        finally { db?.Dispose(); }
+        finally { Release(); db?.Dispose(); }
     }
 
     void PreLogin()
@@ -98,6 +98,7 @@ sealed partial class Session
     {
         pendingBegin = false;
         if (sqlTx) { Raw("ROLLBACK"); sqlTx = false; }
+        Release();
         if (db != null && !dbName.Equals(loginDb, StringComparison.OrdinalIgnoreCase)) OpenDb(loginDb);
     }
 
@@ -159,6 +160,7 @@ sealed partial class Session
             else if (req is 7 or 8)
             {
                 if (sqlTx) Raw(req == 7 ? "COMMIT" : "ROLLBACK");
+                Release();
                 sqlTx = pendingBegin = false;
                 w.EnvChangeBytes((byte)(req == 7 ? 9 : 10), Array.Empty<byte>(), id);
             }
@@ -265,19 +267,42 @@ sealed partial class Session
     void Done(int cmd, long count) =>
         tw.Done((byte)(rpc ? 0xFF : 0xFD), TokenWriter.DoneMore | (count >= 0 ? TokenWriter.DoneCount : 0), cmd, Math.Max(count, 0));
 
+    /// <summary>The session whose transaction has written to each database. SQLite lets one connection
+    /// write at a time; SQL Server lets other connections read and write other rows meanwhile, and the
+    /// program does so (a second connection updates a table while the first one's transaction is open).
+    /// So a transaction starts at its first write (reads before it see the last committed data, as in
+    /// READ COMMITTED), and the statements of other connections run inside it until it ends (its
+    /// rollback then undoes them too).</summary>
+    static readonly Dictionary<string, Session> writers = new(StringComparer.OrdinalIgnoreCase);
+
+    void Release()
+    {
+        lock (writers) if (dbName != null && writers.TryGetValue(dbName, out var w) && w == this) writers.Remove(dbName);
+    }
+
     /// <summary>Runs one translated statement and writes its result set and DONE.</summary>
     void Run(string sql, int cmd)
     {
-        if (pendingBegin && !sqlTx) { Raw("BEGIN"); sqlTx = true; pendingBegin = false; }
-        using var c = db.CreateCommand();
-        c.CommandText = sql;
-        if (Trace) Console.Error.WriteLine("sql: " + sql);
-        if (pars != null)
-            foreach (var (name, value) in pars)
-                if (sql.Contains(name, StringComparison.Ordinal)) c.Parameters.AddWithValue(name, value ?? DBNull.Value);
-        using var r = c.ExecuteReader();
-        if (r.FieldCount > 0) { Done(0xC1, SendRows(r)); return; }
-        Done(cmd, cmd is 0xC3 or 0xC4 or 0xC5 ? r.RecordsAffected : -1);
+        Session owner;
+        lock (writers) writers.TryGetValue(dbName, out owner);
+        var conn = owner != null && owner != this && cmd != 0 ? owner.db : db;
+        if (conn == db && pendingBegin && !sqlTx && cmd is 0xC3 or 0xC4 or 0xC5)
+        {
+            Raw("BEGIN IMMEDIATE"); sqlTx = true; pendingBegin = false;
+            lock (writers) writers[dbName] = this;
+        }
+        lock (conn)
+        {
+            using var c = conn.CreateCommand();
+            c.CommandText = sql;
+            if (Trace) Console.Error.WriteLine("sql: " + sql);
+            if (pars != null)
+                foreach (var (name, value) in pars)
+                    if (sql.Contains(name, StringComparison.Ordinal)) c.Parameters.AddWithValue(name, value ?? DBNull.Value);
+            using var r = c.ExecuteReader();
+            if (r.FieldCount > 0) { Done(0xC1, SendRows(r)); return; }
+            Done(cmd, cmd is 0xC3 or 0xC4 or 0xC5 ? r.RecordsAffected : -1);
+        }
     }
 
     void Raw(string sql) { using var c = db.CreateCommand(); c.CommandText = sql; c.ExecuteNonQuery(); }
