@@ -39,8 +39,6 @@ namespace VelvaTro
             enviarRemesa();
             enviarAnularRemesa();
             enviarManifiesto();
-             
-            enviarAnularRemesa();
             enviarCumplirRemesa();
             enviarCumplirManifiesto();
             GuardarLogRespuestas();
@@ -529,6 +527,241 @@ namespace VelvaTro
             // ended normally or through an exception.
             BD.logDetallado.Add(mensa);
             BD.logDetallado.Add("<------- fin ejecución método " + tabla + " ------------>");
+        }
+
+        public static void enviarVehiculo()
+        {
+            enviarRegistros(12, "vehiculos", "id, NUMPLACA, CODCONFIGURACIONUNIDADCARGA, CODMARCAVEHICULOCARGA, CODLINEAVEHICULOCARGA, ANOFABRICACIONVEHICULOCARGA, CODTIPOCOMBUSTIBLE, PESOVEHICULOVACIO, CODCOLORVEHICULOCARGA, CODTIPOCARROCERIA, CODTIPOIDPROPIETARIO, NUMIDPROPIETARIO, CODTIPOIDTENEDOR, NUMIDTENEDOR, NUMSEGUROSOAT, FECHAVENCIMIENTOSOAT, NUMNITASEGURADORASOAT, cantIntentos, estadoReg, datos");
+        }
+
+        public static void enviarInfoCarga()
+        {
+            enviarRegistros(1, "infoCarga", "id, CONSECUTIVOINFORMACIONCARGA, CODOPERACIONTRANSPORTE, CODNATURALEZACARGA, CANTIDADINFORMACIONCARGA, UNIDADMEDIDACAPACIDAD, CODTIPOEMPAQUE, DESCRIPCIONCORTAPRODUCTO, MERCANCIAINFORMACIONCARGA, CODTIPOIDREMITENTE, NUMIDREMITENTE, CODSEDEREMITENTE, CODTIPOIDDESTINATARIO, NUMIDDESTINATARIO, CODSEDEDESTINATARIO, PACTOTIEMPOCARGUE, HORASPACTOCARGA, MINUTOSPACTOCARGA, PACTOTIEMPODESCARGUE, HORASPACTODESCARGUE, MINUTOSPACTODESCARGUE, cantIntentos, estadoReg");
+        }
+
+        public static void enviarInfoViaje()
+        {
+            enviarRegistros(2, "infoViaje", "id, CONSECUTIVOINFORMACIONVIAJE, CODIDCONDUCTOR, NUMIDCONDUCTOR, NUMPLACA, NUMPLACAREMOLQUE, CODMUNICIPIOORIGENINFOVIAJE, CODMUNICIPIODESTINOINFOVIAJE, VALORFLETEPACTADOVIAJE, cantIntentos, estadoReg");
+        }
+
+        public static void enviarAnularInfoViaje()
+        {
+            enviarRegistros(8, "anularInfoViaje", "id, CONSECUTIVOINFORMACIONVIAJE, MOTIVOANULACIONINFOVIAJE, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarAnularInfoCarga()
+        {
+            enviarRegistros(7, "anularInfoCarga", "id, CONSECUTIVOINFORMACIONCARGA, MOTIVOANULACIONINFOCARGA, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarAnularManifiesto()
+        {
+            enviarRegistros(32, "anularManifiesto", "id, NUMMANIFIESTOCARGA, MOTIVOANULACIONMANIFIESTO, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarRemesa()
+        {
+            enviarRegistros(3, "remesas", "id, CONSECUTIVOREMESA, CONSECUTIVOINFORMACIONCARGA, CODOPERACIONTRANSPORTE, CODNATURALEZACARGA, CANTIDADCARGADA, UNIDADMEDIDACAPACIDAD, CODTIPOEMPAQUE, DESCRIPCIONCORTAPRODUCTO, MERCANCIAREMESA, CODTIPOIDREMITENTE, NUMIDREMITENTE, CODSEDEREMITENTE, CODTIPOIDDESTINATARIO, NUMIDDESTINATARIO, CODSEDEDESTINATARIO, CODTIPOIDPROPIETARIO, NUMIDPROPIETARIO, CODSEDEPROPIETARIO, FECHACITAPACTADACARGUE, HORACITAPACTADACARGUE, FECHACITAPACTADADESCARGUE, HORACITAPACTADADESCARGUEREMESA, cantIntentos, estadoReg");
+        }
+
+        public static void enviarAnularRemesa()
+        {
+            enviarRegistros(9, "anularRemesa", "id, CONSECUTIVOREMESA, MOTIVOREVERSAREMESA, MOTIVOANULACIONREMESA, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarManifiesto()
+        {
+            enviarRegistros(4, "manifiestos", "id, NUMMANIFIESTOCARGA, CONSECUTIVOINFORMACIONVIAJE, CODOPERACIONTRANSPORTE, FECHAEXPEDICIONMANIFIESTO, CODMUNICIPIOORIGENMANIFIESTO, CODMUNICIPIODESTINOMANIFIESTO, CODIDTITULARMANIFIESTO, NUMIDTITULARMANIFIESTO, NUMPLACA, NUMPLACAREMOLQUE, CODIDCONDUCTOR, NUMIDCONDUCTOR, VALORFLETEPACTADOVIAJE, RETENCIONFUENTEMANIFIESTO, RETENCIONICAMANIFIESTOCARGA, VALORANTICIPOMANIFIESTO, CODMUNICIPIOPAGOSALDO, FECHAPAGOSALDOMANIFIESTO, CODRESPONSABLEPAGOCARGUE, CODRESPONSABLEPAGODESCARGUE, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarCumplirRemesa()
+        {
+            enviarRegistros(5, "cumplirRemesa", "id, CONSECUTIVOREMESA, NUMMANIFIESTOCARGA, TIPOCUMPLIDOREMESA, MOTIVOSUSPENSIONREMESA, CANTIDADCARGADA, CANTIDADENTREGADA, UNIDADMEDIDACAPACIDAD, FECHALLEGADACARGUE, HORALLEGADACARGUEREMESA, FECHAENTRADACARGUE, HORAENTRADACARGUEREMESA, FECHASALIDACARGUE, HORASALIDACARGUEREMESA, FECHALLEGADADESCARGUE, HORALLEGADADESCARGUECUMPLIDO, FECHAENTRADADESCARGUE, HORAENTRADADESCARGUECUMPLIDO, FECHASALIDADESCARGUE, HORASALIDADESCARGUECUMPLIDO, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        public static void enviarCumplirManifiesto()
+        {
+            enviarRegistros(6, "cumplirManifiesto", "id, NUMMANIFIESTOCARGA, TIPOCUMPLIDOMANIFIESTO, MOTIVOSUSPENSIONMANIFIESTO, FECHAENTREGADOCUMENTOS, VALORADICIONALHORASCARGUE, VALORADICIONALHORASDESCARGUE, VALORADICIONALFLETE, MOTIVOVALORADICIONAL, VALORDESCUENTOFLETE, MOTIVOVALORDESCUENTOMANIFIESTO, VALORSOBREANTICIPO, OBSERVACIONES, cantIntentos, estadoReg");
+        }
+
+        /// <summary>
+        /// What enviarTercero does for terceros, for the table of another RNDC record kind (cod is
+        /// its RNDC process id). cols is the select list: the key first; then the columns sent, each
+        /// as the RNDC variable of its own name after NUMNITEMPRESATRANSPORTE, empty ones left out;
+        /// then cantIntentos and estadoReg, and datos where the table keeps the last payload sent
+        /// (an unchanged row is then marked REPETIDO without being sent).
+        /// </summary>
+        static void enviarRegistros(int cod, string tabla, string cols)
+        {
+            BD.listaSucesos.Add("--------- Metodo Enviar " + tabla + " --------------");
+            string campoLlave = cols.Split(',')[0].Trim();
+            string strsql = "";
+            string pos = "0";
+            string llaveid = "";
+            string mensa = "";
+            string mensaError = "";
+            try
+            {
+                DataTable registros = new DataTable();
+                strsql = "select " + cols + " from " + tabla + " where estadoreg = 0 or (cantIntentos < " + BD.cantIntentosMax.ToString() + " and estadoreg = -1)";
+                using (SqlConnection varConexionSql = new SqlConnection(BD.cadenaConexion))
+                {
+                    varConexionSql.Open();
+                    registros.Load(new SqlCommand(strsql, varConexionSql).ExecuteReader());
+                }
+                pos = "3";
+                mensaError = "Cantidad de " + tabla + " para enviar: " + registros.Rows.Count.ToString() + ". ";
+                listaRespuesta.Add(mensaError);
+                mensa = mensa + mensaError + "\r\n";
+                foreach (DataRow drAux in registros.Rows)
+                {
+                    try
+                    {
+                        pos = "4";
+                        llaveid = drAux[campoLlave].ToString();
+                        codigoError = tabla;
+                        cantIntentos = 0;
+                        string salida = "NUMNITEMPRESATRANSPORTE";
+                        string datosAEnviar = BDTrans.nit_empresa;
+                        string datosBD = "";
+                        for (int i = 1; i < registros.Columns.Count; i++)
+                        {
+                            string columna = registros.Columns[i].Caption.Trim();
+                            string resulta = drAux[i].ToString().Trim();
+                            if (drAux[i] is DateTime)
+                                resulta = convertirFechaDDMMAAAA(resulta);
+                            if (columna.ToLower() == "cantintentos")
+                                cantIntentos = convertirAEntero(resulta);
+                            else if (columna.ToLower() == "estadoreg")
+                            {
+                                if (convertirAEntero(resulta) == 0)
+                                    cantIntentos = 0;
+                            }
+                            else if (columna.ToLower() == "datos")
+                                datosBD = resulta;
+                            else if (resulta.Length > 0)
+                            {
+                                salida = salida + "|" + columna;
+                                datosAEnviar = datosAEnviar + "|" + resulta;
+                            }
+                        }
+                        string fechaEnv = System.DateTime.Now.ToString();
+                        if (datosBD.Length > 0 && datosAEnviar == datosBD)
+                        {
+                            listaRespuesta.Add("---> " + tabla + " no enviado por ser igual al anterior");
+                            mensaError = "No se envió " + tabla + " por ser igual a uno anterior ya enviado. LLave: " + llaveid;
+                            BD.listaSucesos.Add(mensaError);
+                            mensa = mensa + mensaError + "\r\n";
+                            actualizarRegistro("update " + tabla + " set msgError = @mensaje, codError = 'REPETIDO', estadoReg = 1, cantIntentos = 0 where " + campoLlave + " = @llave", llaveid, "", "No enviado por tener datos iguales a un envío anterior. " + fechaEnv, 0, "");
+                            BDTrans.GuardarLog("ERROR", "", "", mensaError, false, "", cod, llaveid, "ERROR");
+                            continue;
+                        }
+                        pos = "10";
+                        ingresoId = "";
+                        errorMSG = "";
+                        string xmlnom = CrearXML(1, cod, salida, datosAEnviar, "", "").OuterXml;
+                        string respuesta = new clienteTrans(60000).consumirWebServices(xmlnom);
+                        listaRespuesta.Add("<----------------------------------------------> XML <------------------------------------------------------->");
+                        listaRespuesta.Add("Datos xml enviados de " + tabla + ": ");
+                        xmlnom = xmlnom.Replace("<password>" + BDTrans.password + "</password>", "<password>*****</password>");
+                        listaRespuesta.Add(xmlnom);
+                        listaRespuesta.Add(" ");
+                        pos = "11";
+                        listaRespuesta.Add("Respuesta WS para " + tabla + ": ");
+                        cantIntentos++;
+                        listaErroresWS = new List<string>();
+                        if (procesarXML_Respuesta(respuesta) && listaErroresWS.Count > 0)
+                        {
+                            pos = "13";
+                            procesarErroresWS();
+                            foreach (string error in listaErroresWS)
+                            {
+                                errorMSG = errorMSG + error + "\r\n";
+                                listaRespuesta.Add(error);
+                            }
+                        }
+                        else
+                        {
+                            errorMSG = respuesta;
+                            listaRespuesta.Add(respuesta);
+                        }
+                        listaRespuesta.Add("<----------------------------------------------------------------------------------------------------->");
+                        if (ingresoId != "")
+                        {
+                            pos = "14";
+                            codigoError = "OK";
+                            string update = "update " + tabla + " set ingresoId = @ingreso, msgError = @mensaje, codError = 'OK', estadoReg = 1, cantIntentos = 0" + (registros.Columns.Contains("datos") ? ", datos = @datos" : "") + " where " + campoLlave + " = @llave";
+                            if (!actualizarRegistro(update, llaveid, ingresoId, "IngresoID: " + ingresoId + " Registrado correctamente. " + fechaEnv, 0, datosAEnviar))
+                            {
+                                mensaError = "Calvidor: Error actualizando la Base de Datos. SQL: " + update;
+                                listaRespuesta.Add(mensaError);
+                                BD.listaSucesos.Add(mensaError);
+                                mensa = mensa + mensaError + "\r\n";
+                            }
+                            BDTrans.GuardarLog("WS", xmlnom, respuesta, "Ingresoid:" + ingresoId, true, "", cod, llaveid, codigoError);
+                        }
+                        else
+                        {
+                            pos = "15";
+                            BDTrans.GuardarLog("WS", xmlnom, respuesta, errorMSG, false, "", cod, llaveid, codigoError);
+                            string update = "update " + tabla + " set msgError = @mensaje, codError = 'ERROR', estadoReg = -1, cantIntentos = @intentos where " + campoLlave + " = @llave";
+                            if (actualizarRegistro(update, llaveid, "", errorMSG.Replace("'", "\""), cantIntentos, ""))
+                                mensa = mensa + "Actualizado " + tabla + "\r\n";
+                            else
+                            {
+                                mensaError = "Error actualizando la Base de Datos para " + tabla + ". SQL: " + update + ". POS: " + pos + ".  Valor variable error: " + errorMSG + ". ";
+                                listaRespuesta.Add(mensaError);
+                                BD.listaSucesos.Add(mensaError);
+                                mensa = mensa + mensaError + "\r\n";
+                                BDTrans.GuardarLog("ERROR", "", "", mensaError, false, update, cod, llaveid, codigoError);
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        mensaError = "Error enviando " + tabla + ": " + ex.Message + " POS: " + pos;
+                        mensa = mensa + mensaError + "\r\n";
+                        BDTrans.GuardarLog("ERROR", "", "", mensaError, false, "", cod, llaveid, "ERROR");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                mensaError = "Error en ejecución de método " + tabla + ": " + ex.Message + " POS: " + pos;
+                mensa = mensa + mensaError + "\r\n";
+                BD.listaSucesos.Add(mensaError);
+                BDTrans.GuardarLog("ERROR", "", "", mensaError, false, strsql, cod, "", "");
+            }
+            BD.logDetallado.Add(mensa);
+            BD.logDetallado.Add("<------- fin ejecución método " + tabla + " ------------>");
+        }
+
+        /// <summary>
+        /// Runs one of enviarRegistros' updates of a row, its values as parameters. Returns whether
+        /// it ran; a failure goes to BD.listaSucesos.
+        /// </summary>
+        static bool actualizarRegistro(string sql, string llave, string ingreso, string mensaje, int intentos, string datos)
+        {
+            try
+            {
+                using (SqlConnection conexion = new SqlConnection(BD.cadenaConexion))
+                {
+                    conexion.Open();
+                    SqlCommand comando = new SqlCommand(sql, conexion);
+                    comando.Parameters.Add("llave", SqlDbType.VarChar).Value = llave;
+                    comando.Parameters.Add("ingreso", SqlDbType.VarChar).Value = ingreso;
+                    comando.Parameters.Add("mensaje", SqlDbType.VarChar).Value = mensaje;
+                    comando.Parameters.Add("intentos", SqlDbType.Int).Value = intentos;
+                    comando.Parameters.Add("datos", SqlDbType.VarChar).Value = datos;
+                    comando.ExecuteNonQuery();
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                BD.listaSucesos.Add("Error actualizando " + sql + ": " + ex.Message);
+                return false;
+            }
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Collections;
-
+using System.Xml;
 using System.Windows.Forms;
 
 namespace VelvaTro
@@ -186,7 +186,67 @@ namespace VelvaTro
         }
 
 
+        /// <summary>
+        /// Builds the RNDC request: root/acceso (username, password, ambiente), solicitud (tipo,
+        /// procesoid) and variables, one element per name of the "|"-separated nombres with the
+        /// value at the same place in valores. The last two arguments are not used (callers pass "").
+        /// </summary>
+        public static XmlDocument CrearXML(int tipo, int procesoid, string nombres, string valores, string nodoConHijos, string datosHijos)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateXmlDeclaration("1.0", "iso-8859-1", null));
+            XmlElement root = (XmlElement)doc.AppendChild(doc.CreateElement("root"));
+            XmlElement acceso = (XmlElement)root.AppendChild(doc.CreateElement("acceso"));
+            acceso.AppendChild(doc.CreateElement("username")).InnerText = BDTrans.usuario;
+            acceso.AppendChild(doc.CreateElement("password")).InnerText = BDTrans.password;
+            acceso.AppendChild(doc.CreateElement("ambiente")).InnerText = BDTrans.ambiente;
+            XmlElement solicitud = (XmlElement)root.AppendChild(doc.CreateElement("solicitud"));
+            solicitud.AppendChild(doc.CreateElement("tipo")).InnerText = tipo.ToString();
+            solicitud.AppendChild(doc.CreateElement("procesoid")).InnerText = procesoid.ToString();
+            XmlElement variables = (XmlElement)root.AppendChild(doc.CreateElement("variables"));
+            string[] nombresN = nombres.Split('|');
+            string[] valoresN = valores.Split('|');
+            for (int i = 0; i < nombresN.Length; i++)
+                variables.AppendChild(doc.CreateElement(nombresN[i].Trim())).InnerText = valoresN[i].Trim();
+            return doc;
+        }
 
+        /// <summary>
+        /// Reads the RNDC answer: an ingresoid element sets ingresoId, each ErrorMSG element goes to
+        /// listaErroresWS. Returns false when the answer is not XML.
+        /// </summary>
+        public static bool procesarXML_Respuesta(string respuesta)
+        {
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(respuesta);
+                foreach (XmlNode nodo in doc.GetElementsByTagName("ingresoid"))
+                    ingresoId = nodo.InnerText.Trim();
+                foreach (XmlNode nodo in doc.GetElementsByTagName("ErrorMSG"))
+                    listaErroresWS.Add(nodo.InnerText.Trim());
+                return true;
+            }
+            catch (Exception ex)
+            {
+                BD.listaSucesos.Add("Error leyendo la respuesta del RNDC: " + ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The RNDC's date format, DD/MM/AAAA, whatever BD.formatoFecha says (unlike
+        /// ClassUtil.formatearFecha). A value that is not a date throws.
+        /// </summary>
+        public static string convertirFechaDDMMAAAA(string fecha)
+        {
+            return Convert.ToDateTime(fecha).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static int convertirAEntero(string valor)
+        {
+            return Convert.ToInt32(ClassUtil.devolver_entero(valor, 0));
+        }
     }
 
 }

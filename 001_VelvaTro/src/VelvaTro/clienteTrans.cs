@@ -565,14 +565,14 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAceptado set estadoOrdenPedido = 'ACEPTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // No parameters are filled for this second command; it runs with
                 // @numeroOrdenPedido still on the command from the first update. Nothing here
                 // joins the two updates in a transaction. If this one fails, the order row is
                 // already ACEPTADO while its products keep their previous state, and the caller
                 // gets the exception.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoAceptado set estadoProducto = 'ACEPTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }catch(Exception ex)
             {
                 throw new Exception(ex.Message);
@@ -584,12 +584,12 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAceptado set estadoOrdenPedido = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // As in BDActualizarEstadoPedidoProductoAceptado, this update reuses the parameter
                 // of the first one, and a failure here leaves the order DESCARTADO with its
                 // products unchanged.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoAceptado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -603,7 +603,7 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoRechazado set estadoOrdenPedido = 'RECHAZADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
           
             }
             catch (Exception ex)
@@ -617,7 +617,7 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoRechazado set estadoOrdenPedido = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
             }
             catch (Exception ex)
@@ -631,7 +631,7 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAnulado set estadoOrdenPedido = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
        
             }
             catch (Exception ex)
@@ -645,7 +645,7 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAnulado set estadoOrdenPedido = 'ANULADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                
             }
             catch (Exception ex)
@@ -659,11 +659,11 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoDespachado set estadoOrdenPedido = 'DESPACHADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // Reuses @numeroOrdenPedido from the first update. If this step fails, the order
                 // row stays DESPACHADO while its products keep their previous state.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoDespachado set estadoProducto = 'DESPACHADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }catch(Exception ex)
             {
                 throw new Exception(ex.Message);
@@ -675,11 +675,11 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoDespachado set estadoOrdenPedido = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
                 // Reuses @numeroOrdenPedido from the first update. If this step fails, the order
                 // row stays DESCARTADO while its products keep their previous state.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update ProductoDespachado set estadoProducto = 'DESCARTADO'  where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -697,7 +697,7 @@ namespace VelvaTro
                 // and 2 matches their count.
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "numeroOrdenPedido", "codigoAutorizacionOrdenPedido" }, new SqlDbType[] { SqlDbType.BigInt, SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input, ParameterDirection.Input }, new object[] { numeroOrdenPedido, numeroAutorizacionOP }, 2);
 
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insertar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
             }
             catch (Exception ex)
             {
@@ -752,7 +752,7 @@ namespace VelvaTro
                 // change together. A code with no rows changes nothing and raises no error.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoRechazado set estadoOrdenPedido = 'RECHAZADO'  where numeroAutorizacionOP = @codigo");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
             }
             catch (Exception ex)
@@ -767,7 +767,7 @@ namespace VelvaTro
                 // Applies to every PedidoAnulado row with this authorization code.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAnulado set estadoOrdenPedido = 'ANULADO'  where numeroAutorizacionOP = @codigo");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
             }
             catch (Exception ex)
@@ -783,7 +783,7 @@ namespace VelvaTro
                 // not updated here, unlike in the single-order method.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoAceptado set estadoOrdenPedido = 'ACEPTADO'  where numeroAutorizacionOP = @codigo");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
             }
             catch (Exception ex)
@@ -799,7 +799,7 @@ namespace VelvaTro
                 // not updated here.
                 BD.accesoDatos.PrepararComando(CommandType.Text, "update PedidoDespachado set estadoOrdenPedido = 'DESPACHADO'  where numeroAutorizacionOP = @codigo");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Actualizar);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
             }
             catch (Exception ex)
@@ -1106,7 +1106,7 @@ namespace VelvaTro
                 // Returns 0 whether or not the delete worked. Run this before the
                 // BDInsertarProductosMulti methods, or rows from an earlier insert are summed
                 // again. Example: 300 inserted twice reads back as 600.
-                accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Borrar);
+                accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.eliminación);
             }
             catch
             {
@@ -1131,7 +1131,7 @@ namespace VelvaTro
                 // Rows are added, not replaced.
                 BD.accesoDatos1.PrepararComando(CommandType.Text, strSQL);
                 BD.accesoDatos1.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insertar);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
                 // Set to 1 once the insert runs, even if no order matched and nothing was
                 // inserted. Any error is swallowed and gives 0.
                 intRetorno = 1;
@@ -1157,7 +1157,7 @@ namespace VelvaTro
                 BD.accesoDatos1.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.VarChar }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoAutorizacion }, 1);
                 // As in BDInsertarProductosMultiENVIARX1, the method returns 1 after any run that
                 // completes, including one that inserts no rows, and returns 0 on error.
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.Insertar);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
                 intRetorno = 1;
                 
             }

@@ -723,7 +723,7 @@ namespace VelvaTro
                             ParameterDirection.Input},
                     new object[]{
                             numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 // No parameters are filled for this statement. @numeroOrdenPedido has to reach it
                 // from the command prepared just above.
@@ -731,7 +731,7 @@ namespace VelvaTro
                     CommandType.Text,
                     "update ProductoAceptado set estadoProducto = 'ACEPTADO' " +
                     " where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -760,7 +760,7 @@ namespace VelvaTro
                             ParameterDirection.Input},
                     new object[]{
                             numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 // Like the ACEPTADO case, this statement depends on @numeroOrdenPedido carried
                 // over from the previous command.
@@ -768,7 +768,7 @@ namespace VelvaTro
                     CommandType.Text,
                     "update ProductoAceptado set estadoProducto = 'DESCARTADO' " +
                     " where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -793,7 +793,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -818,7 +818,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -843,7 +843,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -868,7 +868,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -896,7 +896,7 @@ namespace VelvaTro
                             ParameterDirection.Input},
                     new object[]{
                             numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 // No parameters are filled here either; @numeroOrdenPedido must come from the
                 // command above.
@@ -904,7 +904,7 @@ namespace VelvaTro
                     CommandType.Text,
                     "update ProductoDespachado set estadoProducto = 'DESPACHADO' " +
                     " where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -932,14 +932,14 @@ namespace VelvaTro
                             ParameterDirection.Input},
                     new object[]{
                             numeroOrdenPedido }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
 
                 // This statement relies on the same carried-over @numeroOrdenPedido.
                 BD.accesoDatos.PrepararComando(
                     CommandType.Text,
                     "update ProductoDespachado set estadoProducto = 'DESCARTADO' " +
                     " where numeroOrdenPedido = @numeroOrdenPedido");
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -968,7 +968,7 @@ namespace VelvaTro
                     new object[]{
                         numeroOrdenPedido, 
                         numeroAutorizacionOP }, 2);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.INSERTAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
             }
             catch (Exception ex)
             {
@@ -1058,7 +1058,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1086,7 +1086,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1114,7 +1114,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1142,7 +1142,7 @@ namespace VelvaTro
                         ParameterDirection.Input},
                     new object[]{
                         codigoAutorizacion }, 1);
-                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ACTUALIZAR);
+                BD.accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.actualización);
             }
             catch (Exception ex)
             {
@@ -1598,7 +1598,7 @@ namespace VelvaTro
 
                 // The return value is 0 on every path, success or failure, so callers cannot learn
                 // the outcome from it.
-                acceso.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.ELIMINAR);
+                acceso.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.eliminación);
                 
             }
             catch
@@ -1640,7 +1640,7 @@ namespace VelvaTro
                     new object[]{
                             codigoAutorizacion }, 1);
 
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.INSERTAR);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
 
                 valor = 1;
 
@@ -1682,7 +1682,7 @@ namespace VelvaTro
 
                 // Returns 1 only when the insert completes. Any exception is swallowed and leaves
                 // 0, so the caller sees only the flag and not the reason.
-                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.INSERTAR);
+                BD.accesoDatos1.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
                 valor = 1;
 
             }
