@@ -11,7 +11,7 @@ namespace Vendedores {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Closing frmAgentes ends the message loop and the application.
-            Application.Run(new frmAgentes());
+            Application.Run(new VelvaTro.frmAgentes());
         }
     }
 }
