@@ -26,6 +26,17 @@ GO
 -- ===== satrack =====
 
 -- ===== alarmas =====
+-- config_email holds one row: mail account, run hour (the time of fecha_ejecucion), last run.
+IF OBJECT_ID('config_email') IS NULL CREATE TABLE config_email (remitente varchar(200), nombre_remitente varchar(200), servidor varchar(200), usuario varchar(200), pass varchar(200), puerto int, ssl bit, fecha_ejecucion datetime, fecha_ult_ejecucion datetime, enviar_al_ejecutarse bit)
+GO
+IF OBJECT_ID('alarma') IS NULL CREATE TABLE alarma (id int identity(1,1) primary key, nombre varchar(200), dias_aviso int, sql varchar(max), dias_rep int, cant_rep int, asunto varchar(200), encab varchar(max), pie varchar(max), columna_fecha int, inactivo bit, sqlProp varchar(max))
+GO
+IF OBJECT_ID('destinatario_alarma') IS NULL CREATE TABLE destinatario_alarma (id int identity(1,1) primary key, id_alarma int, nombre varchar(200), email varchar(200), inactivo bit)
+GO
+IF OBJECT_ID('log_alarma') IS NULL CREATE TABLE log_alarma (id int identity(1,1) primary key, id_alarma int, id_dest int, fecha datetime, cant_rep int, enviado bit, error varchar(max), inactivo bit, cant_intentos int)
+GO
+IF OBJECT_ID('log_alarma_prop') IS NULL CREATE TABLE log_alarma_prop (id int identity(1,1) primary key, id_alarma int, id_prop varchar(50), nombre_prop varchar(200), email_prop varchar(200), fecha datetime, cant_rep int, enviado bit, error varchar(max), inactivo bit, cant_intentos int)
+GO
 
 -- ===== repdoc =====
 

@@ -385,7 +385,7 @@ namespace VelvaTro
         }
 
         /// <summary>
-        /// Resends to the recipients whose log entries fall within the last dias_rep days. The
+        /// Resends to the recipients whose active log entry is at least dias_rep days old. The
         /// query is checked with repetido = true, so items in any of the date groups are enough to
         /// send.
         /// </summary>
