@@ -41,7 +41,7 @@ namespace VelvaTro.Tests
             BDAlarmas.fechaEjecucion = DateTime.Today;
             BDAlarmas.fechaUltEjecucion = DateTime.MinValue;
             BDAlarmas.enviarAlEjecutarse = enviarAlEjecutarse;
-            Assert.True(BDAlarmas.actualizarConfigEmail());
+            Assert.True(BDAlarmas.actualizarConfigEmail(), string.Join(" | ", BD.listaSucesos));
             emailClass.servidor = "";
             emailClass.puerto = 25;
 
@@ -126,10 +126,10 @@ namespace VelvaTro.Tests
             int[] esperados = { 0, 1, 2, 2 };
             foreach (int esperado in esperados)
             {
-                ClaseAlarmas.procesarAlarmas();
+                Tick();
                 Assert.Equal(esperado, Correos().Count);
-                // Pasan dos días (dias_rep) para la entrada activa del log.
-                Servidores.Ejecutar("update log_alarma set fecha = " + Fecha(-2) + " where inactivo = 0");
+                // Pasan dos días (dias_rep).
+                Servidores.Ejecutar("update log_alarma set fecha = " + Fecha(-2) + " where inactivo = 0; update config_email set fecha_ult_ejecucion = " + Fecha(-2));
             }
             Assert.All(Correos(), c => Assert.Contains("repetido", c));
             Assert.Equal("2 1 0", string.Join(" ", Servidores.Tabla("select cant_rep from log_alarma order by id").Rows.Cast<DataRow>().Select(f => f[0].ToString())));
