@@ -26,6 +26,7 @@ namespace VelvaTro.Tests
             BD.listaSucesos = new List<string>();
             BD.logDetallado = new List<string>();
             BD.listaSQL = new List<string>();
+            BD.listaLog = new List<string>();
         }
     }
 }

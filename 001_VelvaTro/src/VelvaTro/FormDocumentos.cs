@@ -109,14 +109,25 @@ namespace VelvaTro
                 {
                     string pdf = Path.Combine(Path.GetTempPath(), BD.tipoDoc + "_" + idCliente + ".pdf");
                     reporte.ExportToDisk(ExportFormatType.PortableDocFormat, pdf);
-                    log.enviado = enviarCorreo(log.email_cliente, tipo["asuntoCorreo"].ToString(), tipo["cuerpoCorreo"].ToString(), pdf, ref log.error);
+
+                    //correo con la cuenta de emailClass (BDAlarmas.leerConfigEmail) y el pdf adjunto
+                    email correo = ClaseAlarmas.llenarDatosCorreoGenerales(new email("", "", "", "", tipo["asuntoCorreo"].ToString(), tipo["cuerpoCorreo"].ToString(), 0, false, false, "", log.email_cliente, ""));
+                    using (MailMessage mensaje = ClaseAlarmas.crearCorreo(correo))
+                    using (Attachment adjunto = new Attachment(pdf))
+                    {
+                        if (mensaje != null) mensaje.Attachments.Add(adjunto);
+                        log.enviado = ClaseAlarmas.enviarMensage(correo, mensaje);
+                    }
+                    log.error = BD.listaSucesos[BD.listaSucesos.Count - 1];
                 }
                 else
+                {
                     log.error = "El cliente " + idCliente + " no tiene un correo electrónico válido: " + log.email_cliente;
+                    BD.listaSucesos.Add(log.error);
+                }
                 reporte.Dispose();
 
                 if (log.enviado) enviados++;
-                BD.listaSucesos.Add(log.error);
                 if (BD.idCliente == "")
                     BDDocumentos.insert_updateLogRep(log, "I");
             }
@@ -149,42 +160,6 @@ namespace VelvaTro
             }
             reporte = AdminRep.conectarReporte(reporte);
             return AdminRep.conectarReporteSub(reporte);
-        }
-
-        /// <summary>
-        /// Envía el correo con la cuenta de emailClass (BDAlarmas.leerConfigEmail) y el pdf adjunto.
-        /// </summary>
-        private bool enviarCorreo(string destinatario, string asunto, string cuerpo, string adjunto, ref string mensajeEnvio)
-        {
-            bool enviado = false;
-            try
-            {
-                using (MailMessage mensaje = new MailMessage())
-                using (Attachment pdf = new Attachment(adjunto))
-                {
-                    foreach (string dest in destinatario.Split(','))
-                        mensaje.To.Add(new MailAddress(dest.Trim()));
-                    mensaje.From = new MailAddress(emailClass.remitente, emailClass.nombre_remitente, System.Text.Encoding.UTF8);
-                    mensaje.Subject = asunto;
-                    mensaje.SubjectEncoding = System.Text.Encoding.UTF8;
-                    mensaje.Body = cuerpo;
-                    mensaje.BodyEncoding = System.Text.Encoding.UTF8;
-                    mensaje.IsBodyHtml = emailClass.html;
-                    mensaje.Attachments.Add(pdf);
-
-                    SmtpClient smtp = new SmtpClient(emailClass.servidor, emailClass.puerto);
-                    smtp.Credentials = new System.Net.NetworkCredential(emailClass.usuario, emailClass.pass);
-                    smtp.EnableSsl = emailClass.ssl;
-                    smtp.Send(mensaje);
-                }
-                enviado = true;
-                mensajeEnvio = "Correo enviado correctamente a destinatario: " + destinatario;
-            }
-            catch (Exception ex)
-            {
-                mensajeEnvio = "Error enviando correo a destinatario: " + destinatario + ". Error: " + ex.Message;
-            }
-            return enviado;
         }
     }
 }
