@@ -48,6 +48,7 @@ public class BD
     public static List<string> logDetallado = null;
     public static List<string> listaSQL = null;
     public static bool envioWSError = false;
+    public static int versionApp = 0;             // versión del programa (frmAgentes)
 
     // sicom: multipedidos (AgentesMultipedido)
     public static int idMultipedidoUltimo = 0;

@@ -152,9 +152,10 @@ namespace VelvaTro.Tests
         static string Mensaje(Form formulario, Action accion)
         {
             string titulo = null;
+            List<Form> abiertos = Application.OpenForms.Cast<Form>().ToList();
             using (Timer timer = new Timer { Interval = 100 })
             {
-                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f != formulario) { titulo = f.Text; f.Close(); break; } };
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (!abiertos.Contains(f)) { titulo = f.Text; f.Close(); break; } };
                 timer.Start();
                 accion();
             }

@@ -1,6 +1,7 @@
 namespace VelvaTro
 {
-    using SqlServerAccesoDatos;
+    using SqlServer2005AccesoDatos;
+    using Vendedores;
     using System;
     using System.Windows.Forms;
     using System.Threading;

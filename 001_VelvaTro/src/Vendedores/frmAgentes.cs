@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using AccesoBD;
+using VelvaTro;
 
 namespace Vendedores {
     public partial class frmAgentes : Form {
