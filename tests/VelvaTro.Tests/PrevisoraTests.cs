@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Net;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace VelvaTro.Tests
@@ -86,19 +84,7 @@ namespace VelvaTro.Tests
             Assert.StartsWith("Error", fila["mensaje"].ToString());
 
             // A service that answers a PITT of another year.
-            HttpListener servicio = new HttpListener();
-            int puerto = new Random().Next(20000, 30000);
-            servicio.Prefixes.Add("http://127.0.0.1:" + puerto + "/");
-            servicio.Start();
-            new Thread(() =>
-            {
-                HttpListenerContext c = servicio.GetContext();
-                byte[] cuerpo = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><Manifiesto_InsercionResponse xmlns=\"http://tempuri.org/\"><Manifiesto_InsercionResult>1999000001</Manifiesto_InsercionResult></Manifiesto_InsercionResponse></soap:Body></soap:Envelope>");
-                c.Response.ContentType = "text/xml; charset=utf-8";
-                c.Response.OutputStream.Write(cuerpo, 0, cuerpo.Length);
-                c.Response.Close();
-            }).Start();
-            Servidores.FijarUrl("MeldeDor_ServicioWebPrevisora_Service", "http://127.0.0.1:" + puerto + "/");
+            HttpListener servicio = Servidores.ServicioQueResponde("MeldeDor_ServicioWebPrevisora_Service", "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><Manifiesto_InsercionResponse xmlns=\"http://tempuri.org/\"><Manifiesto_InsercionResult>1999000001</Manifiesto_InsercionResult></Manifiesto_InsercionResponse></soap:Body></soap:Envelope>");
 
             AgentePrev.enviarManifiesto(ref BD.mensajeRespuesta);
             servicio.Stop();

@@ -107,6 +107,32 @@ namespace VelvaTro.Tests
             defecto[clave] = url;
         }
 
+        /// <summary>
+        /// A service that answers its first request with the given SOAP envelope; the URL setting
+        /// points at it. Stop it when done.
+        /// </summary>
+        public static HttpListener ServicioQueResponde(string clave, string sobreSoap)
+        {
+            string url = "http://127.0.0.1:" + PuertoLibre() + "/";
+            HttpListener servicio = new HttpListener();
+            servicio.Prefixes.Add(url);
+            servicio.Start();
+            servicio.BeginGetContext(r =>
+            {
+                try
+                {
+                    HttpListenerContext c = servicio.EndGetContext(r);
+                    byte[] cuerpo = System.Text.Encoding.UTF8.GetBytes(sobreSoap);
+                    c.Response.ContentType = "text/xml; charset=utf-8";
+                    c.Response.OutputStream.Write(cuerpo, 0, cuerpo.Length);
+                    c.Response.Close();
+                }
+                catch { }
+            }, null);
+            FijarUrl(clave, url);
+            return servicio;
+        }
+
         static int PuertoLibre()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using Xunit;
 
 namespace VelvaTro.Tests
@@ -132,23 +131,7 @@ namespace VelvaTro.Tests
             Preparar();
             Fila("infoCarga", "CONSECUTIVOINFORMACIONCARGA", "'" + n + "'", -1, 1);
             // An RNDC whose database is down answers its Oracle error in ErrorMSG.
-            HttpListener servicio = new HttpListener();
-            int puerto = new Random().Next(20000, 30000);
-            servicio.Prefixes.Add("http://127.0.0.1:" + puerto + "/");
-            servicio.Start();
-            servicio.BeginGetContext(r =>
-            {
-                try
-                {
-                    HttpListenerContext c = servicio.EndGetContext(r);
-                    byte[] cuerpo = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><soap:Body soap:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\"><NS1:AtenderMensajeBPMResponse xmlns:NS1=\"urn:BPMServicesIntf-IBPMServices\"><return xsi:type=\"xsd:string\">&lt;root&gt;&lt;ErrorMSG&gt;ORA-12520: TNS:listener could not find available handler&lt;/ErrorMSG&gt;&lt;/root&gt;</return></NS1:AtenderMensajeBPMResponse></soap:Body></soap:Envelope>");
-                    c.Response.ContentType = "text/xml; charset=utf-8";
-                    c.Response.OutputStream.Write(cuerpo, 0, cuerpo.Length);
-                    c.Response.Close();
-                }
-                catch { }
-            }, null);
-            Servidores.FijarUrl(ClaveUrl, "http://127.0.0.1:" + puerto + "/");
+            HttpListener servicio = Servidores.ServicioQueResponde(ClaveUrl, "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><soap:Body soap:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\"><NS1:AtenderMensajeBPMResponse xmlns:NS1=\"urn:BPMServicesIntf-IBPMServices\"><return xsi:type=\"xsd:string\">&lt;root&gt;&lt;ErrorMSG&gt;ORA-12520: TNS:listener could not find available handler&lt;/ErrorMSG&gt;&lt;/root&gt;</return></NS1:AtenderMensajeBPMResponse></soap:Body></soap:Envelope>");
 
             AgenteTrans.consumirWS();
             servicio.Stop();
