@@ -146,13 +146,13 @@ public static class BDAlarmas
     }
 
     /// <summary>
-    /// Entradas activas del log enviadas hasta la fecha dada (hoy menos dias_rep) a las que les
-    /// quedan repeticiones. Columnas: 0 id del destinatario, 1 repeticiones restantes, 2 email.
+    /// Entradas activas del log de destinatarios activos enviadas hasta la fecha dada (hoy menos
+    /// dias_rep) a las que les quedan repeticiones. Columnas: 0 id del destinatario, 1 repeticiones restantes, 2 email.
     /// </summary>
     public static DataTable leerAlarmasParaRepetir(int id_alarma, DateTime fecha)
     {
         return consultar("select l.id_dest, l.cant_rep, d.email from log_alarma l inner join destinatario_alarma d on d.id = l.id_dest " +
-            "where l.id_alarma = @id_alarma and l.inactivo = 0 and l.cant_rep > 0 and l.fecha <= @fecha", "id_alarma", id_alarma, "fecha", fecha);
+            "where l.id_alarma = @id_alarma and l.inactivo = 0 and d.inactivo = 0 and l.cant_rep > 0 and l.fecha <= @fecha", "id_alarma", id_alarma, "fecha", fecha);
     }
 
     /// <summary>

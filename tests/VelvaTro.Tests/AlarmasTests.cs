@@ -137,6 +137,35 @@ namespace VelvaTro.Tests
         }
 
         [Fact]
+        public void RepeticionNoLlegaAUnDestinatarioBorrado()
+        {
+            Preparar(true, 5, 2, 2, new[] { 1 }, "uno@prueba.local", "dos@prueba.local");
+            Servidores.Ejecutar("update destinatario_alarma set inactivo = 1 where id = 2");
+            foreach (int dest in new[] { 1, 2 })
+                Servidores.Ejecutar("insert into log_alarma (id_alarma, id_dest, fecha, cant_rep, enviado, error, inactivo, cant_intentos) values (1, " + dest + ", " + Fecha(-2) + ", 2, 1, '', 0, 2)");
+            Tick();
+            Assert.Contains("X-RcptTo: uno@prueba.local", Correos().Single());
+        }
+
+        [Fact]
+        public void RepeticionDePropietariosSeSaltaElQueNoTieneVencimientosYSigueConLosDemas()
+        {
+            Preparar(true, 5, 2, 2, new int[0]);
+            Servidores.Ejecutar("create table vencp (placa varchar(10), vence datetime, prop varchar(10), nombre varchar(50), email varchar(50))");
+            Servidores.Ejecutar("insert into vencp values ('P30', " + Fecha(30) + ", '900', 'Renovado', 'a@prueba.local')");
+            foreach (int d in new[] { 1, 2 })
+                Servidores.Ejecutar("insert into vencp values ('P" + d + "', " + Fecha(d) + ", '901', 'Pendiente', 'b@prueba.local')");
+            Servidores.Ejecutar("update alarma set sqlProp = 'select placa, vence, prop, nombre, email from vencp order by prop'");
+            foreach (string prop in new[] { "900", "901" })
+                Servidores.Ejecutar("insert into log_alarma_prop (id_alarma, id_prop, nombre_prop, email_prop, fecha, cant_rep, enviado, error, inactivo, cant_intentos) values (1, '" +
+                    prop + "', 'N', '" + (prop == "900" ? "a" : "b") + "@prueba.local', " + Fecha(-2) + ", 2, 1, '', 0, 2)");
+            Tick();
+            string correo = Correos().Single();
+            Assert.Contains("X-RcptTo: b@prueba.local", correo);
+            Assert.Contains("(Repetido Propietario)", correo);
+        }
+
+        [Fact]
         public void TrasEjecutarEnElDiaProgramadoOtroTickNoEnviaDeNuevo()
         {
             Preparar(false, 5, 3, 2, new[] { 5 }, "uno@prueba.local");

@@ -139,6 +139,22 @@ namespace VelvaTro.Tests
         }
 
         [Fact]
+        public void ConfiguracionEnvioEnSatrackGuardaIntentosYTiempoYDejaLoDemas()
+        {
+            Modo("satrack");
+            Servidores.Ejecutar("update ws_config set fecha = '2026-01-01'");
+            BDPrev.usuario = BDPrev.password = BDPrev.fechaInicio = "";
+            using (FormIntentos formulario = new FormIntentos())
+            {
+                Campo<NumericUpDown>(formulario, "numericUpDownIntentos").Value = 5;
+                Campo<NumericUpDown>(formulario, "numericUpDownTiempo").Value = 7;
+                Llamar(formulario, "buttonGuardar_Click");
+            }
+            System.Data.DataRow fila = Servidores.Tabla("select cantIntentos, tiempo_envio, usuario, password, fecha from ws_config").Rows[0];
+            Assert.Equal("5 7000 calvidor clave123 2026-01-01", string.Join(" ", fila.ItemArray));
+        }
+
+        [Fact]
         public void ConectarBDGuardaUnaConexionQueFuncionaYRechazaLaQueFalla()
         {
             Servidores.NuevaBD("sicom");

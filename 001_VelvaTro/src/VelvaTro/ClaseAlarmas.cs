@@ -748,12 +748,12 @@ namespace VelvaTro
                     {
                         repetido = true;                        
 
-                        // An owner with nothing due aborts the whole pass and returns false, so
-                        // the owners in later log rows of this alarm are not processed.
+                        // An owner with nothing due is skipped; the owners in later log rows
+                        // of this alarm are still processed.
                         if (!llenarTablasSegunFechas(tabla2, fechaEnvio, alarma.columna_fecha, pos_email - 2, idProp, true))
                         {
                             msjError = "No hay vencimientos de propietarios para enviar.";
-                            return resp;
+                            continue;
                         }
                         posIdProp = pos_email - 2;
 

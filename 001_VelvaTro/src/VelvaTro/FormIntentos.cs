@@ -32,11 +32,13 @@ namespace VelvaTro
                     using (SqlConnection conexion = new SqlConnection(BD.cadenaConexion))
                     {
                         conexion.Open();
-                        SqlCommand comando = new SqlCommand("update ws_config set cantIntentos = @cant", conexion);
+                        SqlCommand comando = new SqlCommand("update ws_config set cantIntentos = @cant, tiempo_envio = @tiempo", conexion);
                         comando.Parameters.AddWithValue("@cant", BD.cantIntentosMax);
+                        comando.Parameters.AddWithValue("@tiempo", BD.tiempoEnvio);
                         comando.ExecuteNonQuery();
                     }
-                    guardado = BDSatrack.guardarConfig();
+                    // BDSatrack.guardarConfig also writes previsora's user, password and start date.
+                    guardado = aplicacion == "satrack" || BDSatrack.guardarConfig();
                 }
                 if (aplicacion == "sicom")
                 {
