@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Net;
 using Xunit;
 
@@ -24,12 +23,6 @@ namespace VelvaTro.Tests
             Servidores.Ejecutar("insert into prev_manifiesto (numero, compania, placa, mod, fecha, pitt, cant_int) values (" + numero + ", 'A', '" + placa + "', 'U', getdate(), 0, " + intentos + ")");
         }
 
-        static string Registro()
-        {
-            string archivo = Path.Combine(Servidores.CarpetaSoap, "previsora.jsonl");
-            return File.Exists(archivo) ? File.ReadAllText(archivo) : "";
-        }
-
         [Fact]
         public void EnviaLosManifiestosYGuardaSuPitt()
         {
@@ -47,8 +40,8 @@ namespace VelvaTro.Tests
                 Assert.Equal(0, Convert.ToInt32(fila["estado"]));
             }
             Assert.Equal(2, Convert.ToInt32(Servidores.Escalar("select count(*) from ws_log where proceso = 1")));
-            Assert.Contains("2-15-" + n + "AU", Registro());
-            Assert.Contains("2-15-" + (n + 1) + "AU", Registro());
+            Assert.Contains("2-15-" + n + "AU", Servidores.Registro("previsora"));
+            Assert.Contains("2-15-" + (n + 1) + "AU", Servidores.Registro("previsora"));
             Assert.Equal("", BD.mensajeRespuesta);
         }
 
@@ -64,8 +57,8 @@ namespace VelvaTro.Tests
 
             Assert.Contains(BD.listaSucesos, s => s == "Error de validacion de datos: Placa no definida.");
             Assert.Equal(0, Convert.ToInt32(Servidores.Escalar("select count(*) from prev_manifiesto where pitt <> 0 or cant_int not in (0, 3)")));
-            Assert.DoesNotContain(n + "AU", Registro());
-            Assert.DoesNotContain((n + 1) + "AU", Registro());
+            Assert.DoesNotContain(n + "AU", Servidores.Registro("previsora"));
+            Assert.DoesNotContain((n + 1) + "AU", Servidores.Registro("previsora"));
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using Xunit;
 
 namespace VelvaTro.Tests
@@ -29,12 +28,6 @@ namespace VelvaTro.Tests
             return Servidores.Tabla("select PLA_NRA, pla_err, pla_int from dbmov.dbo.Trn_TraManifiesto where pla_num = " + numero).Rows[0];
         }
 
-        static string Registro()
-        {
-            string archivo = Path.Combine(Servidores.CarpetaSoap, "satrack.jsonl");
-            return File.Exists(archivo) ? File.ReadAllText(archivo) : "";
-        }
-
         [Fact]
         public void EnviaCadaManifiestoYGuardaLaRespuestaEnSuFila()
         {
@@ -47,8 +40,8 @@ namespace VelvaTro.Tests
             Assert.Equal("1", Fila(n)["PLA_NRA"].ToString());
             Assert.Equal("1", Fila(n + 1)["PLA_NRA"].ToString());
             Assert.NotEqual("", Fila(n)["pla_err"].ToString());
-            Assert.Contains("\"codInt\":\"" + n + "\"", Registro());
-            Assert.Contains("\"placa\":\"XYZ987\"", Registro());
+            Assert.Contains("\"codInt\":\"" + n + "\"", Servidores.Registro("satrack"));
+            Assert.Contains("\"placa\":\"XYZ987\"", Servidores.Registro("satrack"));
             Assert.Equal(2, Convert.ToInt32(Servidores.Escalar("select count(*) from ws_log where proceso = 1")));
             Assert.Equal("", BD.mensajeRespuesta);
             Assert.Empty(Vendedores.BDSatrack.leerDatosCalvidor(BD.cantIntentosMax).Tables[0].Rows);
@@ -66,7 +59,7 @@ namespace VelvaTro.Tests
             Assert.Equal(1, Convert.ToInt32(Fila(n)["pla_int"]));
             Assert.NotEqual("1", Fila(n)["PLA_NRA"].ToString());
             Assert.Equal(3, Convert.ToInt32(Fila(n + 1)["pla_int"]));
-            Assert.DoesNotContain("\"codInt\":\"" + (n + 1) + "\"", Registro());
+            Assert.DoesNotContain("\"codInt\":\"" + (n + 1) + "\"", Servidores.Registro("satrack"));
 
             Servidores.Ejecutar("delete from dbmov.dbo.Trn_TraManifiesto");
             Manifiesto(n + 2, "ABC124");

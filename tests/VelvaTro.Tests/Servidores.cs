@@ -94,6 +94,13 @@ namespace VelvaTro.Tests
             }
         }
 
+        /// <summary>What the SOAP stand-in recorded for a service (its servicio.jsonl; "" if nothing).</summary>
+        public static string Registro(string servicio)
+        {
+            string archivo = Path.Combine(CarpetaSoap, servicio + ".jsonl");
+            return File.Exists(archivo) ? File.ReadAllText(archivo) : "";
+        }
+
         /// <summary>Points a service URL setting (App.config's applicationSettings) at the SOAP stand-in.</summary>
         public static void ApuntarServicio(string clave, string ruta)
         {

@@ -34,12 +34,6 @@ namespace VelvaTro.Tests
             return Servidores.Tabla("select * from " + tabla).Rows[0];
         }
 
-        static string Registro()
-        {
-            string archivo = Path.Combine(Servidores.CarpetaSoap, "rndc.jsonl");
-            return File.Exists(archivo) ? File.ReadAllText(archivo) : "";
-        }
-
         [Fact]
         public void EnviaCadaRegistroYGuardaSuIngresoId()
         {
@@ -70,7 +64,7 @@ namespace VelvaTro.Tests
                 Assert.Equal(1, Convert.ToInt32(fila["estadoReg"]));
             }
             Assert.Equal(12, Convert.ToInt32(Servidores.Escalar("select count(*) from ws_log where tipo_log = 'WS' and proceso = 1")));
-            string[] registro = Registro().Split('\n');
+            string[] registro = Servidores.Registro("rndc").Split('\n');
             Assert.Equal(12, registro.Count(l => l.Contains("\"" + n + "\"") || l.Contains("\"V" + n + "\"")));
             Assert.Contains(registro, l => l.Contains("\"NUMPLACA\":\"V" + n + "\"") && l.Contains("\"FECHAVENCIMIENTOSOAT\":\"31/12/2030\"") && l.Contains("\"NUMNITEMPRESATRANSPORTE\":\"900123456\""));
             string log = File.ReadAllText(Path.Combine(Environment.CurrentDirectory, "log_Respuestas_mes_" + DateTime.Today.Month + "_" + DateTime.Today.Year + ".txt"));
@@ -101,7 +95,7 @@ namespace VelvaTro.Tests
             AgenteTrans.consumirWS();
 
             Assert.Equal("OK", Unica("vehiculos")["codError"]);
-            Assert.Contains(Registro().Split('\n'), l => l.Contains("\"CODCOLORVEHICULOCARGA\":\"7\"") && l.Contains("\"actualizacion\":true"));
+            Assert.Contains(Servidores.Registro("rndc").Split('\n'), l => l.Contains("\"CODCOLORVEHICULOCARGA\":\"7\"") && l.Contains("\"actualizacion\":true"));
         }
 
         [Fact]
@@ -122,7 +116,7 @@ namespace VelvaTro.Tests
             fila = Unica("manifiestos");
             Assert.Equal(3, Convert.ToInt32(fila["cantIntentos"]));
             Assert.Equal(DBNull.Value, fila["codError"]);
-            Assert.DoesNotContain("\"NUMMANIFIESTOCARGA\":\"" + n + "\"", Registro());
+            Assert.DoesNotContain("\"NUMMANIFIESTOCARGA\":\"" + n + "\"", Servidores.Registro("rndc"));
         }
 
         [Fact]
