@@ -366,7 +366,6 @@ public class BD
                     }
                     transaccion.Commit();
                     resultado = true;
-                    sql = ""; //paa queure la lista si fue exitosa
                 }
                 catch (Exception ex)
                 {
@@ -383,7 +382,8 @@ public class BD
             listaSucesos.Add("SQL: " + sql);
         }
 
-        if (sql == "")
+        // Only a batch that was committed clears the list; a single statement leaves it queued.
+        if (sql == "" && resultado)
             listaSQL = new List<string>();
 
         return resultado;
@@ -415,35 +415,37 @@ public class BD
     {
         try
         {
-            FileStream fsEntrada = new FileStream(Environment.CurrentDirectory + "\\Conexion\\Conexion.txt", FileMode.Open, FileAccess.Read);
-            BinaryReader binLeer = new BinaryReader(fsEntrada);
+            using (FileStream fsEntrada = new FileStream(Environment.CurrentDirectory + "\\Conexion\\Conexion.txt", FileMode.Open, FileAccess.Read))
+            {
+                BinaryReader binLeer = new BinaryReader(fsEntrada);
 
-            gestorBD = "";
-            byte longCadena = binLeer.ReadByte();
-            for (int i = 0; i < longCadena; i++)
-                gestorBD += (char)(255 - binLeer.ReadByte());
+                gestorBD = "";
+                byte longCadena = binLeer.ReadByte();
+                for (int i = 0; i < longCadena; i++)
+                    gestorBD += (char)(255 - binLeer.ReadByte());
 
-            servidor = "";
-            longCadena = binLeer.ReadByte();
-            for (int i = 0; i < longCadena; i++)
-                servidor += (char)(255 - binLeer.ReadByte());
+                servidor = "";
+                longCadena = binLeer.ReadByte();
+                for (int i = 0; i < longCadena; i++)
+                    servidor += (char)(255 - binLeer.ReadByte());
 
-            bd = "";
-            longCadena = binLeer.ReadByte();
-            for (int i = 0; i < longCadena; i++)
-                bd += (char)(255 - binLeer.ReadByte());
+                bd = "";
+                longCadena = binLeer.ReadByte();
+                for (int i = 0; i < longCadena; i++)
+                    bd += (char)(255 - binLeer.ReadByte());
 
-            usuario = "";
-            longCadena = binLeer.ReadByte();
-            for (int i = 0; i < longCadena; i++)
-                usuario += (char)(255 - binLeer.ReadByte());
+                usuario = "";
+                longCadena = binLeer.ReadByte();
+                for (int i = 0; i < longCadena; i++)
+                    usuario += (char)(255 - binLeer.ReadByte());
 
-            contrasena = "";
-            longCadena = binLeer.ReadByte();
-            for (int i = 0; i < longCadena; i++)
-                contrasena += (char)(255 - binLeer.ReadByte());
+                contrasena = "";
+                longCadena = binLeer.ReadByte();
+                for (int i = 0; i < longCadena; i++)
+                    contrasena += (char)(255 - binLeer.ReadByte());
 
-            binLeer.Close(); fsEntrada.Close();
+                binLeer.Close(); fsEntrada.Close();
+            }
             SqlConnectionStringBuilder conexionSB = new SqlConnectionStringBuilder();
             if (gestorBD == "SQLEXPRESS")
                 conexionSB["Data Source"] = servidor + "\\" + gestorBD;
@@ -731,36 +733,38 @@ public class BD
                     }
                     fSalida.Close();
                 }
-                catch
+                catch (FileNotFoundException)
                 {
                 }
                 //****************************************************************************
                 // Volver a escribir el fichero
                 //***************************************************************************
-                StreamWriter sw = new StreamWriter(Environment.CurrentDirectory + "\\" + path);
-
-                sw.WriteLine("  ");
-                sw.WriteLine("<---------------------> Ejecución Fecha: " + String.Format("{0:dd/MM/yyyy HH:mm:ss}", DateTime.Now) + " <-------------------------------->");
-                sw.WriteLine("   ");
-                if (listaSucesos.Count > 0)
-                    for (int i = 0; i < listaSucesos.Count; i++)
-                        sw.WriteLine(listaSucesos[i].ToString());
-                sw.WriteLine("   ");
-                sw.WriteLine("<-------------------> fin ejecución fecha " + DateTime.Now.ToString() + " <---------------------------------->   ");
-
-                int cantidadltima = 0;
-                if (lista.Count > 0)
+                using (StreamWriter sw = new StreamWriter(Environment.CurrentDirectory + "\\" + path))
                 {
-                    cantidadltima = lista.Count;
-                    if (cantidadltima < 20000)
-                    {
-                        for (int i = 0; i < lista.Count; i++)
-                            sw.WriteLine(lista[i].ToString());
-                    }
-                }
 
-                sw.Flush();
-                sw.Close();
+                    sw.WriteLine("  ");
+                    sw.WriteLine("<---------------------> Ejecución Fecha: " + String.Format("{0:dd/MM/yyyy HH:mm:ss}", DateTime.Now) + " <-------------------------------->");
+                    sw.WriteLine("   ");
+                    if (listaSucesos.Count > 0)
+                        for (int i = 0; i < listaSucesos.Count; i++)
+                            sw.WriteLine(listaSucesos[i].ToString());
+                    sw.WriteLine("   ");
+                    sw.WriteLine("<-------------------> fin ejecución fecha " + DateTime.Now.ToString() + " <---------------------------------->   ");
+
+                    int cantidadltima = 0;
+                    if (lista.Count > 0)
+                    {
+                        cantidadltima = lista.Count;
+                        if (cantidadltima < 20000)
+                        {
+                            for (int i = 0; i < lista.Count; i++)
+                                sw.WriteLine(lista[i].ToString());
+                        }
+                    }
+
+                    sw.Flush();
+                    sw.Close();
+                }
             }
 
             listaSucesos = new List<string>();

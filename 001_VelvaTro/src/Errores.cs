@@ -29,9 +29,9 @@ static public class Errores
             accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 6);
             accesoDatos.EjecutarConsulta(SqlServerAccesoDatos.TipoOperacionSql.inserción);
         }
-        catch
+        catch (Exception ex)
         {
-            BD.listaSucesos.Add("Error ejecutando SQL: " + CommandType.Text);
+            BD.listaSucesos.Add("Error ejecutando SQL: " + ex.Message);
         }
 
         // Kept in its own try so a failed disconnect cannot hide the insert result or throw to the
@@ -46,9 +46,8 @@ static public class Errores
     }
 
     /// <summary>
-    /// Returns the stored retry count for an order and table. If the count is missing or 0, it
-    /// creates the row with 0. Any failure returns 0, so callers cannot tell an error from a fresh
-    /// counter.
+    /// Returns the stored retry count for an order and table. If the row is missing, it creates
+    /// it with 0. Any failure returns 0, so callers cannot tell an error from a fresh counter.
     /// </summary>
     public static int BDDevolverCantidadIntentos(int numeroOrdenPedido, int tabla)
     {
@@ -64,10 +63,10 @@ static public class Errores
             ParameterDirection[] direccionParametros = { ParameterDirection.Input, ParameterDirection.Input };
             object[] valoresParametros = { numeroOrdenPedido, tabla };
             BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 2);
-            // Convert.ToInt32 turns a null scalar (no matching row) into 0, so a missing row and a
-            // stored count of 0 both take the insert branch below.
-            CantidadIntentos = Convert.ToInt32(BD.accesoDatos.ConsultaScalar());
-            if (CantidadIntentos != 0)
+            // A null scalar means no matching row; only then does the insert branch below run.
+            object cant = BD.accesoDatos.ConsultaScalar();
+            CantidadIntentos = Convert.ToInt32(cant);
+            if (cant != null)
             {
                 return CantidadIntentos;
             }
@@ -114,9 +113,10 @@ static public class Errores
             ParameterDirection[] direccionParametros = { ParameterDirection.Input};
             object[] valoresParametros = { numeroAutorizacion};
             BD.accesoDatos.LLenarParametrosComando(nombreParametros, tiposDatosParametros, direccionParametros, valoresParametros, 1);
-            // A null scalar (no row for this code) converts to 0 and leads to the insert.
-            CantidadIntentos = Convert.ToInt32(BD.accesoDatos.ConsultaScalar());
-            if (CantidadIntentos != 0)
+            // A null scalar (no row for this code) leads to the insert.
+            object cant = BD.accesoDatos.ConsultaScalar();
+            CantidadIntentos = Convert.ToInt32(cant);
+            if (cant != null)
             {
                 return CantidadIntentos;
             }

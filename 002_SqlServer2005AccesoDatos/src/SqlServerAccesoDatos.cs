@@ -81,8 +81,8 @@ namespace SqlServer2005AccesoDatos
          * Salidas: los cambios de la transacción no se aplican en la BD*/
         public void RollbackTransaccion()//es un método que está en el API de Sql Server con .NET
         {
-            //si la transacción no es null y su conexión no está cerrada, se deshace la transacción
-            if (!(transaccion == null || transaccion.Connection.State == ConnectionState.Closed)) transaccion.Rollback();
+            //si la transacción no es null, no está terminada (sin conexión) y su conexión no está cerrada, se deshace la transacción
+            if (!(transaccion == null || transaccion.Connection == null || transaccion.Connection.State == ConnectionState.Closed)) transaccion.Rollback();
         }
 
         /*Este método asignará un comando a la variable comando de esta clase

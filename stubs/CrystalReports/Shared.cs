@@ -19,6 +19,8 @@ namespace CrystalDecisions.Shared
     public class ParameterField
     {
         public string Name { get; set; }
+        /// <summary>The subreport the field belongs to; empty for the main report.</summary>
+        public string ReportName { get; set; } = "";
         public ParameterValues CurrentValues { get; } = new ParameterValues();
     }
 

@@ -74,7 +74,7 @@ namespace VelvaTro
                 }
 
                 // A null subreport list adds nothing. The main parameters go first and the
-                // subreport ones follow, with the same names and no subreport qualifier.
+                // subreport ones follow, each tied to nombreSubReporte.
                 if (listaParamSub != null) //Si hay subreporte
                 {
                     for (int i = 0; i < listaParamSub.Count; i++)
@@ -82,6 +82,7 @@ namespace VelvaTro
                         ParameterField field = new ParameterField();
                         ParameterDiscreteValue values = new ParameterDiscreteValue();
                         field.Name = listaParamSub[i].Nombre;
+                        field.ReportName = nombreSubReporte;
                         values.Value = listaParamSub[i].Valor;
                         field.CurrentValues.Add(values);
                         listaParametros.Add(field);
@@ -180,7 +181,7 @@ namespace VelvaTro
                 string[] listaNombresGen = parametrosGen.Split(',');
 
                 // A length mismatch is only logged and processing goes on, relying on the position
-                // pairing below.
+                // pairing below for the positions both lists have.
                 if (listaNombres.Length != listaNombresGen.Length)
                 {
                     BD.listaSucesos.Add("Error: Parametros y Genericos no definidos con igual cantidad de elementos en la BD");
@@ -191,10 +192,9 @@ namespace VelvaTro
                     for (int j = 0; j < listaNombresGen.Length; j++)
                     {
                         // The interface parameter is matched by its generic name, and the report
-                        // name is taken from the same position j of the other list. When the lists
-                        // differ in length, a j beyond the names list throws, the catch logs it
-                        // and the parameters gathered so far are returned.
-                        if (listaNombresGen[j].ToUpper().Trim() == parametrosInterfaz[i].NombreGen.ToUpper().Trim())
+                        // name is taken from the same position j of the other list. A generic
+                        // name beyond the names list has no report name and matches nothing.
+                        if (j < listaNombres.Length && listaNombresGen[j].ToUpper().Trim() == parametrosInterfaz[i].NombreGen.ToUpper().Trim())
                         {
                             Parametro param = new Parametro("", "", "");
                             param.NombreGen = parametrosInterfaz[i].NombreGen.Trim();
@@ -380,20 +380,19 @@ namespace VelvaTro
         /// </summary>
         public static ReportDocument cargarFormulas(ReportDocument reporte, string NombreSP, List<Formula> formulas)
         {
-            try
+            for (int i = 0; i < formulas.Count; i++)
             {
-                for (int i = 0; i < formulas.Count; i++)
+                try
                 {
                     // The formula is looked up by its upper-cased name and its value is wrapped in
-                    // single quotes, so it always becomes a text literal. A quote inside the value
-                    // ends the literal early. A missing name throws and the catch skips every
-                    // formula after it.
-                    reporte.DataDefinition.FormulaFields[formulas[i].Nombre.ToUpper()].Text = "'" + formulas[i].Valor + "'";
+                    // single quotes, so it always becomes a text literal; quotes inside the value
+                    // are doubled. A missing name is logged and the formulas after it are still set.
+                    reporte.DataDefinition.FormulaFields[formulas[i].Nombre.ToUpper()].Text = "'" + (formulas[i].Valor ?? "").Replace("'", "''") + "'";
                 }
-            }
-            catch (Exception ex)
-            {
-                BD.listaSucesos.Add("Error cargando formulas. " + ex.Message);
+                catch (Exception ex)
+                {
+                    BD.listaSucesos.Add("Error cargando formulas. " + ex.Message);
+                }
             }
             return reporte;
         }

@@ -170,10 +170,13 @@ namespace VelvaTro
 
                                 respuestaWS = "";
                                 mensajeError1 = "";
-                                // Reset per row so a failed conversion below cannot leave the
-                                // previous row's manifest number or company in place.
+                                envioOk = false;
+                                // Reset per row so a failed conversion or an empty reply below
+                                // cannot leave the previous row's manifest number, company or
+                                // PITT in place.
                                 BDPrev.numManifiesto = 0;
                                 BDPrev.compania = "";
+                                BDPrev.respuestaPitt = 0;
 
                                 columnaActual = dsLocal.Tables[0].Columns["placa"];
                                 BDPrev.placa = fila[columnaActual].ToString();
@@ -212,7 +215,7 @@ namespace VelvaTro
 
                                     // When validation fails, the service is not called and no
                                     // database update is made; the row is still written by
-                                    // GuardarLogPrev with envioOk from the previous row.
+                                    // GuardarLogPrev, as not sent.
                                     if ( validarDatosEnvio( ref mensajeError1) ) //corroborar datos
                                     {
 
@@ -236,7 +239,7 @@ namespace VelvaTro
                                             try
                                             {
                                                 // An empty reply leaves respuestaPitt at the 0 set
-                                                // before the loop, which later gives estado 1.
+                                                // for the row, which later gives estado 1.
                                                 if (respuestaWS != "")
                                                     BDPrev.respuestaPitt = Convert.ToInt64(respuestaWS);
                                             }
@@ -258,7 +261,7 @@ namespace VelvaTro
                                                 // A numeric reply is accepted only if its first four
                                                 // characters are the current year, e.g. "2024..." in
                                                 // 2024; a reply shorter than 4 characters throws
-                                                // into the catch below.
+                                                // into the catch below, which rejects it.
                                                 string anho1 = respuestaWS.Substring(0, 4);
                                                 string anhoActual = DateTime.Today.Year.ToString();
 
@@ -273,6 +276,7 @@ namespace VelvaTro
                                             }
                                             catch (Exception e)
                                             {
+                                                BDPrev.respuestaPitt = 0;
                                                 mensajeError1 = mensajeError1 + " La respuesta no tiene el formato esperado. " + e.Message;
                                             }
 
@@ -390,7 +394,7 @@ namespace VelvaTro
                         }
                         mifle.Close();
                     }
-                    catch {}
+                    catch (System.IO.FileNotFoundException) {}
 
                     // New entries are written above the old lines, so the newest batch always
                     // appears first in the file.

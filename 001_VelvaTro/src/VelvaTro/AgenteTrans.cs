@@ -135,22 +135,25 @@ namespace VelvaTro
                 }
                 salida = "";
                 datosBD = "";
-                varConexionSql = new SqlConnection(BD.cadenaConexion); ;
-                varConexionSql.Open();
-                pos = "2";
-                // estadoreg 0 means pending. -1 means a failed send that is still retried while
-                // cantIntentos is below the configured maximum.
-                strsql = "select " + cols2 + " from " + tabla + " where estadoreg = 0 or (cantIntentos < " + BD.cantIntentosMax.ToString() + " and estadoreg = -1)";
-                varComandoSql = new SqlCommand(strsql, varConexionSql);
-                varComandoSql.CommandType = CommandType.Text;
-                varReader = varComandoSql.ExecuteReader();
                 DataTable schemaTableManifiesto = new DataTable();
                 DataRow drAux = null;
-                pos = "2.1";
-                // The rows are loaded into memory and the connection is closed before sending, so
-                // no reader stays open during the slow web-service calls.
-                schemaTableManifiesto.Load(varReader);
-                varConexionSql.Close();
+                using (varConexionSql = new SqlConnection(BD.cadenaConexion))
+                {
+                    varConexionSql.Open();
+                    pos = "2";
+                    // estadoreg 0 means pending. -1 means a failed send that is still retried while
+                    // cantIntentos is below the configured maximum.
+                    strsql = "select " + cols2 + " from " + tabla + " where estadoreg = 0 or (cantIntentos < " + BD.cantIntentosMax.ToString() + " and estadoreg = -1)";
+                    varComandoSql = new SqlCommand(strsql, varConexionSql);
+                    varComandoSql.CommandType = CommandType.Text;
+                    varReader = varComandoSql.ExecuteReader();
+                    pos = "2.1";
+                    // The rows are loaded into memory and the connection is closed before sending,
+                    // so no reader stays open during the slow web-service calls; a failed query or
+                    // load closes it too.
+                    schemaTableManifiesto.Load(varReader);
+                    varConexionSql.Close();
+                }
                 pos = "3";
                 mensaEnviar = "Cantidad de " + tabla + " para enviar: " + schemaTableManifiesto.Rows.Count.ToString() + ". ";
                 listaRespuesta.Add(mensaEnviar);

@@ -50,8 +50,9 @@ namespace VelvaTro
 
                   ArrayList respuestas = new ArrayList();
 
-                  // A missing file on the first write of a month is expected, and the empty catch
-                  // lets the log start with no old lines.
+                  // A missing file on the first write of a month is expected, and this catch lets
+                  // the log start with no old lines. Any other read error goes to the outer catch,
+                  // so the old lines are not overwritten.
                   try
                   {
                       StreamReader file = new StreamReader(System.Environment.CurrentDirectory + "\\" + nombreLog);
@@ -67,7 +68,7 @@ namespace VelvaTro
 
                       file.Close();
                   }
-                  catch { }
+                  catch (FileNotFoundException) { }
 
 
                   // This opens in overwrite mode, so every old line must already be held in
@@ -95,14 +96,14 @@ namespace VelvaTro
                   {
                       longitud = respuestas.Count;
 
+                      // The dashed line is written only when old content follows, marking where
+                      // the new block ends.
+                      fileOut.WriteLine("------------------------------------------------------------------------------------------------------------------");
+
                       for (int i = 0; i < respuestas.Count; i++)
                       {
                           fileOut.WriteLine(respuestas[i].ToString());
                       }
-
-                      // The dashed line is written only when old content follows, marking where
-                      // the new block ends.
-                      fileOut.WriteLine("------------------------------------------------------------------------------------------------------------------");
                   }
 
                   fileOut.Flush();

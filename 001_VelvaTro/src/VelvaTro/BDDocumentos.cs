@@ -404,65 +404,67 @@ namespace VelvaTro
             {
                 if (sql != "")
                 {
-                    SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                    conn.Open();
+                    using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                    {
+                        conn.Open();
 
-                    SqlCommand cmd = new SqlCommand(sql, conn);
-                    cmd.CommandType = CommandType.Text;
-                    if (sql.Contains("@tipodoc"))
-                    {
-                        SqlParameter parameter = new SqlParameter("tipodoc", tipoDoc ?? "");
-                        parameter.SqlDbType = System.Data.SqlDbType.VarChar;
-                        cmd.Parameters.Add(parameter);
-                    }
-                    if (sql.Contains("@cia"))
-                    {
-                        SqlParameter parameter = new SqlParameter("cia", idCia ?? "");
-                        parameter.SqlDbType = System.Data.SqlDbType.VarChar;
-                        cmd.Parameters.Add(parameter);
-                    }
-                    SqlDataReader leerDatos = cmd.ExecuteReader();
-
-                    if (leerDatos.Read())
-                    {
-                        try
+                        SqlCommand cmd = new SqlCommand(sql, conn);
+                        cmd.CommandType = CommandType.Text;
+                        if (sql.Contains("@tipodoc"))
                         {
-                            if (campo != "")
-                            {
-                                dato = leerDatos[campo].ToString().Trim();
-                            }
-
-                            if (codigoFormula == "FNIT")
-                            {
-                                string nit = leerDatos["nit"].ToString().Trim();
-                                string dv = leerDatos["dv"].ToString().Trim();
-
-                                nit =  String.Format("{0:N0}", Convert.ToInt64(nit));
-                                dato = nit + "-" + dv;
-                            }
-
-                            if (codigoFormula == "FTEL")
-                            {
-                                string telefono = leerDatos["telefono"].ToString().Trim();
-                                string fax = leerDatos["fax"].ToString().Trim();
-
-                                if (fax != "") dato = " FAX: " + fax;
-                                dato = telefono + dato;
-                            }
-
-                            if (codigoFormula == "FDFEC")
-                            {
-                                if (dato.Length >= 10)
-                                    dato = dato.Substring(0, 10);
-                                else
-                                    dato = ""; 
-                            }
-
+                            SqlParameter parameter = new SqlParameter("tipodoc", tipoDoc ?? "");
+                            parameter.SqlDbType = System.Data.SqlDbType.VarChar;
+                            cmd.Parameters.Add(parameter);
                         }
-                        catch (Exception ex)
+                        if (sql.Contains("@cia"))
                         {
-                            BD.listaSucesos.Add("Error leyendo datos en método leerDatoFormulaBD: " + ex.Message + " Formula: " + codigoFormula +
-                                " Tipo de documento: " + tipoDoc + " Cia: " + idCia);
+                            SqlParameter parameter = new SqlParameter("cia", idCia ?? "");
+                            parameter.SqlDbType = System.Data.SqlDbType.VarChar;
+                            cmd.Parameters.Add(parameter);
+                        }
+                        SqlDataReader leerDatos = cmd.ExecuteReader();
+
+                        if (leerDatos.Read())
+                        {
+                            try
+                            {
+                                if (campo != "")
+                                {
+                                    dato = leerDatos[campo].ToString().Trim();
+                                }
+
+                                if (codigoFormula == "FNIT")
+                                {
+                                    string nit = leerDatos["nit"].ToString().Trim();
+                                    string dv = leerDatos["dv"].ToString().Trim();
+
+                                    nit =  String.Format("{0:N0}", Convert.ToInt64(nit));
+                                    dato = nit + "-" + dv;
+                                }
+
+                                if (codigoFormula == "FTEL")
+                                {
+                                    string telefono = leerDatos["telefono"].ToString().Trim();
+                                    string fax = leerDatos["fax"].ToString().Trim();
+
+                                    if (fax != "") dato = " FAX: " + fax;
+                                    dato = telefono + dato;
+                                }
+
+                                if (codigoFormula == "FDFEC")
+                                {
+                                    if (dato.Length >= 10)
+                                        dato = dato.Substring(0, 10);
+                                    else
+                                        dato = ""; 
+                                }
+
+                            }
+                            catch (Exception ex)
+                            {
+                                BD.listaSucesos.Add("Error leyendo datos en método leerDatoFormulaBD: " + ex.Message + " Formula: " + codigoFormula +
+                                    " Tipo de documento: " + tipoDoc + " Cia: " + idCia);
+                            }
                         }
                     }
                     
@@ -492,17 +494,19 @@ namespace VelvaTro
                 if(documento)
                     valDocumento = 1;
 
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-                SqlCommand cmd = new SqlCommand("select * from rep_tiposdoc where documento = " + valDocumento, conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-                DataSet ds = new DataSet();
-                adapter.Fill(ds);
-                tabla = ds.Tables[0];
-                adapter.Dispose();
-                cmd.Dispose();
-                conn.Close();
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                {
+                    conn.Open();
+                    SqlCommand cmd = new SqlCommand("select * from rep_tiposdoc where documento = " + valDocumento, conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    DataSet ds = new DataSet();
+                    adapter.Fill(ds);
+                    tabla = ds.Tables[0];
+                    adapter.Dispose();
+                    cmd.Dispose();
+                    conn.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -523,17 +527,19 @@ namespace VelvaTro
             DataTable tabla = null;
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-                SqlCommand cmd = new SqlCommand("select idCom codigo, tipoCom nombre from tiposcom where esEgreso = 1 and inactivo = 0", conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-                DataSet ds = new DataSet();
-                adapter.Fill(ds);
-                tabla = ds.Tables[0];
-                adapter.Dispose();
-                cmd.Dispose();
-                conn.Close();
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                {
+                    conn.Open();
+                    SqlCommand cmd = new SqlCommand("select idCom codigo, tipoCom nombre from tiposcom where esEgreso = 1 and inactivo = 0", conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    DataSet ds = new DataSet();
+                    adapter.Fill(ds);
+                    tabla = ds.Tables[0];
+                    adapter.Dispose();
+                    cmd.Dispose();
+                    conn.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -551,17 +557,19 @@ namespace VelvaTro
             DataTable tabla = null;
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-                SqlCommand cmd = new SqlCommand("select top(1) * from rep_tiposdoc_egr", conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-                DataSet ds = new DataSet();
-                adapter.Fill(ds);
-                tabla = ds.Tables[0];
-                adapter.Dispose();
-                cmd.Dispose();
-                conn.Close();
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                {
+                    conn.Open();
+                    SqlCommand cmd = new SqlCommand("select top(1) * from rep_tiposdoc_egr", conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    DataSet ds = new DataSet();
+                    adapter.Fill(ds);
+                    tabla = ds.Tables[0];
+                    adapter.Dispose();
+                    cmd.Dispose();
+                    conn.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -578,17 +586,19 @@ namespace VelvaTro
             DataTable tabla = new DataTable();
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-                SqlCommand cmd = new SqlCommand("select idCia, compania from companias", conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-                DataSet ds = new DataSet();
-                adapter.Fill(ds);
-                tabla = ds.Tables[0];
-                adapter.Dispose();
-                cmd.Dispose();
-                conn.Close();
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                {
+                    conn.Open();
+                    SqlCommand cmd = new SqlCommand("select idCia, compania from companias", conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    DataSet ds = new DataSet();
+                    adapter.Fill(ds);
+                    tabla = ds.Tables[0];
+                    adapter.Dispose();
+                    cmd.Dispose();
+                    conn.Close();
+                }
             }
             catch (Exception ex)
             {

@@ -24,37 +24,39 @@ namespace VelvaTro
             try
             {
                 //Captura los datos que interesan 
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                SqlDataReader dr;
-                conn.Open();
-                posErr = 1;
-                //TRUE=Si FALSE=No
-                sql = "select * from ws_config";
-
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandType = CommandType.Text;
-                dr = cmd.ExecuteReader();
-                posErr = 2;
-                if (dr.Read())
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
                 {
-                    posErr = 3;
-                    BD.cantIntentosMax = (int)dr["cantIntentos"];
-                    posErr = 4;
-                    usuario = dr["usuario"].ToString();
-                    posErr = 5;
-                    password = dr["password"].ToString();
-                    posErr = 6;
-                    BD.tiempoAutoregulado = (Boolean)dr["tiempo_auto"];
-                    posErr = 7;
-                    BD.tiempoEnvio = (Decimal)dr["tiempo_envio"];
-                    posErr = 8;
-                    BD.simulacion = (Boolean)dr["simulacion"];
-                    posErr = 9;
-                    BD.versionCalvidor = dr["version"].ToString();
-                    posErr = 10;
-                    BD.licencia = dr["licencia"].ToString();
-                    posErr = 11;
-                    leerConfig = 1;
+                    SqlDataReader dr;
+                    conn.Open();
+                    posErr = 1;
+                    //TRUE=Si FALSE=No
+                    sql = "select * from ws_config";
+
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    cmd.CommandType = CommandType.Text;
+                    dr = cmd.ExecuteReader();
+                    posErr = 2;
+                    if (dr.Read())
+                    {
+                        posErr = 3;
+                        BD.cantIntentosMax = (int)dr["cantIntentos"];
+                        posErr = 4;
+                        usuario = dr["usuario"].ToString();
+                        posErr = 5;
+                        password = dr["password"].ToString();
+                        posErr = 6;
+                        BD.tiempoAutoregulado = (Boolean)dr["tiempo_auto"];
+                        posErr = 7;
+                        BD.tiempoEnvio = (Decimal)dr["tiempo_envio"];
+                        posErr = 8;
+                        BD.simulacion = (Boolean)dr["simulacion"];
+                        posErr = 9;
+                        BD.versionCalvidor = dr["version"].ToString();
+                        posErr = 10;
+                        BD.licencia = dr["licencia"].ToString();
+                        posErr = 11;
+                        leerConfig = 1;
+                    }
                 }
 
             }
@@ -83,7 +85,7 @@ namespace VelvaTro
 
             try
             {
-                sql = "update ws_config set simulacion = " + psimulacion + ",  usuario = '" + (BDPrev.usuario ?? "").Replace("'", "''") + "',  password = '" + (BDPrev.password ?? "").Replace("'", "''") + "', tiempo_auto = " + piAuto + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio) + ",  fecha = '" + (BDPrev.fechaInicio ?? "").Replace("'", "''") + "'";
+                sql = "update ws_config set simulacion = " + psimulacion + ",  usuario = '" + (BDPrev.usuario ?? "").Replace("'", "''") + "',  password = '" + (BDPrev.password ?? "").Replace("'", "''") + "', tiempo_auto = " + piAuto + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio, System.Globalization.CultureInfo.InvariantCulture) + ",  fecha = '" + (BDPrev.fechaInicio ?? "").Replace("'", "''") + "'";
 
                 if (BD.ejecutarSQL(sql))
                     guardarCond = true;
@@ -96,7 +98,7 @@ namespace VelvaTro
         }
 
         //Actualizar el campo NRA con la respuesta obtenida de Satrack
-        public static bool actualizarRespuesta(string codigo, string respuesta, string compania, int cantIntentos)
+        public static bool actualizarRespuesta(string codigo, string respuesta, string compania, int cantIntentos, string numero)
         {
             bool actualizarRespuesta = false;
 
@@ -112,13 +114,14 @@ namespace VelvaTro
 
                     conn.Open();
 
-                    sql = "update dbmov.dbo.Trn_TraManifiesto set PLA_NRA = @codigo, pla_err = @respuesta, pla_int = " + cantIntentos.ToString() + "  where pla_num = @compania and pla_cia = @compania; ";
+                    sql = "update dbmov.dbo.Trn_TraManifiesto set PLA_NRA = @codigo, pla_err = @respuesta, pla_int = " + cantIntentos.ToString() + "  where pla_num = @numero and pla_cia = @compania; ";
 
                     SqlCommand cmd = new SqlCommand(sql, conn);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@codigo", (object)codigo ?? DBNull.Value);
                     cmd.Parameters.AddWithValue("@respuesta", respuesta);
                     cmd.Parameters.AddWithValue("@compania", (object)compania ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@numero", (object)numero ?? DBNull.Value);
                     int canReg = cmd.ExecuteNonQuery();
 
                     if (canReg > 0)

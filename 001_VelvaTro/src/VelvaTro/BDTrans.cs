@@ -29,30 +29,32 @@ namespace VelvaTro
             {
 
                 //conectarse a la BD lógica y captura los datos que interesan 
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-
-                sql = "select " + select + " from " + tabla + " ";
-
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataReader dr = cmd.ExecuteReader();
-
-                if (dr.Read())
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
                 {
-                    string valor = "";
+                    conn.Open();
 
-                    for (int cont = 0; cont < cant; cont++)
+                    sql = "select " + select + " from " + tabla + " ";
+
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataReader dr = cmd.ExecuteReader();
+
+                    if (dr.Read())
                     {
-                        if (valor.Length > 0)
-                            valor += ",";
+                        string valor = "";
 
-                        string valor2 = dr[cont].ToString();
-                        valor2 = valor2.Replace(",", "");
-                        valor += valor2;
+                        for (int cont = 0; cont < cant; cont++)
+                        {
+                            if (valor.Length > 0)
+                                valor += ",";
+
+                            string valor2 = dr[cont].ToString();
+                            valor2 = valor2.Replace(",", "");
+                            valor += valor2;
+                        }
+
+                        lista.Add(valor);
                     }
-
-                    lista.Add(valor);
                 }
 
             }
@@ -75,30 +77,32 @@ namespace VelvaTro
             {
 
                 //Captura los datos que interesan 
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-
-                //TRUE=Si FALSE=No
-                sql = "select * from ws_config";
-
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataReader dr = cmd.ExecuteReader();
-
-                if (dr.Read())
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
                 {
-                    BD.cantIntentosMax = (int)dr["cantIntentos"];
-                    BD.tiempoAutoregulado = (Boolean)dr["tiempo_auto"];
-                    BD.tiempoEnvio = (Decimal)dr["tiempo_envio"];
-                    BD.simulacion = (Boolean)dr["simulacion"];
-                    BD.versionCalvidor = dr["version"].ToString();
-                    BD.licencia = dr["licencia"].ToString();
-                    BD.aplicacion = dr["aplicacion"].ToString();
-                    usuario = dr["usuario"].ToString().Trim();
-                    password = dr["password"].ToString().Trim();
-                    nit_empresa = dr["nit_empresa"].ToString().Trim();
+                    conn.Open();
 
-                    leerConfig = 1;
+                    //TRUE=Si FALSE=No
+                    sql = "select * from ws_config";
+
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataReader dr = cmd.ExecuteReader();
+
+                    if (dr.Read())
+                    {
+                        BD.cantIntentosMax = (int)dr["cantIntentos"];
+                        BD.tiempoAutoregulado = (Boolean)dr["tiempo_auto"];
+                        BD.tiempoEnvio = (Decimal)dr["tiempo_envio"];
+                        BD.simulacion = (Boolean)dr["simulacion"];
+                        BD.versionCalvidor = dr["version"].ToString();
+                        BD.licencia = dr["licencia"].ToString();
+                        BD.aplicacion = dr["aplicacion"].ToString();
+                        usuario = dr["usuario"].ToString().Trim();
+                        password = dr["password"].ToString().Trim();
+                        nit_empresa = dr["nit_empresa"].ToString().Trim();
+
+                        leerConfig = 1;
+                    }
                 }
 
                 if (BD.simulacion == false)
@@ -151,7 +155,7 @@ namespace VelvaTro
 
             try
             {
-                sql = "update ws_config set simulacion = " + psimulacion + ",  usuario = '" + (usuario ?? "").Replace("'", "''") + "',  password = '" + (password ?? "").Replace("'", "''") + "', tiempo_auto = " + piAuto + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio) + ", cantIntentos = " + Convert.ToString(BD.cantIntentosMax);
+                sql = "update ws_config set simulacion = " + psimulacion + ",  usuario = '" + (usuario ?? "").Replace("'", "''") + "',  password = '" + (password ?? "").Replace("'", "''") + "', tiempo_auto = " + piAuto + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio, System.Globalization.CultureInfo.InvariantCulture) + ", cantIntentos = " + Convert.ToString(BD.cantIntentosMax);
 
                 if (BD.ejecutarSQL(sql))
                     guardarCond = true;
@@ -171,17 +175,19 @@ namespace VelvaTro
             string sql = "";
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-
-                sql = "select count(*) cant from ws_log";
-
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataReader dr = cmd.ExecuteReader();
-                if (dr.Read())
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
                 {
-                    cant = (int)dr["cant"];
+                    conn.Open();
+
+                    sql = "select count(*) cant from ws_log";
+
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataReader dr = cmd.ExecuteReader();
+                    if (dr.Read())
+                    {
+                        cant = (int)dr["cant"];
+                    }
                 }
             }
             catch (Exception ex)
@@ -199,17 +205,19 @@ namespace VelvaTro
             string sql = "";
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
-
-                sql = "select max(id) id from ws_log";
-
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandType = CommandType.Text;
-                SqlDataReader dr = cmd.ExecuteReader();
-                if (dr.Read())
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
                 {
-                    maxID = Convert.ToInt64(dr["id"]);
+                    conn.Open();
+
+                    sql = "select max(id) id from ws_log";
+
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    cmd.CommandType = CommandType.Text;
+                    SqlDataReader dr = cmd.ExecuteReader();
+                    if (dr.Read())
+                    {
+                        maxID = Convert.ToInt64(dr["id"]);
+                    }
                 }
             }
             catch (Exception ex)

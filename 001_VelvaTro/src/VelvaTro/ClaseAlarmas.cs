@@ -305,19 +305,19 @@ namespace VelvaTro
                 }
 
                 // texto_final is still empty at this point, so only the replacements after the
-                // formatting have any effect.
+                // text is joined have any effect.
                 texto_final = texto_final.Replace("00:00:00", "");
                 texto_final = texto_final.Replace("0:00:00", "");
 
-                // The text passes through string.Format, so braces in the header, footer or data
-                // would be read as format items and throw a FormatException.
-                texto_final = string.Format("<p>" + alarma.encab + "</p>" +
-                                                cuerpoMsj + "<p></p><p>" + alarma.pie + "</p>");
+                // The text is joined as is, so braces in the header, footer or data stay text.
+                texto_final = "<p>" + alarma.encab + "</p>" +
+                                                cuerpoMsj + "<p></p><p>" + alarma.pie + "</p>";
 
-                // This strips midnight time parts from date cells. "00:00:00" is replaced first so
-                // that a leftover "0:00:00" from single-digit hour formats is also removed.
-                texto_final = texto_final.Replace("00:00:00", "");
-                texto_final = texto_final.Replace("0:00:00", "");
+                // This strips midnight time parts from date cells. " 00:00:00" is replaced first,
+                // then " 0:00:00" from single-digit hour formats; the space keeps 10:00:00 and
+                // 20:00:00 whole.
+                texto_final = texto_final.Replace(" 00:00:00", "");
+                texto_final = texto_final.Replace(" 0:00:00", "");
 
                 string destinatario = "";
 
@@ -440,11 +440,11 @@ namespace VelvaTro
                     return resp;
                 }
 
-                texto_final = string.Format("<p>" + alarma.encab + "</p>" +
-                                                cuerpoMsj + "<p></p><p>" + alarma.pie + "</p>");
+                texto_final = "<p>" + alarma.encab + "</p>" +
+                                                cuerpoMsj + "<p></p><p>" + alarma.pie + "</p>";
 
-                texto_final = texto_final.Replace("00:00:00", "");
-                texto_final = texto_final.Replace("0:00:00", "");
+                texto_final = texto_final.Replace(" 00:00:00", "");
+                texto_final = texto_final.Replace(" 0:00:00", "");
 
                 destinatario = "";
                 for (int a = 0; a < tabla.Rows.Count; a++)
@@ -597,12 +597,12 @@ namespace VelvaTro
                                 {
                                     nombreProp = tabla.Rows[a][pos_email - 1].ToString();
 
-                                    texto_final = string.Format("<p>" + alarma.encab + "</p><p>Identificación: " + idProp +
+                                    texto_final = "<p>" + alarma.encab + "</p><p>Identificación: " + idProp +
                                                     "  Propietario: " + nombreProp + "</p><p>" + cuerpoMsj + "</p><p>" +
-                                                    alarma.pie + "</p>");
+                                                    alarma.pie + "</p>";
 
-                                    texto_final = texto_final.Replace("00:00:00", "");
-                                    texto_final = texto_final.Replace("0:00:00", "");
+                                    texto_final = texto_final.Replace(" 00:00:00", "");
+                                    texto_final = texto_final.Replace(" 0:00:00", "");
 
                                     email correo = new email("", "", "", "", "", "", 0, false, false, "", "", "");
 
@@ -748,8 +748,8 @@ namespace VelvaTro
                     {
                         repetido = true;                        
 
-                        // An owner with nothing due is skipped; the owners in later log rows
-                        // of this alarm are still processed.
+                        // An owner with nothing due, or with an empty body, is skipped; the
+                        // owners in later log rows of this alarm are still processed.
                         if (!llenarTablasSegunFechas(tabla2, fechaEnvio, alarma.columna_fecha, pos_email - 2, idProp, true))
                         {
                             msjError = "No hay vencimientos de propietarios para enviar.";
@@ -762,15 +762,15 @@ namespace VelvaTro
                         if (cuerpoMsj.Trim() == "")
                         {
                             msjError = "No hay cuerpo del mensaje para enviar.";
-                            return resp;
+                            continue;
                         }
 
-                        texto_final = string.Format("<p>" + alarma.encab + "</p><p>Identificación: " + idProp +
+                        texto_final = "<p>" + alarma.encab + "</p><p>Identificación: " + idProp +
                                             "  Propietario: " + nombreProp + "</p><p>" + cuerpoMsj + "</p><p>" +
-                                            alarma.pie + "</p>");
+                                            alarma.pie + "</p>";
 
-                        texto_final = texto_final.Replace("00:00:00", "");
-                        texto_final = texto_final.Replace("0:00:00", "");
+                        texto_final = texto_final.Replace(" 00:00:00", "");
+                        texto_final = texto_final.Replace(" 0:00:00", "");
 
                         email correo = new email("", "", "", "", "", "", 0, false, false, "", "", "");
 
@@ -1211,6 +1211,9 @@ namespace VelvaTro
                     msjError = "Error enviando correo a destinatario: " + correo.destinatario + ". Error: " + ex.Message + " Tipo: " + ex.InnerException;
 
                 }
+                // The send is the message's last use; both release their connection and streams.
+                smtp.Dispose();
+                mensaje.Dispose();
                 // Callers read the last entry of listaSucesos as the send result, so this Add must
                 // remain the final log entry of a send. When the message is null, nothing is
                 // added, and the caller picks up whatever entry came before.
@@ -1254,7 +1257,7 @@ namespace VelvaTro
 
                         myreader.Close();
                     }
-                    catch
+                    catch (FileNotFoundException)
                     {
                     }
 

@@ -19,6 +19,8 @@ namespace VelvaTro
                     Email = direcciones[i].Trim();
                     string Expresion = null;
                     Expresion = "\\w+([-+.']\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
+                    // Every address of the list must be valid: one that is not ends the check.
+                    esCorrecta = false;
                     if (System.Text.RegularExpressions.Regex.IsMatch(Email, Expresion))
                     {
                         // IsMatch alone accepts a match anywhere in the text. Requiring nothing
@@ -29,6 +31,8 @@ namespace VelvaTro
                         }
 
                     }
+                    if (!esCorrecta)
+                        break;
                 }
             }
             catch (Exception me)

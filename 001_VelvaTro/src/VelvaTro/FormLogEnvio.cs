@@ -416,17 +416,16 @@ namespace VelvaTro
             int contEnviados = 0;
             int totalEnviar = 0;
             // Counters and lookup results are reset per row inside the loop; contEnviados and
-            // totalEnviar feed the final summary, which treats equal counts as full success, so 0
-            // of 0 also reports "all sent".
+            // totalEnviar feed the final summary, which treats equal counts as full success. With
+            // nothing to resend there is no summary, only the warning.
             string resultado = "";
 
+            // One FormDocumentos instance does every resend in this click and is disposed after
+            // the loop, or in the catch when an exception ends the loop.
+            FormDocumentos f = new FormDocumentos();
 
             try
             {
-                // One FormDocumentos instance does every resend in this click and is disposed
-                // after the loop. An exception inside the loop skips that Dispose and jumps to the
-                // catch.
-                FormDocumentos f = new FormDocumentos();
                 
                 //leer cabecera de la base datos
                 if(cargueInicial == false)
@@ -632,14 +631,18 @@ namespace VelvaTro
                 // short, and is replaced when every counted mail was sent.
                 f.Dispose();
                 //fin-------------------------
-                resultado = "Algunos mensajes no se enviaron. Se enviaron correctamente " + contEnviados.ToString() + " mensajes de los " + totalEnviar.ToString() + " mensajes para enviar. ";
-                if (contEnviados < totalEnviar)
-                    resultado += "Consulta el log para conocer los errores ocurridos.";
-                if (contEnviados == totalEnviar)
-                    resultado = "Se enviaron todos los correos correctamente. Cantidad de enviados: " + contEnviados.ToString();
+                if (totalEnviar > 0)
+                {
+                    resultado = "Algunos mensajes no se enviaron. Se enviaron correctamente " + contEnviados.ToString() + " mensajes de los " + totalEnviar.ToString() + " mensajes para enviar. ";
+                    if (contEnviados < totalEnviar)
+                        resultado += "Consulta el log para conocer los errores ocurridos.";
+                    if (contEnviados == totalEnviar)
+                        resultado = "Se enviaron todos los correos correctamente. Cantidad de enviados: " + contEnviados.ToString();
+                }
             }
             catch (Exception me)
             {
+                f.Dispose();
                 resultado = "Error reenviando. " + me.Message;
                 BD.listaSucesos.Add(resultado);
             }
@@ -652,7 +655,8 @@ namespace VelvaTro
             buttonReenviar.Text = "Reenviar fallidos";
             buttonReenviar.Enabled = true;
             buttonCerrar.Focus();
-            System.Windows.Forms.MessageBox.Show(resultado, "Resultado del envío", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            if (resultado != "")
+                System.Windows.Forms.MessageBox.Show(resultado, "Resultado del envío", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 
 
             

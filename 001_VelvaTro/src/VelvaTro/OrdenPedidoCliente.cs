@@ -1034,7 +1034,7 @@ namespace VelvaTro
                      new ParameterDirection[] { ParameterDirection.Input },
                      new object[] { codigoMotivoRechazo },
                      1);
-                retorno = BD.accesoDatos.ConsultaScalar().ToString();
+                retorno = Convert.ToString(BD.accesoDatos.ConsultaScalar());
 
                 return retorno;
             }

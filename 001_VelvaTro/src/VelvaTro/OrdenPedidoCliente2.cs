@@ -1045,7 +1045,7 @@ namespace VelvaTro
                 object[] valorParametro = { codigoMotivoRechazo };
                 BD.accesoDatos.LLenarParametrosComando(parametro, tipoParametro, direccionParametro, valorParametro, 1);
 
-                resultado = BD.accesoDatos.ConsultaScalar().ToString();
+                resultado = Convert.ToString(BD.accesoDatos.ConsultaScalar());
 
                 return resultado;
             }
@@ -1182,40 +1182,42 @@ namespace VelvaTro
 
             try
             {
-                SqlConnection conn = new SqlConnection(BD.cadenaConexion);
-                conn.Open();
+                using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
+                {
+                    conn.Open();
 
-                //Llenar fecha de multipedido
-                sql = "update PedidoMultiple set estado = @estado,"
-                + "   cantIntentos = @cantIntentos,"
-                + "  aceptado = @aceptado,"
-                + "  despachado = @despachado,"
-                + "  anulado = @anulado,"
-                + "  rechazado = @rechazado,"
-                + "  proceso = @proceso,"
-                + "  detalle = @detalle,"
-                + "  fecha = @fecha"
-                + "  where id = @id";
+                    //Llenar fecha de multipedido
+                    sql = "update PedidoMultiple set estado = @estado,"
+                    + "   cantIntentos = @cantIntentos,"
+                    + "  aceptado = @aceptado,"
+                    + "  despachado = @despachado,"
+                    + "  anulado = @anulado,"
+                    + "  rechazado = @rechazado,"
+                    + "  proceso = @proceso,"
+                    + "  detalle = @detalle,"
+                    + "  fecha = @fecha"
+                    + "  where id = @id";
 
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                // Null estado, detalle and fecha are sent as empty strings. AddWithValue with a
-                // null value leaves the parameter unsupplied and the command fails.
-                cmd.Parameters.AddWithValue("@estado", (object)estado ?? "");
-                cmd.Parameters.AddWithValue("@cantIntentos", cantIntentos);
-                cmd.Parameters.AddWithValue("@aceptado", aceptado);
-                cmd.Parameters.AddWithValue("@despachado", despachado);
-                cmd.Parameters.AddWithValue("@anulado", anulado);
-                cmd.Parameters.AddWithValue("@rechazado", rechazado);
-                cmd.Parameters.AddWithValue("@proceso", proceso);
-                cmd.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
-                // fecha is bound as a string, so converting it to the column's type is left to SQL
-                // Server.
-                cmd.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
-                cmd.Parameters.AddWithValue("@id", id);
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    // Null estado, detalle and fecha are sent as empty strings. AddWithValue with a
+                    // null value leaves the parameter unsupplied and the command fails.
+                    cmd.Parameters.AddWithValue("@estado", (object)estado ?? "");
+                    cmd.Parameters.AddWithValue("@cantIntentos", cantIntentos);
+                    cmd.Parameters.AddWithValue("@aceptado", aceptado);
+                    cmd.Parameters.AddWithValue("@despachado", despachado);
+                    cmd.Parameters.AddWithValue("@anulado", anulado);
+                    cmd.Parameters.AddWithValue("@rechazado", rechazado);
+                    cmd.Parameters.AddWithValue("@proceso", proceso);
+                    cmd.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
+                    // fecha is bound as a string, so converting it to the column's type is left to SQL
+                    // Server.
+                    cmd.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
+                    cmd.Parameters.AddWithValue("@id", id);
 
-                cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
 
-                retorno = 1;
+                    retorno = 1;
+                }
             }
             catch (System.Exception ex)
             {

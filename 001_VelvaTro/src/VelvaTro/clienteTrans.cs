@@ -68,9 +68,11 @@ namespace VelvaTro
         {
                 // The three product lists are not created here and stay null until they are
                 // assigned through their properties. Timeout is in milliseconds, so a TiempoEspera
-                // of 30000 allows 30 seconds per AtenderMensajeBPM call.
+                // of 30000 allows 30 seconds per AtenderMensajeBPM call and per OP method call.
                 serviceTransWS = new ServicioWebMinTrans.IBPMServicesservice();
                 serviceTransWS.Timeout = TiempoEspera;
+                ordenPedidoService = new ServicioWebOrdenPedido.wsService();
+                ordenPedidoService.Timeout = TiempoEspera;
         }
 
         //metodo de validacion del certificado WS
@@ -712,9 +714,8 @@ namespace VelvaTro
             {
                 BD.accesoDatos.PrepararComando(CommandType.Text, "select descripcion from MotivoRechazo where codigo = @codigo");
                 BD.accesoDatos.LLenarParametrosComando(new string[] { "codigo" }, new SqlDbType[] { SqlDbType.Int }, new ParameterDirection[] { ParameterDirection.Input }, new object[] { codigoMotivoRechazo }, 1);
-                // A code with no row in MotivoRechazo raises an exception if ConsultaScalar
-                // returns null.
-                stRetorno =  BD.accesoDatos.ConsultaScalar().ToString();
+                // A code with no row in MotivoRechazo gives a null scalar, returned as "".
+                stRetorno =  Convert.ToString(BD.accesoDatos.ConsultaScalar());
 
                 return stRetorno;
             } catch(Exception ex)
@@ -815,34 +816,36 @@ namespace VelvaTro
             string stSQL = "";
             try
             {
-                SqlConnection conexion = new SqlConnection(BD.cadenaConexion);
-                conexion.Open();
-                // The counters are written into the SQL as integers, while the text values go as
-                // parameters. Example: cantIntentos 3 and aceptado 1 give "cantIntentos =3,
-                // aceptado = 1". Only the row whose id matches is changed.
-                stSQL = "update PedidoMultiple set estado = @estado, " +
-                    "  cantIntentos =" + cantIntentos + ", " +
-                    " aceptado = " + aceptado + ", " +
-                    " despachado = " + despachado + ", " +
-                    " anulado = " + anulado + ", " +
-                    " rechazado = " + rechazado + ", " +
-                    " proceso = " + proceso + ", " +
-                    " detalle = @detalle, " +
-                    " fecha = @fecha " +
-                    " where id = " + Convert.ToString(id);
-                SqlCommand comando = new SqlCommand(stSQL, conexion);
-                // AddWithValue with a null value leaves the parameter without a value and the
-                // command fails, so null text is sent as an empty string. fecha travels as text,
-                // and any date conversion is done by SQL Server.
-                comando.Parameters.AddWithValue("@estado", (object)estado ?? "");
-                comando.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
-                comando.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
-                comando.ExecuteNonQuery();
+                using (SqlConnection conexion = new SqlConnection(BD.cadenaConexion))
+                {
+                    conexion.Open();
+                    // The counters are written into the SQL as integers, while the text values go as
+                    // parameters. Example: cantIntentos 3 and aceptado 1 give "cantIntentos =3,
+                    // aceptado = 1". Only the row whose id matches is changed.
+                    stSQL = "update PedidoMultiple set estado = @estado, " +
+                        "  cantIntentos =" + cantIntentos + ", " +
+                        " aceptado = " + aceptado + ", " +
+                        " despachado = " + despachado + ", " +
+                        " anulado = " + anulado + ", " +
+                        " rechazado = " + rechazado + ", " +
+                        " proceso = " + proceso + ", " +
+                        " detalle = @detalle, " +
+                        " fecha = @fecha " +
+                        " where id = " + Convert.ToString(id);
+                    SqlCommand comando = new SqlCommand(stSQL, conexion);
+                    // AddWithValue with a null value leaves the parameter without a value and the
+                    // command fails, so null text is sent as an empty string. fecha travels as text,
+                    // and any date conversion is done by SQL Server.
+                    comando.Parameters.AddWithValue("@estado", (object)estado ?? "");
+                    comando.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
+                    comando.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
+                    comando.ExecuteNonQuery();
 
-                // Returns 1 once ExecuteNonQuery completes, even when no row has that id. Every
-                // failure is logged to BD.listaSucesos and Errores.GuardarError together with the
-                // SQL text and yields 0, never an exception.
-                blnOK = 1;
+                    // Returns 1 once ExecuteNonQuery completes, even when no row has that id. Every
+                    // failure is logged to BD.listaSucesos and Errores.GuardarError together with the
+                    // SQL text and yields 0, never an exception.
+                    blnOK = 1;
+                }
             }
             catch (Exception ex)
             {

@@ -35,6 +35,9 @@ namespace VelvaTro
             //Consumir servicio para enviar XML
             serviceTransWS = new VelvaTro.ServicioWebMinTrans.IBPMServicesservice();
             serviceTransWS.Timeout = TiempoEspera;
+            //Servicio de ordenes de pedido que usan los metodos OP
+            ordenPedidoService = new VelvaTro.ServicioWebOrdenPedido.wsService();
+            ordenPedidoService.Timeout = TiempoEspera;
         }
 
         public VelvaTro.ServicioWebOrdenPedido.wsService OPService
@@ -994,8 +997,8 @@ namespace VelvaTro
                     new object[]{
                             codigoMotivoRechazo }, 1);
 
-                // A missing reason code yields a null scalar, and ToString on it throws.
-                valor = BD.accesoDatos.ConsultaScalar().ToString();
+                // A missing reason code yields a null scalar, returned as "".
+                valor = Convert.ToString(BD.accesoDatos.ConsultaScalar());
 
                 return valor;
             }
@@ -1161,28 +1164,30 @@ namespace VelvaTro
             string query = "";
             try
             {
-                SqlConnection conexion = new SqlConnection(BD.cadenaConexion);
-                conexion.Open();
-                // The integer counters and the long id are appended straight into the SQL text
-                // because they can only render as digits. The free-text values estado, detalle and
-                // fecha go through parameters instead.
-                query = "update PedidoMultiple set estado = @estado,   cantIntentos =" + cantIntentos.ToString();
-                query += ",  aceptado = " + aceptado.ToString();
-                query += ",  despachado = " + despachado.ToString();
-                query += ",  anulado = " + anulado.ToString();
-                query += ",  rechazado = " + rechazado.ToString();
-                query += ",  proceso = " + proceso.ToString();
-                query += ",  detalle = @detalle";
-                query += ",  fecha = @fecha";
-                query += "  where id = "+Convert.ToString(id);
-                SqlCommand comando = new SqlCommand(query, conexion);
-                // A null string is sent as an empty string. AddWithValue with a null value would
-                // leave the parameter without a value and the command would fail.
-                comando.Parameters.AddWithValue("@estado", estado ?? "");
-                comando.Parameters.AddWithValue("@detalle", detalle ?? "");
-                comando.Parameters.AddWithValue("@fecha", fecha ?? "");
-                comando.ExecuteNonQuery();
-                resultado = 1;
+                using (SqlConnection conexion = new SqlConnection(BD.cadenaConexion))
+                {
+                    conexion.Open();
+                    // The integer counters and the long id are appended straight into the SQL text
+                    // because they can only render as digits. The free-text values estado, detalle and
+                    // fecha go through parameters instead.
+                    query = "update PedidoMultiple set estado = @estado,   cantIntentos =" + cantIntentos.ToString();
+                    query += ",  aceptado = " + aceptado.ToString();
+                    query += ",  despachado = " + despachado.ToString();
+                    query += ",  anulado = " + anulado.ToString();
+                    query += ",  rechazado = " + rechazado.ToString();
+                    query += ",  proceso = " + proceso.ToString();
+                    query += ",  detalle = @detalle";
+                    query += ",  fecha = @fecha";
+                    query += "  where id = "+Convert.ToString(id);
+                    SqlCommand comando = new SqlCommand(query, conexion);
+                    // A null string is sent as an empty string. AddWithValue with a null value would
+                    // leave the parameter without a value and the command would fail.
+                    comando.Parameters.AddWithValue("@estado", estado ?? "");
+                    comando.Parameters.AddWithValue("@detalle", detalle ?? "");
+                    comando.Parameters.AddWithValue("@fecha", fecha ?? "");
+                    comando.ExecuteNonQuery();
+                    resultado = 1;
+                }
             }
             catch (Exception ex) 
             {

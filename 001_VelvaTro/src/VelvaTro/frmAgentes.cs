@@ -52,7 +52,7 @@ namespace VelvaTro
             #region Inicializar contraseña
             if (BD.passwordUsuario == "")
             {
-                BD.passwordUsuario = "calvidor";
+                BD.passwordUsuario = Properties.Settings.Default.passwordInicial;
                 BD.modificarConfigXML();
             }
             #endregion
@@ -363,8 +363,9 @@ namespace VelvaTro
                 if (BD.mensajeRespuesta != "") mostrarNotificacion("", BD.mensajeRespuesta, "");
                 BD.mensajeRespuesta = "";
             }
-            catch
+            catch (Exception ex)
             {
+                BD.listaSucesos.Add("Error en envío de " + BD.aplicacion.ToLower() + ". Detalle del error: " + ex.Message);
             }
         }
 
@@ -642,7 +643,8 @@ namespace VelvaTro
                 MessageBox.Show("Cerró la sesión correctamente.", "Sesión cerrada", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
-            timer1.Enabled = true;
+            // A menu reopened after login keeps the timer paused until its Closed handler.
+            timer1.Enabled = !contextMenuStripEmail.Visible;
         }
 
         private void cambiarContraseñaToolStripMenuItem_Click(object sender, EventArgs e)

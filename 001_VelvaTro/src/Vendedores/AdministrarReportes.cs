@@ -126,7 +126,8 @@ namespace Vendedores
             listaParametros = new List<Parametro>();
 
             // The two lists pair by position: the j-th generic name maps to the j-th report
-            // parameter name. A count mismatch is only logged, and processing continues.
+            // parameter name. A count mismatch is only logged, and processing continues with the
+            // positions both lists have.
             string[] parametrosNombres = parametros.Split(',');
             string[] parametrosGenericos = parametrosGen.Split(',');
 
@@ -141,7 +142,7 @@ namespace Vendedores
             {
                 for (int j = 0; j < parametrosGenericos.Length; j++)
                 {
-                    if (parametrosGenericos[j].ToUpper() == parametrosInterfaz[i].NombreGen.ToUpper().Trim())
+                    if (j < parametrosNombres.Length && parametrosGenericos[j].ToUpper() == parametrosInterfaz[i].NombreGen.ToUpper().Trim())
                     {
                         Parametro parametro = new Parametro("", "", "");
                         parametro.NombreGen = parametrosInterfaz[i].NombreGen;
@@ -222,14 +223,14 @@ namespace Vendedores
         public static string generarConsultaParametros(string NombreSP, List<Parametro> AdicionalParams)
         {
             // Joins one equality per parameter with "and". NombreSP "sp" with (a,1) and (b,2)
-            // gives "{ sp.a}='1' and { sp.b}='2'". An empty list gives "", which sets no record
-            // filter.
+            // gives "{ sp.a}='1' and { sp.b}='2'". Single quotes in the value are doubled. An
+            // empty list gives "", which sets no record filter.
             string consulta = "";
             foreach (Parametro subparam in AdicionalParams)
             {
                 if (consulta != "") consulta += " and ";
                 consulta += "{ " + NombreSP + "." + subparam.Nombre + "}='" +
-                    subparam.Valor + "'";
+                    (subparam.Valor ?? "").Replace("'", "''") + "'";
             }
 
             return consulta;  
@@ -254,7 +255,7 @@ namespace Vendedores
                 // formula field is set.
                 reporte.DataDefinition.RecordSelectionFormula = generarConsultaParametros(NombreSP, AdicionalParams);
 
-		        for (int i = 0; i < formulas.Count-1; i++)
+		        for (int i = 0; i < formulas.Count; i++)
 		        {
                     // Formula fields are looked up by upper-cased name. The value is wrapped in
                     // single quotes so the report reads it as a string literal.

@@ -91,8 +91,8 @@ namespace Vendedores
 
                     //Actualizar contadores  
                     BD.listaSucesos.Add("Cantidad de pedidos multiples: " + Convert.ToString(ordenPedidoClienteParaDespachar.Tables[0].Rows.Count));
-                    // Accumulates across runs. Finished orders are subtracted again after their
-                    // update succeeds.
+                    // Added to the count that frmAgentes.enviar zeroes before each pass. Finished
+                    // orders are subtracted again after their update succeeds.
                     BD.cantPedidosEnviar = BD.cantPedidosEnviar + ordenPedidoClienteParaDespachar.Tables[0].Rows.Count;
 
                     //Recojer fecha para envio a SICOM del Despacho

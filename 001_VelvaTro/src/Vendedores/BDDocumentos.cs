@@ -25,33 +25,35 @@ namespace Vendedores
             int resul = 0;
             try
             {
-                SqlConnection con = new SqlConnection(BD.cadenaConexion);
-                con.Open();
-                SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc where codigo = @codigo", con);
-                sqlCom.CommandType = CommandType.Text;
-                // A null codigo is sent as an empty string, which adds no null value to the
-                // parameter collection.
-                sqlCom.Parameters.AddWithValue("@codigo", codigo ?? string.Empty);
-                SqlDataReader resultado = sqlCom.ExecuteReader();
-                // Only the first matching row is read; further rows with the same codigo are
-                // ignored.
-                if (resultado.Read())
+                using (SqlConnection con = new SqlConnection(BD.cadenaConexion))
                 {
-                    rep_TiposDoc.codigo = resultado["codigo"].ToString();
-                    rep_TiposDoc.cuerpoCorreo = resultado["cuerpoCorreo"].ToString();
-                    // Boolean.Parse accepts only "True" or "False" text, so a null column
-                    // (ToString gives "") throws and is handled by the catch, leaving the fields
-                    // assigned before it already overwritten.
-                    rep_TiposDoc.documento = Boolean.Parse(resultado["documento"].ToString());
-                    rep_TiposDoc.formulas = resultado["formulas"].ToString();
-                    rep_TiposDoc.nombre = resultado["nombre"].ToString();
-                    rep_TiposDoc.parametros = resultado["parametros"].ToString();
-                    rep_TiposDoc.sp_formato = resultado["sp_formato"].ToString();
-                    rep_TiposDoc.asuntoCorreo = resultado["asuntoCorreo"].ToString();
-                    rep_TiposDoc.selectCliente = resultado["selectCliente"].ToString();
-                    // Set only after every field is copied, so 1 means all nine values come from
-                    // the same row.
-                    resul = 1;
+                    con.Open();
+                    SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc where codigo = @codigo", con);
+                    sqlCom.CommandType = CommandType.Text;
+                    // A null codigo is sent as an empty string, which adds no null value to the
+                    // parameter collection.
+                    sqlCom.Parameters.AddWithValue("@codigo", codigo ?? string.Empty);
+                    SqlDataReader resultado = sqlCom.ExecuteReader();
+                    // Only the first matching row is read; further rows with the same codigo are
+                    // ignored.
+                    if (resultado.Read())
+                    {
+                        rep_TiposDoc.codigo = resultado["codigo"].ToString();
+                        rep_TiposDoc.cuerpoCorreo = resultado["cuerpoCorreo"].ToString();
+                        // Boolean.Parse accepts only "True" or "False" text, so a null column
+                        // (ToString gives "") throws and is handled by the catch, leaving the fields
+                        // assigned before it already overwritten.
+                        rep_TiposDoc.documento = Boolean.Parse(resultado["documento"].ToString());
+                        rep_TiposDoc.formulas = resultado["formulas"].ToString();
+                        rep_TiposDoc.nombre = resultado["nombre"].ToString();
+                        rep_TiposDoc.parametros = resultado["parametros"].ToString();
+                        rep_TiposDoc.sp_formato = resultado["sp_formato"].ToString();
+                        rep_TiposDoc.asuntoCorreo = resultado["asuntoCorreo"].ToString();
+                        rep_TiposDoc.selectCliente = resultado["selectCliente"].ToString();
+                        // Set only after every field is copied, so 1 means all nine values come from
+                        // the same row.
+                        resul = 1;
+                    }
                 }
 
             }
@@ -73,18 +75,20 @@ namespace Vendedores
             DataTable lista = new DataTable();
             try
             {
-                SqlConnection con = new SqlConnection(BD.cadenaConexion);
-                con.Open();
-                SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc", con);
-                sqlCom.CommandType = CommandType.Text;
-                SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
-                DataSet ds = new DataSet();
-                adaptador.Fill(ds);
-                // Fill with a plain select produces a single table, so index 0 is the result.
-                lista = ds.Tables[0];
-                adaptador.Dispose();
-                sqlCom.Dispose();
-                con.Close();
+                using (SqlConnection con = new SqlConnection(BD.cadenaConexion))
+                {
+                    con.Open();
+                    SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc", con);
+                    sqlCom.CommandType = CommandType.Text;
+                    SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
+                    DataSet ds = new DataSet();
+                    adaptador.Fill(ds);
+                    // Fill with a plain select produces a single table, so index 0 is the result.
+                    lista = ds.Tables[0];
+                    adaptador.Dispose();
+                    sqlCom.Dispose();
+                    con.Close();
+                }
             }
             catch (Exception e)
             {
@@ -104,17 +108,19 @@ namespace Vendedores
             DataTable lista = new DataTable();
             try
             {
-                SqlConnection con = new SqlConnection(BD.cadenaConexion);
-                con.Open();
-                SqlCommand sqlCom = new SqlCommand("select idCia, compania from companias", con);
-                sqlCom.CommandType = CommandType.Text;
-                SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
-                DataSet ds = new DataSet();
-                adaptador.Fill(ds);
-                lista = ds.Tables[0];
-                adaptador.Dispose();
-                sqlCom.Dispose();
-                con.Close();
+                using (SqlConnection con = new SqlConnection(BD.cadenaConexion))
+                {
+                    con.Open();
+                    SqlCommand sqlCom = new SqlCommand("select idCia, compania from companias", con);
+                    sqlCom.CommandType = CommandType.Text;
+                    SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
+                    DataSet ds = new DataSet();
+                    adaptador.Fill(ds);
+                    lista = ds.Tables[0];
+                    adaptador.Dispose();
+                    sqlCom.Dispose();
+                    con.Close();
+                }
             }
             catch (Exception e)
             {
@@ -134,17 +140,19 @@ namespace Vendedores
             DataTable lista = new DataTable();
             try
             {
-                SqlConnection con = new SqlConnection(BD.cadenaConexion);
-                con.Open();
-                SqlCommand sqlCom = new SqlCommand(select, con);
-                sqlCom.CommandType = CommandType.Text;
-                SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
-                DataSet ds = new DataSet();
-                adaptador.Fill(ds);
-                lista = ds.Tables[0];
-                adaptador.Dispose();
-                sqlCom.Dispose();
-                con.Close();
+                using (SqlConnection con = new SqlConnection(BD.cadenaConexion))
+                {
+                    con.Open();
+                    SqlCommand sqlCom = new SqlCommand(select, con);
+                    sqlCom.CommandType = CommandType.Text;
+                    SqlDataAdapter adaptador = new SqlDataAdapter(sqlCom);
+                    DataSet ds = new DataSet();
+                    adaptador.Fill(ds);
+                    lista = ds.Tables[0];
+                    adaptador.Dispose();
+                    sqlCom.Dispose();
+                    con.Close();
+                }
             }
             catch (Exception e)
             {
@@ -163,24 +171,26 @@ namespace Vendedores
             int resul = 0;
             try
             {
-                SqlConnection con = new SqlConnection(BD.cadenaConexion);
-                con.Open();
-                SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc", con);
-                sqlCom.CommandType = CommandType.Text;
-                SqlDataReader resultado = sqlCom.ExecuteReader();
-                // Only one row is read, so this does not list the table.
-                if (resultado.Read())
+                using (SqlConnection con = new SqlConnection(BD.cadenaConexion))
                 {
-                    rep_TiposDoc.codigo = resultado["codigo"].ToString();
-                    rep_TiposDoc.cuerpoCorreo = resultado["cuerpoCorreo"].ToString();
-                    rep_TiposDoc.documento = Boolean.Parse(resultado["documento"].ToString());
-                    rep_TiposDoc.formulas = resultado["formulas"].ToString();
-                    rep_TiposDoc.nombre = resultado["nombre"].ToString();
-                    rep_TiposDoc.parametros = resultado["parametros"].ToString();
-                    rep_TiposDoc.sp_formato = resultado["sp_formato"].ToString();
-                    rep_TiposDoc.asuntoCorreo = resultado["asuntoCorreo"].ToString();
-                    rep_TiposDoc.selectCliente = resultado["selectCliente"].ToString();
-                    resul = 1;
+                    con.Open();
+                    SqlCommand sqlCom = new SqlCommand("select * from rep_tiposdoc", con);
+                    sqlCom.CommandType = CommandType.Text;
+                    SqlDataReader resultado = sqlCom.ExecuteReader();
+                    // Only one row is read, so this does not list the table.
+                    if (resultado.Read())
+                    {
+                        rep_TiposDoc.codigo = resultado["codigo"].ToString();
+                        rep_TiposDoc.cuerpoCorreo = resultado["cuerpoCorreo"].ToString();
+                        rep_TiposDoc.documento = Boolean.Parse(resultado["documento"].ToString());
+                        rep_TiposDoc.formulas = resultado["formulas"].ToString();
+                        rep_TiposDoc.nombre = resultado["nombre"].ToString();
+                        rep_TiposDoc.parametros = resultado["parametros"].ToString();
+                        rep_TiposDoc.sp_formato = resultado["sp_formato"].ToString();
+                        rep_TiposDoc.asuntoCorreo = resultado["asuntoCorreo"].ToString();
+                        rep_TiposDoc.selectCliente = resultado["selectCliente"].ToString();
+                        resul = 1;
+                    }
                 }
 
             }

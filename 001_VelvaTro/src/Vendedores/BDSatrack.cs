@@ -36,48 +36,50 @@ namespace Vendedores
             int pos = 0;
             try
             {
-                SqlConnection cnn = new SqlConnection(BD.cadenaConexion);
-                cnn.Open();
-                pos++;
-
-                cons = "select * from ws_config";
-                SqlCommand cmd1 = new SqlCommand(cons, cnn);
-                cmd1.CommandType = CommandType.Text;
-                SqlDataReader resultadoTabla = cmd1.ExecuteReader();
-                pos++;
-
-                // Only the first row is used.
-                if (resultadoTabla.Read())
+                using (SqlConnection cnn = new SqlConnection(BD.cadenaConexion))
                 {
+                    cnn.Open();
                     pos++;
-                    // These are direct casts, so a NULL or a column of another SQL type throws and
-                    // is logged with pos.
-                    BD.cantIntentosMax = (int)resultadoTabla["cantIntentos"];
 
+                    cons = "select * from ws_config";
+                    SqlCommand cmd1 = new SqlCommand(cons, cnn);
+                    cmd1.CommandType = CommandType.Text;
+                    SqlDataReader resultadoTabla = cmd1.ExecuteReader();
                     pos++;
-                    BDSatrack.usuario = resultadoTabla["usuario"].ToString();
 
-                    pos++;
-                    BDSatrack.password = resultadoTabla["password"].ToString();
+                    // Only the first row is used.
+                    if (resultadoTabla.Read())
+                    {
+                        pos++;
+                        // These are direct casts, so a NULL or a column of another SQL type throws and
+                        // is logged with pos.
+                        BD.cantIntentosMax = (int)resultadoTabla["cantIntentos"];
 
-                    pos++;
-                    BD.tiempoAutoregulado = (bool)resultadoTabla["tiempo_auto"];
+                        pos++;
+                        BDSatrack.usuario = resultadoTabla["usuario"].ToString();
 
-                    pos++;
-                    BD.tiempoEnvio = (decimal)resultadoTabla["tiempo_envio"];
+                        pos++;
+                        BDSatrack.password = resultadoTabla["password"].ToString();
 
-                    pos++;
-                    BD.simulacion = (bool)resultadoTabla["simulacion"];
+                        pos++;
+                        BD.tiempoAutoregulado = (bool)resultadoTabla["tiempo_auto"];
 
-                    pos++;
-                    BD.versionCalvidor = resultadoTabla["version"].ToString();
+                        pos++;
+                        BD.tiempoEnvio = (decimal)resultadoTabla["tiempo_envio"];
 
-                    pos++;
-                    BD.licencia = resultadoTabla["licencia"].ToString();
+                        pos++;
+                        BD.simulacion = (bool)resultadoTabla["simulacion"];
 
-                    pos++;
+                        pos++;
+                        BD.versionCalvidor = resultadoTabla["version"].ToString();
+
+                        pos++;
+                        BD.licencia = resultadoTabla["licencia"].ToString();
+
+                        pos++;
                     
-                    resp = 1;
+                        resp = 1;
+                    }
                 }
                 
             }
@@ -117,7 +119,7 @@ namespace Vendedores
                                                 + ",  usuario = '" + (BDPrev.usuario ?? "").Replace("'", "''")
                                                 + "',  password = '" + (BDPrev.password ?? "").Replace("'", "''")
                                                 + "', tiempo_auto = " + tiempoAutoSi
-                                                + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio)
+                                                + ",  tiempo_envio = " + Convert.ToString(BD.tiempoEnvio, System.Globalization.CultureInfo.InvariantCulture)
                                                 + ",  fecha = '" + (BDPrev.fechaInicio ?? "").Replace("'", "''") + "'";
 
 

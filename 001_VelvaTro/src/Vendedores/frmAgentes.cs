@@ -30,7 +30,7 @@ namespace Vendedores {
 
             BD.leerConfigXML();
             if (BD.passwordUsuario == "") {
-                BD.passwordUsuario = "calvidor";
+                BD.passwordUsuario = VelvaTro.Properties.Settings.Default.passwordInicial;
                 BD.modificarConfigXML();
             }
 
@@ -98,7 +98,7 @@ namespace Vendedores {
         /// </summary>
         private void mostrarMensajeEnviando() {
             try {
-                if (DateTime.Now.Subtract(tiempoEnvioAnterior).Minutes > 3) {
+                if (DateTime.Now.Subtract(tiempoEnvioAnterior).TotalMinutes > 3) {
                     tiempoEnvioAnterior = DateTime.Now;
                     mostrarNotificacion("", "Iniciando verificaciones para comenzar envío...", "");
                 }
@@ -169,7 +169,9 @@ namespace Vendedores {
                 if (BD.mensajeRespuesta != "")
                     mostrarNotificacion("", BD.mensajeRespuesta, "");
                 BD.mensajeRespuesta = "";
-            } catch { }
+            } catch (Exception ex) {
+                BD.listaSucesos.Add("Error en envío de " + BD.aplicacion.ToLower() + ". Detalle del error: " + ex.Message);
+            }
         }
         private void timer1_Tick(object sender, EventArgs e) {
             // The timer stays stopped for the whole tick, so a long send cannot overlap the next
@@ -390,7 +392,8 @@ namespace Vendedores {
                 System.Windows.Forms.MessageBoxButtons.OK,
                 System.Windows.Forms.MessageBoxIcon.Information);
             }
-            timer1.Enabled = true;
+            // A menu reopened after login keeps the timer paused until its Closed handler.
+            timer1.Enabled = !contextMenuStripEmail.Visible;
         }
 
         private void cambiarContraseñaToolStripMenuItem_Click(object sender, EventArgs e) {
