@@ -77,6 +77,8 @@ namespace VelvaTro.Tests
         public void AlarmaEnviaUnCorreoHtmlPorDestinatarioConLosTresGruposYLoRegistra()
         {
             Preparar(true, 5, 3, 2, new[] { -1, 2, 5, 8, 20 }, "uno@prueba.local", "dos@prueba.local");
+            // Braces in the header are text, not format items.
+            Servidores.Ejecutar("update alarma set encab = 'Encabezado <style>td {color: red}</style>'");
 
             Tick();
 
@@ -86,6 +88,7 @@ namespace VelvaTro.Tests
             {
                 string correo = correos.Single(c => c.Contains("X-RcptTo: " + destino));
                 Assert.Contains("Content-Type: text/html", correo);
+                Assert.Contains("<p>Encabezado <style>td {color: red}</style></p>", correo);
                 Assert.Contains("<p><b>Vencimientos dentro de 5 días</b></p><table><tr><td>placa</td><td>vence</td></tr><tr><td>P5</td>", correo);
                 Assert.Contains("<p><b>Vencimientos en menos de 5 días</b></p><table><tr><td>placa</td><td>vence</td></tr><tr><td>P2</td>", correo);
                 Assert.Contains("</b></p><table><tr><td>placa</td><td>vence</td></tr><tr><td>P8</td>", correo);

@@ -80,13 +80,40 @@ namespace VelvaTro.Tests
             BD.listaSQL = new List<string> { "insert into configuracion (cantIntentos) values (1)", "insert into configuracion (columnaQueNoExiste) values (2)" };
             Assert.False(BD.ejecutarSQL());
             Assert.Equal(0, Convert.ToInt32(Servidores.Escalar("select count(*) from configuracion")));
+            // A failed batch stays queued, and so does a batch while a single statement runs.
+            Assert.Equal(2, BD.listaSQL.Count);
             BD.listaSQL = new List<string> { "insert into configuracion (cantIntentos) values (1)", "insert into configuracion (cantIntentos) values (2)" };
+            Assert.True(BD.ejecutarSQL("insert into configuracion (cantIntentos) values (3)"));
+            Assert.Equal(2, BD.listaSQL.Count);
             Assert.True(BD.ejecutarSQL());
-            Assert.Equal(2, Convert.ToInt32(Servidores.Escalar("select count(*) from configuracion")));
+            Assert.Equal(3, Convert.ToInt32(Servidores.Escalar("select count(*) from configuracion")));
             Assert.Empty(BD.listaSQL);
 
             Assert.Null(BD.leerDatosTabla(" ", "configuracion"));
             Assert.Contains("Error: se está intentando ejecutar una consulta vacía para la configuracion", BD.listaSucesos);
+        }
+
+        [Fact]
+        public void LecturasYActualizacionesDevuelvenSuConexion()
+        {
+            Servidores.NuevaBD("trans");
+            Servidores.Ejecutar("insert into ws_config (aplicacion, version, licencia, usuario, password, nit_empresa, cantIntentos, tiempo_auto, tiempo_envio, simulacion) values ('trans', '40', '', 'calvidor', 'clave123', '900123456', 3, 0, 2000, 1)");
+            Servidores.Ejecutar("insert into ws_log (fecha, respuesta, detalle, proceso) values ('', '', '', 1)");
+            Servidores.Ejecutar("insert into adm_registro (regimen) values ('Común')");
+            Servidores.Ejecutar("insert into rep_tiposdoc (codigo, nombre, documento) values ('FAC', 'Factura', 1)");
+            // A pool of one connection: a call that keeps its connection makes the next one fail.
+            BD.cadenaConexion += ";Max Pool Size=1;Connect Timeout=2";
+
+            Assert.Equal("calvidor", BDTrans.leerDatosCalvidor("ws_config", "usuario", 1)[0]);
+            Assert.Equal(1, BDTrans.cantidad_Log());
+            Assert.Equal("Común", BDDocumentos.leerDatoFormulaBD("FREG", "", ""));
+            Assert.Equal(1, Vendedores.BDDocumentos.getTipoDocFromBD("FAC"));
+            Assert.Equal(1, Vendedores.BDDocumentos.getListTipoDocFromBD());
+            Assert.Equal(1, Vendedores.BDSatrack.leerConfig());
+            Assert.Equal(1, new OrdenPedidoCliente2().BDActualizarPedidoMulti(1, "CREADO", 0, 0, 0, 0, 0, 0, "", "A1", ""));
+            Assert.Equal(1, new clienteTrans(1000).BDActualizarPedidoMulti(1, "CREADO", 0, 0, 0, 0, 0, 0, "", "A1", ""));
+            Assert.Equal(1, new clienteTrans2(1000).BDActualizarPedidoMulti(1, "CREADO", 0, 0, 0, 0, 0, 0, "", "A1", ""));
+            Assert.Equal(1, BDTrans.cantidad_Log());
         }
     }
 }

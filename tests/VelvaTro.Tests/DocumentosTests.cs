@@ -117,6 +117,8 @@ namespace VelvaTro.Tests
             Preparar();
             Cliente(1, "900", "");
             string dos = Cliente(2, "901", "dos" + marca + "@cliente.test");
+            // A list with one malformed address is not a valid address either.
+            string tres = Cliente(3, "902", "tres" + marca + "@cliente.test, sin-arroba");
             Seleccion(1, 10);
             int resultado = 0;
             logRepClase log = LogVacio();
@@ -129,6 +131,9 @@ namespace VelvaTro.Tests
             Assert.False((bool)filas.Rows[0]["enviado"]);
             Assert.Contains("no tiene un correo", filas.Rows[0]["error"].ToString());
             Assert.True((bool)filas.Rows[1]["enviado"]);
+            Assert.False((bool)filas.Rows[2]["enviado"]);
+            Assert.Contains("no tiene un correo", filas.Rows[2]["error"].ToString());
+            Assert.Empty(Correos("tres" + marca));
 
             // La compañía elige formato (TiposDocCons 'select') y el de sys_fmtdoc no existe.
             Servidores.Ejecutar("insert into TiposDocCons (idDoc, idCia, formato) values ('FV', '01', 'select')");
@@ -140,7 +145,7 @@ namespace VelvaTro.Tests
             Assert.Contains("Carta.rpt", log.error);
             Assert.Contains(BD.listaSucesos, s => s.StartsWith("No existe el reporte"));
             Assert.Single(Correos(dos));
-            Assert.Equal(2, Convert.ToInt32(Servidores.Escalar("select count(*) from rep_log_rep")));
+            Assert.Equal(3, Convert.ToInt32(Servidores.Escalar("select count(*) from rep_log_rep")));
         }
 
         [Fact]

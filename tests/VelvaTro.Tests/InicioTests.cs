@@ -155,6 +155,29 @@ namespace VelvaTro.Tests
         }
 
         [Fact]
+        public void ConfiguracionEnvioEnTransGuardaUnTiempoConDecimalesEnCulturaDeComa()
+        {
+            Modo("trans");
+            BDTrans.leerConfig();
+            System.Globalization.CultureInfo cultura = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-CO");
+            try
+            {
+                using (FormIntentos formulario = new FormIntentos())
+                {
+                    Campo<NumericUpDown>(formulario, "numericUpDownTiempo").Value = 2.5m;
+                    Llamar(formulario, "buttonGuardar_Click");
+                    Assert.Equal("", Campo<Label>(formulario, "labelEstado").Text);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = cultura;
+            }
+            Assert.Equal(2500, Convert.ToInt32(Servidores.Escalar("select tiempo_envio from ws_config")));
+        }
+
+        [Fact]
         public void ConectarBDGuardaUnaConexionQueFuncionaYRechazaLaQueFalla()
         {
             Servidores.NuevaBD("sicom");

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Net;
 using Xunit;
 
@@ -21,6 +22,12 @@ namespace VelvaTro.Tests
         static void Manifiesto(long numero, string placa, int intentos = 0)
         {
             Servidores.Ejecutar("insert into prev_manifiesto (numero, compania, placa, mod, fecha, pitt, cant_int) values (" + numero + ", 'A', '" + placa + "', 'U', getdate(), 0, " + intentos + ")");
+        }
+
+        /// <summary>A Manifiesto_Insercion answer holding the text.</summary>
+        static string Respuesta(string texto)
+        {
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><Manifiesto_InsercionResponse xmlns=\"http://tempuri.org/\"><Manifiesto_InsercionResult>" + texto + "</Manifiesto_InsercionResult></Manifiesto_InsercionResponse></soap:Body></soap:Envelope>";
         }
 
         [Fact]
@@ -77,7 +84,7 @@ namespace VelvaTro.Tests
             Assert.StartsWith("Error", fila["mensaje"].ToString());
 
             // A service that answers a PITT of another year.
-            HttpListener servicio = Servidores.ServicioQueResponde("MeldeDor_ServicioWebPrevisora_Service", "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><Manifiesto_InsercionResponse xmlns=\"http://tempuri.org/\"><Manifiesto_InsercionResult>1999000001</Manifiesto_InsercionResult></Manifiesto_InsercionResponse></soap:Body></soap:Envelope>");
+            HttpListener servicio = Servidores.ServicioQueResponde("MeldeDor_ServicioWebPrevisora_Service", Respuesta("1999000001"));
 
             AgentePrev.enviarManifiesto(ref BD.mensajeRespuesta);
             servicio.Stop();
@@ -86,6 +93,30 @@ namespace VelvaTro.Tests
             Assert.Equal(0L, Convert.ToInt64(fila["pitt"]));
             Assert.Equal(1, Convert.ToInt32(fila["estado"]));
             Assert.Contains("La respuesta no tiene el formato esperado.", fila["mensaje"].ToString());
+        }
+
+        [Fact]
+        public void CadaFilaTieneSuPropiaRespuestaYSuPropioResultado()
+        {
+            Preparar();
+            long n = DateTime.Now.Ticks % 100000000;
+            Manifiesto(n, "ABC123");
+            Manifiesto(n + 1, "ABC124");
+            Manifiesto(n + 2, "ABC125");
+            Manifiesto(n + 3, "");
+            // An accepted PITT, then an empty reply and a number too short to hold the year.
+            HttpListener servicio = Servidores.ServicioQueResponde("MeldeDor_ServicioWebPrevisora_Service", Respuesta(DateTime.Today.Year + "000001"), Respuesta(""), Respuesta("123"));
+
+            AgentePrev.enviarManifiesto(ref BD.mensajeRespuesta);
+            servicio.Stop();
+
+            DataTable filas = Servidores.Tabla("select pitt, estado from prev_manifiesto where numero < " + (n + 3) + " order by numero");
+            Assert.Equal(DateTime.Today.Year + "000001 0", filas.Rows[0][0] + " " + filas.Rows[0][1]);
+            Assert.Equal("0 1", filas.Rows[1][0] + " " + filas.Rows[1][1]);
+            Assert.Equal("0 1", filas.Rows[2][0] + " " + filas.Rows[2][1]);
+            // The row that failed validation is logged as not sent.
+            DataTable log = Servidores.Tabla("select proceso from ws_log order by id");
+            Assert.Equal("1 1 1 0", string.Join(" ", log.Rows.Cast<DataRow>().Select(f => f[0].ToString())));
         }
     }
 }

@@ -115,27 +115,32 @@ namespace VelvaTro.Tests
         }
 
         /// <summary>
-        /// A service that answers its first request with the given SOAP envelope; the URL setting
-        /// points at it. Stop it when done.
+        /// A service that answers its requests with the given SOAP envelopes, one each, in turn;
+        /// the URL setting points at it. Stop it when done.
         /// </summary>
-        public static HttpListener ServicioQueResponde(string clave, string sobreSoap)
+        public static HttpListener ServicioQueResponde(string clave, params string[] sobresSoap)
         {
             string url = "http://127.0.0.1:" + PuertoLibre() + "/";
             HttpListener servicio = new HttpListener();
             servicio.Prefixes.Add(url);
             servicio.Start();
-            servicio.BeginGetContext(r =>
+            int atendidas = 0;
+            AsyncCallback atender = null;
+            atender = r =>
             {
                 try
                 {
                     HttpListenerContext c = servicio.EndGetContext(r);
-                    byte[] cuerpo = System.Text.Encoding.UTF8.GetBytes(sobreSoap);
+                    byte[] cuerpo = System.Text.Encoding.UTF8.GetBytes(sobresSoap[atendidas++]);
                     c.Response.ContentType = "text/xml; charset=utf-8";
                     c.Response.OutputStream.Write(cuerpo, 0, cuerpo.Length);
                     c.Response.Close();
+                    if (atendidas < sobresSoap.Length)
+                        servicio.BeginGetContext(atender, null);
                 }
                 catch { }
-            }, null);
+            };
+            servicio.BeginGetContext(atender, null);
             FijarUrl(clave, url);
             return servicio;
         }
