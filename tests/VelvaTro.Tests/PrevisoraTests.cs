@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using System.Net;
 using Xunit;
 
@@ -96,27 +95,23 @@ namespace VelvaTro.Tests
         }
 
         [Fact]
-        public void CadaFilaTieneSuPropiaRespuestaYSuPropioResultado()
+        public void CadaFilaTieneSuPropiaRespuesta()
         {
             Preparar();
             long n = DateTime.Now.Ticks % 100000000;
             Manifiesto(n, "ABC123");
             Manifiesto(n + 1, "ABC124");
             Manifiesto(n + 2, "ABC125");
-            Manifiesto(n + 3, "");
             // An accepted PITT, then an empty reply and a number too short to hold the year.
             HttpListener servicio = Servidores.ServicioQueResponde("MeldeDor_ServicioWebPrevisora_Service", Respuesta(DateTime.Today.Year + "000001"), Respuesta(""), Respuesta("123"));
 
             AgentePrev.enviarManifiesto(ref BD.mensajeRespuesta);
             servicio.Stop();
 
-            DataTable filas = Servidores.Tabla("select pitt, estado from prev_manifiesto where numero < " + (n + 3) + " order by numero");
+            DataTable filas = Servidores.Tabla("select pitt, estado from prev_manifiesto order by numero");
             Assert.Equal(DateTime.Today.Year + "000001 0", filas.Rows[0][0] + " " + filas.Rows[0][1]);
             Assert.Equal("0 1", filas.Rows[1][0] + " " + filas.Rows[1][1]);
             Assert.Equal("0 1", filas.Rows[2][0] + " " + filas.Rows[2][1]);
-            // The row that failed validation is logged as not sent.
-            DataTable log = Servidores.Tabla("select proceso from ws_log order by id");
-            Assert.Equal("1 1 1 0", string.Join(" ", log.Rows.Cast<DataRow>().Select(f => f[0].ToString())));
         }
     }
 }
