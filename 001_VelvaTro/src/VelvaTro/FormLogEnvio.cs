@@ -420,8 +420,8 @@ namespace VelvaTro
             // nothing to resend there is no summary, only the warning.
             string resultado = "";
 
-            // One FormDocumentos instance does every resend in this click and is disposed after
-            // the loop, or in the catch when an exception ends the loop.
+            // One FormDocumentos instance does every resend in this click and is disposed once the
+            // loop ends, normally or through an exception.
             FormDocumentos f = new FormDocumentos();
 
             try
@@ -629,7 +629,6 @@ namespace VelvaTro
 
                 // The summary text starts out as partial failure. It gets the hint appended when
                 // short, and is replaced when every counted mail was sent.
-                f.Dispose();
                 //fin-------------------------
                 if (totalEnviar > 0)
                 {
@@ -642,9 +641,12 @@ namespace VelvaTro
             }
             catch (Exception me)
             {
-                f.Dispose();
                 resultado = "Error reenviando. " + me.Message;
                 BD.listaSucesos.Add(resultado);
+            }
+            finally
+            {
+                f.Dispose();
             }
             #endregion
             
