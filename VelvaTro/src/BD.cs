@@ -85,17 +85,17 @@ public class BD
             string path = Application.StartupPath + "\\config.xml";
             xmlDoc.Load(path);
             string valorElement="";
-            XmlNode Custumers = xmlDoc.SelectNodes("root/config").Item(0);
+            XmlNode nodoConfig = xmlDoc.SelectNodes("root/config").Item(0);
 
-            valorElement = System.Convert.ToString(Custumers.SelectSingleNode("habilitadoEnvio").InnerText);
+            valorElement = nodoConfig.SelectSingleNode("habilitadoEnvio").InnerText;
             if (valorElement == "1")
                 habilitadoEnvio = true;
 
-            valorElement = System.Convert.ToString(Custumers.SelectSingleNode("cerrar_al_terminar").InnerText);
+            valorElement = nodoConfig.SelectSingleNode("cerrar_al_terminar").InnerText;
             if (valorElement == "1")
                 cerrarAlTerminar = true;
 
-            aplicacion = System.Convert.ToString(Custumers.SelectSingleNode("aplicacion").InnerText.ToUpper());
+            aplicacion = nodoConfig.SelectSingleNode("aplicacion").InnerText.ToUpper();
             if (aplicacion == "repdoc".ToUpper())
             {
                 appOculta = false;
@@ -104,7 +104,7 @@ public class BD
             formatoFecha = "";
             try
             {
-                valorElement = System.Convert.ToString(Custumers.SelectSingleNode("formato_fecha").InnerText);
+                valorElement = nodoConfig.SelectSingleNode("formato_fecha").InnerText;
                 formatoFecha = valorElement;
             }
             catch { }
@@ -112,7 +112,7 @@ public class BD
             try
             {
                 passwordUsuario = "";
-                valorElement = System.Convert.ToString(Custumers.SelectSingleNode("password").InnerText);
+                valorElement = nodoConfig.SelectSingleNode("password").InnerText;
                 passwordUsuario = Encript.Desencriptar(valorElement);
             }
             catch
@@ -122,23 +122,23 @@ public class BD
 
 
             string cpassw="";
-            Custumers = xmlDoc.SelectNodes("root/config_bd").Item(0);
-            valorElement = System.Convert.ToString(Custumers.SelectSingleNode("encriptada").InnerText);
+            nodoConfig = xmlDoc.SelectNodes("root/config_bd").Item(0);
+            valorElement = nodoConfig.SelectSingleNode("encriptada").InnerText;
 
             if (valorElement == "1")
             {
                 passwordBDEncriptada = "1";
-                cpassw = Encript.Desencriptar(System.Convert.ToString(Custumers.SelectSingleNode("password").InnerText));
+                cpassw = Encript.Desencriptar(nodoConfig.SelectSingleNode("password").InnerText);
                 if (cpassw=="")
                     listaSucesos.Add("Error desencriptando la contraseña, verifique el valor.");
             }
             else
-                cpassw=System.Convert.ToString(Custumers.SelectSingleNode("password").InnerText);
+                cpassw=nodoConfig.SelectSingleNode("password").InnerText;
 
             passwordBD = cpassw;
-            servidorBD = System.Convert.ToString(Custumers.SelectSingleNode("servidor").InnerText);
-            usuarioBD = System.Convert.ToString(Custumers.SelectSingleNode("usuario").InnerText);
-            nombreBD = System.Convert.ToString(Custumers.SelectSingleNode("bd").InnerText);
+            servidorBD = nodoConfig.SelectSingleNode("servidor").InnerText;
+            usuarioBD = nodoConfig.SelectSingleNode("usuario").InnerText;
+            nombreBD = nodoConfig.SelectSingleNode("bd").InnerText;
             SqlConnectionStringBuilder conexionSB = new SqlConnectionStringBuilder();
             conexionSB["Data Source"] = servidorBD;
             conexionSB["Persist Security info"] = true;
@@ -167,35 +167,35 @@ public class BD
             xmlDoc.Load(path);
 
             XmlElement documento = xmlDoc.DocumentElement;
-            XmlNode Custumers = xmlDoc.SelectNodes("root/config_bd").Item(0);
+            XmlNode nodoConfig = xmlDoc.SelectNodes("root/config_bd").Item(0);
 
-            XmlElement mainConfigNode = (XmlElement)xmlDoc.CreateElement("config_bd");
-            XmlElement eCustomer = null;
+            XmlElement mainConfigNode = xmlDoc.CreateElement("config_bd");
+            XmlElement elemento = null;
 
-            eCustomer = xmlDoc.CreateElement("servidor");
-            eCustomer.InnerText = servidorBD;
-            mainConfigNode.AppendChild(eCustomer);
-            eCustomer = xmlDoc.CreateElement("bd");
-            eCustomer.InnerText = nombreBD;
-            mainConfigNode.AppendChild(eCustomer);
-            eCustomer = xmlDoc.CreateElement("usuario");
-            eCustomer.InnerText = usuarioBD;
-            mainConfigNode.AppendChild(eCustomer);
-            eCustomer = xmlDoc.CreateElement("password");
+            elemento = xmlDoc.CreateElement("servidor");
+            elemento.InnerText = servidorBD;
+            mainConfigNode.AppendChild(elemento);
+            elemento = xmlDoc.CreateElement("bd");
+            elemento.InnerText = nombreBD;
+            mainConfigNode.AppendChild(elemento);
+            elemento = xmlDoc.CreateElement("usuario");
+            elemento.InnerText = usuarioBD;
+            mainConfigNode.AppendChild(elemento);
+            elemento = xmlDoc.CreateElement("password");
 
-            eCustomer.InnerText = Encript.Encriptar(passwordBD);
-            mainConfigNode.AppendChild(eCustomer);
-            eCustomer = xmlDoc.CreateElement("encriptada");
-            eCustomer.InnerText = "1";
-            mainConfigNode.AppendChild(eCustomer);
-            documento.ReplaceChild(mainConfigNode, Custumers);
+            elemento.InnerText = Encript.Encriptar(passwordBD);
+            mainConfigNode.AppendChild(elemento);
+            elemento = xmlDoc.CreateElement("encriptada");
+            elemento.InnerText = "1";
+            mainConfigNode.AppendChild(elemento);
+            documento.ReplaceChild(mainConfigNode, nodoConfig);
 
             SqlConnectionStringBuilder conexionSB = new SqlConnectionStringBuilder();
-            conexionSB["Data Source"] = Convert.ToString(servidorBD);
+            conexionSB["Data Source"] = servidorBD;
             conexionSB["Persist Security info"] = true;
-            conexionSB["User Id"] = Convert.ToString(usuarioBD);
+            conexionSB["User Id"] = usuarioBD;
             conexionSB["Password"] = passwordBD;
-            conexionSB["Initial Catalog"] = Convert.ToString(nombreBD);
+            conexionSB["Initial Catalog"] = nombreBD;
             conexionSB.ConnectTimeout = 120;
             cadenaConexion = conexionSB.ConnectionString;
             Errores.cadenaConexion = cadenaConexion;
@@ -221,38 +221,38 @@ public class BD
             xmlDoc.Load(path);
 
             XmlElement documento = xmlDoc.DocumentElement;
-            XmlNode Custumers = xmlDoc.SelectNodes("root/config").Item(0);
+            XmlNode nodoConfig = xmlDoc.SelectNodes("root/config").Item(0);
 
-            XmlElement mainConfigNode = (XmlElement)xmlDoc.CreateElement("config");
-            XmlElement eCustomer = null;
+            XmlElement mainConfigNode = xmlDoc.CreateElement("config");
+            XmlElement elemento = null;
 
-            eCustomer = xmlDoc.CreateElement("aplicacion");
-            eCustomer.InnerText = aplicacion.ToLower();
-            mainConfigNode.AppendChild(eCustomer);
+            elemento = xmlDoc.CreateElement("aplicacion");
+            elemento.InnerText = aplicacion.ToLower();
+            mainConfigNode.AppendChild(elemento);
 
             string habilitada_envio = "0";
             if (habilitadoEnvio)
                 habilitada_envio = "1";
-            eCustomer = xmlDoc.CreateElement("habilitadoEnvio");
-            eCustomer.InnerText = habilitada_envio;
-            mainConfigNode.AppendChild(eCustomer);
+            elemento = xmlDoc.CreateElement("habilitadoEnvio");
+            elemento.InnerText = habilitada_envio;
+            mainConfigNode.AppendChild(elemento);
 
             string cerrar_aplicacion_al_terminar = "0";
             if (cerrarAlTerminar)
                 cerrar_aplicacion_al_terminar = "1";
-            eCustomer = xmlDoc.CreateElement("cerrar_al_terminar");
-            eCustomer.InnerText = cerrar_aplicacion_al_terminar;
-            mainConfigNode.AppendChild(eCustomer);
+            elemento = xmlDoc.CreateElement("cerrar_al_terminar");
+            elemento.InnerText = cerrar_aplicacion_al_terminar;
+            mainConfigNode.AppendChild(elemento);
 
-            eCustomer = xmlDoc.CreateElement("formato_fecha");
-            eCustomer.InnerText = formatoFecha;
-            mainConfigNode.AppendChild(eCustomer);
+            elemento = xmlDoc.CreateElement("formato_fecha");
+            elemento.InnerText = formatoFecha;
+            mainConfigNode.AppendChild(elemento);
 
-            eCustomer = xmlDoc.CreateElement("password");
-            eCustomer.InnerText = Encript.Encriptar(passwordUsuario);
-            mainConfigNode.AppendChild(eCustomer);
+            elemento = xmlDoc.CreateElement("password");
+            elemento.InnerText = Encript.Encriptar(passwordUsuario);
+            mainConfigNode.AppendChild(elemento);
 
-            documento.ReplaceChild(mainConfigNode, Custumers);
+            documento.ReplaceChild(mainConfigNode, nodoConfig);
 
             xmlDoc.Save(path);
             return true;
@@ -401,7 +401,7 @@ public class BD
         fechaActual  = DateTime.Today.Day.ToString() + "/" + DateTime.Today.Month.ToString() + "/" + DateTime.Today.Year.ToString() + " " + DateTime.Now.Hour.ToString() + ":" + DateTime.Now.Minute.ToString() + ":" + DateTime.Now.Second.ToString();
         try
         {
-            query = "insert into ws_log (fecha, respuesta, detalle, proceso) values('" + fechaActual + "', '" + respuesta + "', '" + detalle + "', " + Convert.ToString(procesoW) + ")";            
+            query = "insert into ws_log (fecha, respuesta, detalle, proceso) values('" + fechaActual + "', '" + respuesta + "', '" + detalle + "', " + procesoW + ")";            
             ejecutarSQL(query);
         }
         catch (Exception)

@@ -104,7 +104,7 @@ public static class BDPrev
 
     public static bool actualizarPitt(string version, string pitt, string numManifiesto, string compania, string mensaje, int cantIntentos, int estado)
     {
-        bool actualizarPitt = false;
+        bool retorno = false;
         string sql = "";
         try
         {
@@ -122,7 +122,7 @@ public static class BDPrev
                 cmd.Parameters.AddWithValue("@numero", Convert.ToInt64(numManifiesto));
                 cmd.Parameters.AddWithValue("@compania", compania ?? "");
                 if (cmd.ExecuteNonQuery() > 0)
-                    actualizarPitt = true;
+                    retorno = true;
             }
         }
         catch (Exception ex)
@@ -130,6 +130,6 @@ public static class BDPrev
             BD.listaSucesos.Add("Message error: " + ex.Message);
             BD.listaSucesos.Add("SQL: " + sql);
         }
-        return actualizarPitt;
+        return retorno;
     }
 }

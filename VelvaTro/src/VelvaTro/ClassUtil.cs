@@ -52,7 +52,7 @@ namespace VelvaTro
             {
                 // Any text Convert.ToInt64 accepts counts as an integer, with surrounding spaces
                 // and a sign allowed. Null converts to 0 and so returns true.
-                long num = Convert.ToInt64(valor);
+                Convert.ToInt64(valor);
                 esEntero = true;
             }
             catch
