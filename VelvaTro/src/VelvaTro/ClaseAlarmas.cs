@@ -398,7 +398,7 @@ namespace VelvaTro
             string destinatario = "";
             string texto_final = "";
             int id_dest = 0;
-            int cant_intentos = 0;
+            int repRestantes = 0;
             posCicloWhile = 0;
             posIdProp = 0;
             posColumnaFecha = 0;
@@ -454,7 +454,7 @@ namespace VelvaTro
                     // stores one less, and when it reaches zero or below the entry is marked
                     // inactive so it is not picked up again. For example, 3 gives sends that store
                     // 2, then 1, then 0 and inactive.
-                    cant_intentos = Convert.ToInt16(tabla.Rows[a][1].ToString());
+                    repRestantes = Convert.ToInt16(tabla.Rows[a][1].ToString());
                     destinatario = tabla.Rows[a][2].ToString();
                     email correo = new email("", "", "", "", "", "", 0, false, false, "", "", "");
 
@@ -471,7 +471,7 @@ namespace VelvaTro
                     logAl.id_alarma = alarma.id;
                     logAl.id_dest = id_dest;
                     logAl.cant_intentos = 0;
-                    logAl.cant_rep = cant_intentos - 1;
+                    logAl.cant_rep = repRestantes - 1;
                     if (logAl.cant_rep <= 0)
                         logAl.inactivo = true;
                     logAl.fecha = System.DateTime.Today; 
@@ -518,7 +518,7 @@ namespace VelvaTro
             string texto_final = "";
             string idProp = "";
             string nombreProp = "";
-            bool repetido = false;
+            bool ultimaFilaProp = false;
 
             posCicloWhile = 0;
             posIdProp = 0;
@@ -562,7 +562,7 @@ namespace VelvaTro
 
                 for(int a=0; a < tabla.Rows.Count; a++)
                 {
-                    repetido = false;
+                    ultimaFilaProp = false;
 
                     idProp = tabla.Rows[a][pos_email - 2].ToString();
                     destinatario = tabla.Rows[a][pos_email].ToString();
@@ -574,16 +574,16 @@ namespace VelvaTro
                         // each owner gets only one mail per run, built from all of their rows.
                         if(a + 1 == tabla.Rows.Count)
                         {
-                            repetido = true;
+                            ultimaFilaProp = true;
                         }
                         else
                         {
                             string temp = tabla.Rows[a + 1][pos_email - 2].ToString();
 
                             if (temp != idProp)
-                                repetido = true;
+                                ultimaFilaProp = true;
                         }
-                        if(repetido)
+                        if(ultimaFilaProp)
                         {
                             if (llenarTablasSegunFechas(tabla, fechaEnvio, alarma.columna_fecha, pos_email - 2, idProp))
                             {
@@ -669,8 +669,7 @@ namespace VelvaTro
             string texto_final = "";
             string idProp = "";
             string nombreProp = "";
-            bool repetido = false;
-            int cant_intentos = 0;
+            int repRestantes = 0;
             System.Data.DataTable tabla = new System.Data.DataTable();
 
             posCicloWhile = 0;
@@ -735,19 +734,16 @@ namespace VelvaTro
 
                 for (int a = 0; a < tabla.Rows.Count; a++)
                 {
-                    repetido = false;
                     // Column layout of the owner repeat log: 0 is the owner id, 1 is the remaining
                     // repetitions, 2 is the email and 3 is the name.
                     idProp = tabla.Rows[a][0].ToString();
-                    cant_intentos = Convert.ToInt16(tabla.Rows[a][1].ToString());
+                    repRestantes = Convert.ToInt16(tabla.Rows[a][1].ToString());
                     destinatario = tabla.Rows[a][2].ToString();
                     nombreProp = tabla.Rows[a][3].ToString();
 
                     //Evaluar si el email sea válido
                     if (ClassUtil.validar_email(destinatario))
                     {
-                        repetido = true;                        
-
                         // An owner with nothing due, or with an empty body, is skipped; the
                         // owners in later log rows of this alarm are still processed.
                         if (!llenarTablasSegunFechas(tabla2, fechaEnvio, alarma.columna_fecha, pos_email - 2, idProp, true))
@@ -789,7 +785,7 @@ namespace VelvaTro
                         log.nombre_prop = nombreProp;
                         log.email_prop = destinatario;
                         log.cant_intentos = 2;
-                        log.cant_rep = cant_intentos - 1;
+                        log.cant_rep = repRestantes - 1;
                         if (log.cant_rep <= 0)
                             log.inactivo = true;
 
@@ -830,7 +826,7 @@ namespace VelvaTro
         {
             string msjError = "";
             bool resp = false;
-            int num = 0;
+            int alarmasProcesadas = 0;
 
             try
             {
@@ -846,12 +842,12 @@ namespace VelvaTro
                     {
                         AlarmaCl alarm = BDAlarmas.cargarAlarma(tabla, a);
                         if (generarCorreos(alarm))
-                            num++;
+                            alarmasProcesadas++;
                     }
 
                     // The alarm counts as correct only when every alarm produced mail. An alarm
                     // with nothing due counts as not processed.
-                    if (num == tabla.Rows.Count)
+                    if (alarmasProcesadas == tabla.Rows.Count)
                     {
                         msjError = "Se procesaron todas las alarmas correctamente.";
                         resp = true;
@@ -891,8 +887,8 @@ namespace VelvaTro
         {
             string msjError = "";
             bool resp = false;
-            int num = 0;
-            int num2 = 0;
+            int alarmasProcesadas = 0;
+            int alarmasConConsultaProp = 0;
 
             try
             {
@@ -904,7 +900,7 @@ namespace VelvaTro
                 //Verificar las alarmas
                 if (tabla.Rows.Count > 0)
                 {
-                    num2 = tabla.Rows.Count;
+                    alarmasConConsultaProp = tabla.Rows.Count;
 
                     for (int a = 0; a < tabla.Rows.Count; a++)
                     {
@@ -912,15 +908,15 @@ namespace VelvaTro
                         if (alarm.sqlProp.Trim() != "")
                         {
                             if (generarCorreosPropietarios(alarm))
-                                num++;
+                                alarmasProcesadas++;
                         }
                         else
-                            num2--;
+                            alarmasConConsultaProp--;
                     }
 
                     // Alarms without an owner query are excluded from the count. When none of them
-                    // have one, num2 is zero and the result reports partial failure.
-                    if (num == num2 && num2>0)
+                    // have one, alarmasConConsultaProp is zero and the result reports partial failure.
+                    if (alarmasProcesadas == alarmasConConsultaProp && alarmasConConsultaProp>0)
                     {
                         msjError = "Se enviaron todas las alarmas de propietarios correctamente.";
                         resp = true;
@@ -958,7 +954,7 @@ namespace VelvaTro
         {
             string msjError = "";
             bool resp = false;
-            int num = 0;
+            int alarmasProcesadas = 0;
 
             try
             {
@@ -974,10 +970,10 @@ namespace VelvaTro
                     {
                         AlarmaCl alarm = BDAlarmas.cargarAlarma(tabla, a);
                         if (generarCorreosRepetidos(alarm))
-                            num++;
+                            alarmasProcesadas++;
                     }
 
-                    if (num == tabla.Rows.Count)
+                    if (alarmasProcesadas == tabla.Rows.Count)
                     {
                         msjError = "Se procesaron todas las repeticiones de alarmas correctamente.";
                         resp = true;
@@ -1015,8 +1011,8 @@ namespace VelvaTro
         {
             string msjError = "";
             bool resp = false;
-            int num = 0;
-            int num2 = 0;
+            int alarmasProcesadas = 0;
+            int alarmasConConsultaProp = 0;
 
             try
             {
@@ -1028,7 +1024,7 @@ namespace VelvaTro
                 //Verificar las alarmas
                 if (tabla.Rows.Count > 0)
                 {
-                    num2 = tabla.Rows.Count;
+                    alarmasConConsultaProp = tabla.Rows.Count;
 
                     for (int a = 0; a < tabla.Rows.Count; a++)
                     {
@@ -1036,13 +1032,13 @@ namespace VelvaTro
                         if (alarm.sqlProp.Trim() != "")
                         {
                             if (generarCorreosPropietariosRepetidos(alarm))
-                                num++;
+                                alarmasProcesadas++;
                         }
                         else
-                            num2--;
+                            alarmasConConsultaProp--;
                     }
 
-                    if (num == num2 && num2>0)
+                    if (alarmasProcesadas == alarmasConConsultaProp && alarmasConConsultaProp>0)
                     {
                         msjError = "Se enviaron todas las alarmas repetidas de propietarios correctamente.";
                         resp = true;
