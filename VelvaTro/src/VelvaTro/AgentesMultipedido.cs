@@ -35,7 +35,7 @@ namespace VelvaTro
             mensajeError = "";
             bool activo = true;
             int ubicacion = 0;
-            int resProcAceptado = -1;
+            int resultadoEnvio = -1;
             try
             {
                 OrdenPedidoCliente OPAplicacion = new OrdenPedidoCliente();
@@ -168,8 +168,8 @@ namespace VelvaTro
 
                                         logError = logError + "Todos rechazados, intentando enviar... ";
 
-                                        resProcAceptado = wsSicom.RechazarOP(codigoAutorizacion, idMulti);
-                                        if (resProcAceptado == 1)
+                                        resultadoEnvio = wsSicom.RechazarOP(codigoAutorizacion, idMulti);
+                                        if (resultadoEnvio == 1)
                                         {
                                             estadoPedidoMulti = "RECHAZADO";
                                             OPAplicacion.BDActualizarEstadoPedidoRechazadoMulti(codigoAutorizacion);
@@ -177,11 +177,11 @@ namespace VelvaTro
                                             estaCompleto = 1;
                                             logError = logError + "Rechazado. ";
                                         }
-                                        else if (resProcAceptado == 0)
+                                        else if (resultadoEnvio == 0)
                                         {
                                             cantIntentos = cantIntentos + 1;
                                         }
-                                        else if (resProcAceptado == -1)
+                                        else if (resultadoEnvio == -1)
                                         {
                                             estadoPedidoMulti = "ERROR";
                                             logError = logError + "Error rechazando. ";
@@ -222,8 +222,8 @@ namespace VelvaTro
 
                                         logError = logError + "Todos anulados, intentando enviar... ";
 
-                                        resProcAceptado = wsSicom.AnularOP(codigoAutorizacion, idMulti);
-                                        if (resProcAceptado == 1)
+                                        resultadoEnvio = wsSicom.AnularOP(codigoAutorizacion, idMulti);
+                                        if (resultadoEnvio == 1)
                                         {
                                             estadoPedidoMulti = "ANULADO";
                                             OPAplicacion.BDActualizarEstadoPedidoAnuladoMulti(codigoAutorizacion);
@@ -231,11 +231,11 @@ namespace VelvaTro
                                             estaCompleto = 1;
                                             logError = logError + "Anulado. ";
                                         }
-                                        else if (resProcAceptado == 0)
+                                        else if (resultadoEnvio == 0)
                                         {
                                             cantIntentos = cantIntentos + 1;
                                         }
-                                        else if (resProcAceptado == -1)
+                                        else if (resultadoEnvio == -1)
                                         {
                                             estadoPedidoMulti = "ERROR";
                                             logError = logError + "Error anulando. ";
@@ -268,8 +268,8 @@ namespace VelvaTro
 
                                     logError = logError + "Todos se anularon y rechazaron combinadamente, intentando enviar... ";
 
-                                    resProcAceptado = wsSicom.AnularOP(codigoAutorizacion, idMulti);
-                                    if (resProcAceptado == 1)
+                                    resultadoEnvio = wsSicom.AnularOP(codigoAutorizacion, idMulti);
+                                    if (resultadoEnvio == 1)
                                     {
                                         estadoPedidoMulti = "ANULADO";
                                         OPAplicacion.BDActualizarEstadoPedidoAnuladoMulti(codigoAutorizacion);
@@ -277,11 +277,11 @@ namespace VelvaTro
                                         estaCompleto = 1;
                                         logError = logError + "Anulado. ";
                                     }
-                                    else if (resProcAceptado == 0)
+                                    else if (resultadoEnvio == 0)
                                     {
                                         cantIntentos = cantIntentos + 1;
                                     }
-                                    else if (resProcAceptado == -1)
+                                    else if (resultadoEnvio == -1)
                                         estadoPedidoMulti = "ERROR";
                                     logError = logError + BD.respuestaEnvioSicom;
                                     if (cantIntentos > BD.cantIntentosMax)
@@ -321,8 +321,8 @@ namespace VelvaTro
                                         if (cantOP == cantAceptado) logError = logError + "Todos aceptados. ";
                                         if (cantOP == cantidad && cantOP > cantAceptado) logError = logError + "Parcialmente aceptados. ";
                                         BD.listaSucesos.Add("Aceptado pedido...");
-                                        resProcAceptado = wsSicom.AceptarOP(cantOP,cantAceptado, codigoAutorizacion, idMulti);
-                                        if (resProcAceptado == 1)
+                                        resultadoEnvio = wsSicom.AceptarOP(cantOP,cantAceptado, codigoAutorizacion, idMulti);
+                                        if (resultadoEnvio == 1)
                                         {
                                             BD.listaSucesos.Add("Aceptado OK");
                                             estadoPedidoMulti = "ACEPTADO";
@@ -335,11 +335,11 @@ namespace VelvaTro
                                             activo = true; //AHORA POR CAMBIO EN EL WEB SERVICE QUE TAMBIEN ENVIA ANULADAS PARCIALES
                                             logError = logError + "Aceptado. ";
                                         }
-                                        else if (resProcAceptado == 0)
+                                        else if (resultadoEnvio == 0)
                                         {
                                             cantIntentos = cantIntentos + 1;
                                         }
-                                        else if (resProcAceptado == -1)
+                                        else if (resultadoEnvio == -1)
                                         {
                                             BD.listaSucesos.Add("Error aceptado.");
                                             estadoPedidoMulti = "ERROR";
@@ -378,8 +378,8 @@ namespace VelvaTro
                                     {
                                         if (cantOP == cantDespachado) logError = logError + "Todos despachados. ";
                                         if (cantOP == cantidad && cantOP > cantDespachado) logError = logError + "Parcialmente despachados. ";
-                                        resProcAceptado = wsSicom.DespacharOP(codigoAutorizacion, idMulti);
-                                        if (resProcAceptado == 1)
+                                        resultadoEnvio = wsSicom.DespacharOP(codigoAutorizacion, idMulti);
+                                        if (resultadoEnvio == 1)
                                         {
                                             activo = false;
                                             estadoPedidoMulti = "DESPACHADO";
@@ -388,11 +388,11 @@ namespace VelvaTro
                                             estaCompleto = 1;
                                             logError = logError + "Despachado. ";
                                         }
-                                        else if (resProcAceptado == 0)
+                                        else if (resultadoEnvio == 0)
                                         {
                                             cantIntentos = cantIntentos + 1;
                                         }
-                                        else if (resProcAceptado == -1)
+                                        else if (resultadoEnvio == -1)
                                         {
                                             estadoPedidoMulti = "ERROR";
                                             logError = logError + "Error despachando. ";
@@ -418,8 +418,8 @@ namespace VelvaTro
                                 // Every processed group is written back, including its retry count
                                 // and accumulated log, whether or not any send happened. A result
                                 // of 1 is treated as success and 0 as failure.
-                                int resusltadoEdicionMultiPedido = OPAplicacion.BDActualizarPedidoMulti(idMulti, estadoPedidoMulti, cantIntentos, aceptado, despachado, anulado, rechazado, estaCompleto, fecha, codigoAutorizacion, logError);
-                                if (resusltadoEdicionMultiPedido == 1)
+                                int resultadoEdicionMultiPedido = OPAplicacion.BDActualizarPedidoMulti(idMulti, estadoPedidoMulti, cantIntentos, aceptado, despachado, anulado, rechazado, estaCompleto, fecha, codigoAutorizacion, logError);
+                                if (resultadoEdicionMultiPedido == 1)
                                 {
                                     if (estaCompleto == 1)
                                     {
@@ -431,7 +431,7 @@ namespace VelvaTro
                                     if (estadoPedidoMulti == "PROCESANDO")
                                         BD.cantProcesando++;
                                 }
-                                if (resusltadoEdicionMultiPedido == 0)
+                                if (resultadoEdicionMultiPedido == 0)
                                 {
                                     BD.listaSucesos.Add("Error actualizando Pedido Multiple despachado:" + estadoPedidoMulti);
                                 }

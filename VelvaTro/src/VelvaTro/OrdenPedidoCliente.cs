@@ -208,7 +208,6 @@ namespace VelvaTro
                 // to every HTTPS request in the application, not only to this service. Each
                 // web-service method sets it again before calling.
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
 
                 // The service's reply and the error texts below share one return value. Callers
                 // can only tell them apart by comparing with MensajeError or by the fixed prefixes
@@ -261,7 +260,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
                
                 // Same handling as AceptarOP, but no product array is sent.
                 return OPService.aceptarOP_1(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho, tipoTransporte, placaTransporte, placaRemolque);
@@ -301,7 +299,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
                 // Only the authorization code and the plant are sent, so the whole order is
                 // accepted under that code without transport data or products.
                 return OPService.aceptarOPXCodigoAutorizacion(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho);
@@ -353,7 +350,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
                 // listProductos is passed as given. An empty array from DevolverListaProductosAIB
                 // is sent as an empty list, not as null.
                 return OPService.despacharOP(loginUser, passwordWS, codigoAutorizacionOP, tipoTransporte, placaTransporte, placaRemolque, tipoTemperatura, escalaTemperatura, temperatura, guiaUnicaTransporte, vigenciaGuiaUnicaTransporte, numeroFactura, listProductos);
@@ -400,7 +396,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
                 // codigoMotivoRechazo is sent as an int. BDDevolverDescripcionMotivoRechazo gives
                 // the text stored locally for the same code.
                 return OPService.rechazarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoMotivoRechazo, descripcionMotivo);
@@ -442,7 +437,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
-                System.Net.CredentialCache cache = new System.Net.CredentialCache();
                 return OPService.anularOP(loginUser, passwordWS, codigoAutorizacionOP);
             }
             catch (System.Net.WebException ex)
@@ -1189,9 +1183,9 @@ namespace VelvaTro
                     SqlCommand comando = new SqlCommand(sql, cnn);
                     // SqlClient treats a parameter whose value is null as not supplied and fails
                     // the command. The ?? sends an empty string in its place.
-                    comando.Parameters.AddWithValue("@estado", (object)estado ?? "");
-                    comando.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
-                    comando.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
+                    comando.Parameters.AddWithValue("@estado", estado ?? "");
+                    comando.Parameters.AddWithValue("@detalle", detalle ?? "");
+                    comando.Parameters.AddWithValue("@fecha", fecha ?? "");
                     comando.ExecuteNonQuery();
                     retorno = 1;
                 }

@@ -62,7 +62,7 @@ namespace VelvaTro
 
             System.Net.WebProxy proxy = new System.Net.WebProxy(NombreDeLaPc, Puerto);
 
-            this.ordenPedidoService.Proxy = (System.Net.IWebProxy)proxy;
+            this.ordenPedidoService.Proxy = proxy;
 
             this.listaProductosIB = new List<ProductoInterfaceBean>();
             this.listaProductosAIB = new List<ProductoAPIInterfaceBean>();
@@ -91,7 +91,7 @@ namespace VelvaTro
 
             System.Net.WebProxy proxy = new System.Net.WebProxy(NombreDeLaPc, Puerto);
 
-            this.ordenPedidoService.Proxy = (System.Net.IWebProxy)proxy;
+            this.ordenPedidoService.Proxy = proxy;
 
             this.listaProductosIB = new List<ProductoInterfaceBean>();
             this.listaProductosAIB = new List<ProductoAPIInterfaceBean>();
@@ -179,8 +179,6 @@ namespace VelvaTro
                 // this client. It is assigned again on every call.
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
-                CredentialCache myCredential = new CredentialCache();
-
                 //Se invoca al servicio web
                 retorno = OPService.aceptarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho, tipoTransporte, placaTransporte, placaRemolque, listProductos);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -237,7 +235,6 @@ namespace VelvaTro
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
-                CredentialCache myCredential = new CredentialCache();
                 //Se invoca al servicio web
                 retorno = OPService.aceptarOP_1(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho, tipoTransporte, placaTransporte, placaRemolque);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -284,7 +281,6 @@ namespace VelvaTro
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
-                CredentialCache myCredential = new CredentialCache();
                 //Se invoca al servicio web
                 retorno = OPService.aceptarOPXCodigoAutorizacion(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -338,7 +334,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache myCredential = new CredentialCache();
                 //Se invoca al servicio web
                 retorno = OPService.despacharOP(loginUser, passwordWS, codigoAutorizacionOP, tipoTransporte, placaTransporte, placaRemolque, tipoTemperatura, escalaTemperatura, temperatura, guiaUnicaTransporte, vigenciaGuiaUnicaTransporte, numeroFactura, listProductos);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -385,7 +380,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache myCredential = new CredentialCache();
                 //Se invoca al servicio web
                 retorno = OPService.rechazarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoMotivoRechazo, descripcionMotivo);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -429,7 +423,6 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache myCredential = new CredentialCache();
                 //Se invoca al servicio web
                 retorno = OPService.anularOP(loginUser, passwordWS, codigoAutorizacionOP);
                 //Se devuelve el resultado de la invocacion al servicio web
@@ -1201,17 +1194,17 @@ namespace VelvaTro
                     SqlCommand cmd = new SqlCommand(sql, conn);
                     // Null estado, detalle and fecha are sent as empty strings. AddWithValue with a
                     // null value leaves the parameter unsupplied and the command fails.
-                    cmd.Parameters.AddWithValue("@estado", (object)estado ?? "");
+                    cmd.Parameters.AddWithValue("@estado", estado ?? "");
                     cmd.Parameters.AddWithValue("@cantIntentos", cantIntentos);
                     cmd.Parameters.AddWithValue("@aceptado", aceptado);
                     cmd.Parameters.AddWithValue("@despachado", despachado);
                     cmd.Parameters.AddWithValue("@anulado", anulado);
                     cmd.Parameters.AddWithValue("@rechazado", rechazado);
                     cmd.Parameters.AddWithValue("@proceso", proceso);
-                    cmd.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
+                    cmd.Parameters.AddWithValue("@detalle", detalle ?? "");
                     // fecha is bound as a string, so converting it to the column's type is left to SQL
                     // Server.
-                    cmd.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
+                    cmd.Parameters.AddWithValue("@fecha", fecha ?? "");
                     cmd.Parameters.AddWithValue("@id", id);
 
                     cmd.ExecuteNonQuery();
