@@ -91,11 +91,8 @@ namespace VelvaTro
                       listaRespuesta.Clear();
                   }
 
-                  int longitud = 0;
                   if (respuestas.Count > 0)
                   {
-                      longitud = respuestas.Count;
-
                       // The dashed line is written only when old content follows, marking where
                       // the new block ends.
                       fileOut.WriteLine("------------------------------------------------------------------------------------------------------------------");

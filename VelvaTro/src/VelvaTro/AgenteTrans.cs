@@ -9,12 +9,8 @@ using VelvaTro;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using System.Data;
-using System.Data.SqlClient;
 using System.Web.Services;
-using System.Xml;
 using System.Windows.Forms;
-using System.Collections;  
 
 namespace VelvaTro
 {
@@ -56,9 +52,9 @@ namespace VelvaTro
                 {
                     varConexionSql.Open();
                     SqlCommand varComandoSql = new SqlCommand(sql, varConexionSql);
-                    SqlParameter parateros = new SqlParameter("datos", datos);
-                    parateros.SqlDbType =SqlDbType.VarChar;
-                    varComandoSql.Parameters.Add(parateros);
+                    SqlParameter datosParam = new SqlParameter("datos", datos);
+                    datosParam.SqlDbType =SqlDbType.VarChar;
+                    varComandoSql.Parameters.Add(datosParam);
                     varComandoSql.CommandType = CommandType.Text;
                     int afec = varComandoSql.ExecuteNonQuery();
                     if (afec > 0)
@@ -117,25 +113,24 @@ namespace VelvaTro
                 string cols2 = "terid, terTipoid, terIdentificacion, terNombre,terPrimerApellido,terSegundoApellido, terTelefono, terdireccion,terCiudadCodigo, terSede, terSedeNombre, terLicencia, tercategorialicencia, terVencimientoLicencia fecha, cantIntentos, estadoReg, datos";
                 string campoLlave = "terid";
                 string llaveid = "";
-                ArrayList snitems2 = new ArrayList();
+                ArrayList nombresCampos = new ArrayList();
                 string datosBD = "";
                 string salida = "";
                 SqlConnection varConexionSql = null;
                 SqlCommand varComandoSql = null;
                 SqlDataReader varReader = null;
                 pos = "1";
-                string[] ladolado;
-                var varWord = cols;
+                string[] nombresCols;
                 char[] delimitador = new char[1];
                 delimitador[0] = ',';
-                ladolado = varWord.Split(delimitador);
-                for (int ll = 0; ll < ladolado.Length; ll++)
+                nombresCols = cols.Split(delimitador);
+                for (int ll = 0; ll < nombresCols.Length; ll++)
                 {
-                    snitems2.Add(ladolado[ll].Trim());
+                    nombresCampos.Add(nombresCols[ll].Trim());
                 }
                 salida = "";
                 datosBD = "";
-                DataTable schemaTableManifiesto = new DataTable();
+                DataTable registros = new DataTable();
                 DataRow drAux = null;
                 using (varConexionSql = new SqlConnection(BD.cadenaConexion))
                 {
@@ -151,19 +146,19 @@ namespace VelvaTro
                     // The rows are loaded into memory and the connection is closed before sending,
                     // so no reader stays open during the slow web-service calls; a failed query or
                     // load closes it too.
-                    schemaTableManifiesto.Load(varReader);
+                    registros.Load(varReader);
                     varConexionSql.Close();
                 }
                 pos = "3";
-                mensaEnviar = "Cantidad de " + tabla + " para enviar: " + schemaTableManifiesto.Rows.Count.ToString() + ". ";
+                mensaEnviar = "Cantidad de " + tabla + " para enviar: " + registros.Rows.Count.ToString() + ". ";
                 listaRespuesta.Add(mensaEnviar);
                 mensa = mensa + mensaEnviar + "\r\n";
-                for (int r = 0; r < schemaTableManifiesto.Rows.Count; r++)
+                for (int r = 0; r < registros.Rows.Count; r++)
                 {
                     pasa = true;
                     envEstado = -1;
                     pos = "4";
-                    drAux = schemaTableManifiesto.Rows[r];
+                    drAux = registros.Rows[r];
                     llaveid = "";
                     cantIntentos = 0;
                     try
@@ -182,10 +177,10 @@ namespace VelvaTro
                     datosAEnviar = "";
                     string tipoIdTer = "";
                     int j = 0;
-                    // Starts at 1 to skip the key column. j is the index into snitems2 and
+                    // Starts at 1 to skip the key column. j is the index into nombresCampos and
                     // advances once per column, whether or not the value is empty. This keeps the
                     // names in step with the values even when a field is left out.
-                    for (int i = 1; i < schemaTableManifiesto.Columns.Count; i++)
+                    for (int i = 1; i < registros.Columns.Count; i++)
                     {
                         try
                         {
@@ -202,11 +197,11 @@ namespace VelvaTro
                             try
                             {
                                 pos = "6";
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "terTipoid".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "terTipoid".ToLower())
                                 {
                                     tipoIdTer = resulta;
                                 }
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "terSede".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "terSede".ToLower())
                                 {
                                     // Branch (sede) data is sent only for identification type "N".
                                     // For any other type the code becomes "0" and the name is
@@ -215,7 +210,7 @@ namespace VelvaTro
                                     if (tipoIdTer != "N")
                                         resulta = "0";
                                 }
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "terSedeNombre".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "terSedeNombre".ToLower())
                                 {
                                     if (tipoIdTer != "N")
                                         resulta = "";
@@ -223,7 +218,7 @@ namespace VelvaTro
                                 // The control columns are read into local state and blanked so
                                 // they are never sent. The j-- here and the j++ for an empty value
                                 // cancel out, so j does not move.
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "cantIntentos".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "cantIntentos".ToLower())
                                 {
                                     if (resulta == "")
                                         resulta = "0";
@@ -231,7 +226,7 @@ namespace VelvaTro
                                     resulta = "";
                                     j--;
                                 }
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "estadoReg".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "estadoReg".ToLower())
                                 {
                                     j--;
                                     // A pending row (estado 0) starts counting attempts again from
@@ -242,7 +237,7 @@ namespace VelvaTro
                                     if (envEstado == 0)
                                         cantIntentos = 0;
                                 }
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "datos".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "datos".ToLower())
                                 {
                                     j--;
                                     // datos holds the payload from the last successful send. It is
@@ -252,7 +247,7 @@ namespace VelvaTro
                                     if (datosBD.Length > 0)
                                         listaRespuesta.Add("Tercero con datos guardados de un envío anterior en el campo datos");
                                 }
-                                if (schemaTableManifiesto.Columns[i].Caption.Trim().ToLower() == "tercategorialicencia".ToLower())
+                                if (registros.Columns[i].Caption.Trim().ToLower() == "tercategorialicencia".ToLower())
                                 {
                                     // A licence category of "0" counts as no category, so the
                                     // field is left out.
@@ -277,7 +272,7 @@ namespace VelvaTro
                             if (i == 1)
                             {
                                 datosAEnviar = BDTrans.nit_empresa;
-                                salida = salida + snitems2[j];
+                                salida = salida + nombresCampos[j];
                                 j++;
                             }
                             pos = "7";
@@ -291,7 +286,7 @@ namespace VelvaTro
                                 if (salida.Length > 0)
                                     salida = salida + "|";
                                 pos = "7.1";
-                                salida = salida + snitems2[j];
+                                salida = salida + nombresCampos[j];
                                 j++;
                                 pos = "8";
                             }
@@ -476,9 +471,9 @@ namespace VelvaTro
                                         // BD.cantIntentosMax.
                                         update = "update terceros set msgError = @mensaje, codError = @codigo, estadoReg = -1, cantIntentos = " + cantIntentos.ToString() + " where " + campoLlave + " = @llave";
                                         SqlCommand varComandoSql2 = new SqlCommand(update, varConexionSql2);
-                                        SqlParameter parateros = new SqlParameter("mensaje", errorMSG);
-                                        parateros.SqlDbType = SqlDbType.VarChar;
-                                        varComandoSql2.Parameters.Add(parateros);
+                                        SqlParameter mensajeParam = new SqlParameter("mensaje", errorMSG);
+                                        mensajeParam.SqlDbType = SqlDbType.VarChar;
+                                        varComandoSql2.Parameters.Add(mensajeParam);
                                         SqlParameter codparam = new SqlParameter("codigo", "ERROR");
                                         codparam.SqlDbType = SqlDbType.VarChar;
                                         varComandoSql2.Parameters.Add(codparam);

@@ -292,9 +292,9 @@ namespace VelvaTro
                 int versionPrograma = ClassUtil.versionPrograma_Control();
 
                 if (versionPrograma < 6)
-                    sql = "insert into ws_log (tipo_log, fecha, xml_enviado, xml_recibido, detalle, proceso, sql, id_proceso, llave, cod_error) values('" + tipoLog.ToUpper().Trim() + "', '" + fecha + "', '" + xml_enviado + "', '" + xml_recibido + "', '" + detalle + "', " + Convert.ToString(dproceso) + ", '" + sql + "', " + id_proceso.ToString() + ",'" + llave + "', '" + cod_error + "')";
+                    sql = "insert into ws_log (tipo_log, fecha, xml_enviado, xml_recibido, detalle, proceso, sql, id_proceso, llave, cod_error) values('" + tipoLog.ToUpper().Trim() + "', '" + fecha + "', '" + xml_enviado + "', '" + xml_recibido + "', '" + detalle + "', " + dproceso + ", '" + sql + "', " + id_proceso.ToString() + ",'" + llave + "', '" + cod_error + "')";
                 else
-                    sql = "insert into ws_log (tipo_log, fecha, xml_enviado, xml_recibido, detalle, proceso, sql, id_proceso, llave, cod_error, fch) values('" + tipoLog.ToUpper().Trim() + "', '" + fecha + "', '" + xml_enviado + "', '" + xml_recibido + "', '" + detalle + "', " + Convert.ToString(dproceso) + ", '" + sql + "', " + id_proceso.ToString() + ",'" + llave + "', '" + cod_error + "'," + iFecha + ")";
+                    sql = "insert into ws_log (tipo_log, fecha, xml_enviado, xml_recibido, detalle, proceso, sql, id_proceso, llave, cod_error, fch) values('" + tipoLog.ToUpper().Trim() + "', '" + fecha + "', '" + xml_enviado + "', '" + xml_recibido + "', '" + detalle + "', " + dproceso + ", '" + sql + "', " + id_proceso.ToString() + ",'" + llave + "', '" + cod_error + "'," + iFecha + ")";
 
 
                 bool respEjec = BD.ejecutarSQL(sql);

@@ -131,7 +131,6 @@ namespace VelvaTro
                 // call, so the call runs with ValidateServerCertificate in place even if other
                 // code changed the callback in between.
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache mycache = new CredentialCache();
                 
                 // The service reply is returned unchanged. On failure the method returns an error
                 // text in place of a reply and never throws, so callers must tell the two apart by
@@ -173,7 +172,6 @@ namespace VelvaTro
             try
             {
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache mycache = new CredentialCache();
 
                 return OPService.aceptarOPXCodigoAutorizacion(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho);
             }
@@ -208,7 +206,6 @@ namespace VelvaTro
             try
             {
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache mycache = new CredentialCache();
 
                 return OPService.despacharOP(loginUser, passwordWS, codigoAutorizacionOP, tipoTransporte, placaTransporte, placaRemolque,
                     tipoTemperatura, escalaTemperatura, temperatura, guiaUnicaTransporte, vigenciaGuiaUnicaTransporte, numeroFactura, listProductos);
@@ -244,7 +241,6 @@ namespace VelvaTro
             try
             {
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache mycache = new CredentialCache();
                 
                 return OPService.rechazarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoMotivoRechazo, descripcionMotivo);
             }
@@ -279,7 +275,6 @@ namespace VelvaTro
             try
             {
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-                CredentialCache mycache = new CredentialCache();
                 return OPService.anularOP(loginUser, passwordWS, codigoAutorizacionOP);
             }
             catch (WebException ex)
@@ -836,9 +831,9 @@ namespace VelvaTro
                     // AddWithValue with a null value leaves the parameter without a value and the
                     // command fails, so null text is sent as an empty string. fecha travels as text,
                     // and any date conversion is done by SQL Server.
-                    comando.Parameters.AddWithValue("@estado", (object)estado ?? "");
-                    comando.Parameters.AddWithValue("@detalle", (object)detalle ?? "");
-                    comando.Parameters.AddWithValue("@fecha", (object)fecha ?? "");
+                    comando.Parameters.AddWithValue("@estado", estado ?? "");
+                    comando.Parameters.AddWithValue("@detalle", detalle ?? "");
+                    comando.Parameters.AddWithValue("@fecha", fecha ?? "");
                     comando.ExecuteNonQuery();
 
                     // Returns 1 once ExecuteNonQuery completes, even when no row has that id. Every

@@ -152,12 +152,10 @@ namespace VelvaTro
                 // affects every HTTPS request in the application domain, not just this call, and
                 // it is assigned again on each web method call.
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                System.Net.CredentialCache cc = new System.Net.CredentialCache();
 
-                string resultado = OPService.aceptarOP_1(loginUser, passwordWS, codigoAutorizacionOP,
+                return OPService.aceptarOP_1(loginUser, passwordWS, codigoAutorizacionOP,
                                                         codigoPlantaDespacho, tipoTransporte, placaTransporte, 
                                                         placaRemolque);
-                return resultado;
             }
             catch (System.Net.WebException ex)
             {
@@ -198,9 +196,7 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                System.Net.CredentialCache cc = new System.Net.CredentialCache();
-                string resultado = OPService.aceptarOPXCodigoAutorizacion(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho);
-                return resultado;
+                return OPService.aceptarOPXCodigoAutorizacion(loginUser, passwordWS, codigoAutorizacionOP, codigoPlantaDespacho);
             }
             catch (System.Net.WebException ex)
             {
@@ -241,13 +237,11 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                System.Net.CredentialCache cc = new System.Net.CredentialCache();
-                string resultado = OPService.despacharOP(loginUser, passwordWS, codigoAutorizacionOP, 
+                return OPService.despacharOP(loginUser, passwordWS, codigoAutorizacionOP, 
                                                         tipoTransporte, placaTransporte, placaRemolque, 
                                                         tipoTemperatura, escalaTemperatura, temperatura, 
                                                         guiaUnicaTransporte, vigenciaGuiaUnicaTransporte, 
                                                         numeroFactura, listProductos);
-                return resultado;
             }
             catch (System.Net.WebException ex)
             {
@@ -283,9 +277,7 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                System.Net.CredentialCache cc = new System.Net.CredentialCache();
-                string resultado = OPService.rechazarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoMotivoRechazo, descripcionMotivo);
-                return resultado;
+                return OPService.rechazarOP(loginUser, passwordWS, codigoAutorizacionOP, codigoMotivoRechazo, descripcionMotivo);
             }
             catch (System.Net.WebException ex)
             {
@@ -321,9 +313,7 @@ namespace VelvaTro
             try
             {
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
-                System.Net.CredentialCache cc = new System.Net.CredentialCache();
-                string resultado = OPService.anularOP(loginUser, passwordWS, codigoAutorizacionOP);
-                return resultado;
+                return OPService.anularOP(loginUser, passwordWS, codigoAutorizacionOP);
             }
             catch (System.Net.WebException ex)
             {
