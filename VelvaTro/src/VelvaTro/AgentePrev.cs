@@ -121,7 +121,7 @@ namespace VelvaTro
 
                 bool envioOk = false;
 
-                string separadores = "";
+                string detalle = "";
                 string mensajeError1 = "";
                 
                 int cantOk = 0;
@@ -138,8 +138,8 @@ namespace VelvaTro
                     BDPrev.numManifiesto = 0;
                     BDPrev.compania = "";
 
-                    separadores = separadores + ". Region: " + BDPrev.region;
-                    separadores = separadores + ". Empresa: " + BDPrev.empresa;
+                    detalle = detalle + ". Region: " + BDPrev.region;
+                    detalle = detalle + ". Empresa: " + BDPrev.empresa;
 
                     // Opens one connection for the whole batch; it is closed after the loop even
                     // when the batch failed part way.
@@ -163,10 +163,10 @@ namespace VelvaTro
 
                             try
                             {
-                                // separadores builds up the detail text for one row and is cleared
+                                // detalle builds up the detail text for one row and is cleared
                                 // after GuardarLogPrev, so each log entry holds only its own row
                                 // (the first one also carries region and company).
-                                separadores = separadores + " Fila: " + cont.ToString();
+                                detalle = detalle + " Fila: " + cont.ToString();
 
                                 respuestaWS = "";
                                 mensajeError1 = "";
@@ -180,11 +180,11 @@ namespace VelvaTro
 
                                 columnaActual = dsLocal.Tables[0].Columns["placa"];
                                 BDPrev.placa = fila[columnaActual].ToString();
-                                separadores = separadores + ". Placa: " + BDPrev.placa;
+                                detalle = detalle + ". Placa: " + BDPrev.placa;
 
                                 columnaActual = dsLocal.Tables[0].Columns["numero"];
                                 BDPrev.numManifiesto = Convert.ToInt64(fila[columnaActual]);
-                                separadores = separadores + ". Numero manifiesto: " + BDPrev.numManifiesto;
+                                detalle = detalle + ". Numero manifiesto: " + BDPrev.numManifiesto;
 
                                 columnaActual = dsLocal.Tables[0].Columns["compania"];
                                 BDPrev.compania= fila[columnaActual].ToString();
@@ -195,18 +195,18 @@ namespace VelvaTro
                                 // with the result.
                                 cantIntent = Convert.ToInt16(fila[columnaActual].ToString());
 
-                                separadores = separadores + ". Compañia: " + BDPrev.compania;
+                                detalle = detalle + ". Compañia: " + BDPrev.compania;
 
                                 columnaActual = dsLocal.Tables[0].Columns["mod"];
                                 BDPrev.modalidad = fila[columnaActual].ToString();
-                                separadores = separadores + ". " + BDPrev.modalidad; 
+                                detalle = detalle + ". " + BDPrev.modalidad; 
 
-                                string separadores1 = "";
+                                string modalidadTexto = "";
 
                                 // Any modalidad other than "U", including empty, is shown as
                                 // INTERURBANO in the manifest log.
-                                if (BDPrev.modalidad == "U") separadores1 = "URBANO";
-                                             else separadores1 = "INTERURBANO";
+                                if (BDPrev.modalidad == "U") modalidadTexto = "URBANO";
+                                             else modalidadTexto = "INTERURBANO";
 
 
                                     // Key sent to the service, e.g. number 1234, company "A", mode
@@ -231,9 +231,9 @@ namespace VelvaTro
 
                                         	BD.listaSucesos.Add(". Respuesta WS:  " + respuestaWS);
                                         	
-                                        	BDPrev.listaManif.Add(BDPrev.manifiestoEnvio + "    " + separadores1 + "       " + respuestaWS); 
+                                        	BDPrev.listaManif.Add(BDPrev.manifiestoEnvio + "    " + modalidadTexto + "       " + respuestaWS); 
 
-                                            separadores = separadores + ". Respuesta WS: " + respuestaWS;
+                                            detalle = detalle + ". Respuesta WS: " + respuestaWS;
                                             
                                             //validar rta.. 
                                             try
@@ -307,7 +307,7 @@ namespace VelvaTro
                                     }
                                 
 
-                                separadores = separadores + " " + mensajeError1;
+                                detalle = detalle + " " + mensajeError1;
 
                             }
 
@@ -315,14 +315,14 @@ namespace VelvaTro
                             {
                                 // A failure on one row is recorded, and the loop then moves on to
                                 // the next row.
-                                mensajeError1 = " Error ejecutando envío de manifiesto. " + e.Message + ". Detalle: " + separadores;
+                                mensajeError1 = " Error ejecutando envío de manifiesto. " + e.Message + ". Detalle: " + detalle;
                                 BD.listaSucesos.Add(mensajeError1);
-                                separadores = separadores + mensajeError1;
+                                detalle = detalle + mensajeError1;
                                 envioOk = false;
                             }
 
-                            BD.GuardarLogPrev(respuestaWS, separadores, envioOk);
-                            separadores = "";
+                            BD.GuardarLogPrev(respuestaWS, detalle, envioOk);
+                            detalle = "";
 
                         }// fin foreach
 
@@ -333,7 +333,7 @@ namespace VelvaTro
                 catch (Exception e)
                 {
 
-                    mensajeError1 = mensajeError1 + " Error general ejecutando envío. " + e.Message + ". Detalle: " + separadores;
+                    mensajeError1 = mensajeError1 + " Error general ejecutando envío. " + e.Message + ". Detalle: " + detalle;
 
                     BD.listaSucesos.Add(mensajeError1);
 
@@ -385,14 +385,14 @@ namespace VelvaTro
                     // lines are written.
                     try                //verificar si ya existe el archivo.. 
                     {
-                        System.IO.StreamReader mifle = new System.IO.StreamReader(System.Environment.CurrentDirectory + "\\" + nomArchivo);
+                        System.IO.StreamReader lectorLog = new System.IO.StreamReader(System.Environment.CurrentDirectory + "\\" + nomArchivo);
 
                         string line = "";
-                        while ((line = mifle.ReadLine()) != null)
+                        while ((line = lectorLog.ReadLine()) != null)
                         {
                             lineasLogAct.Add(line);
                         }
-                        mifle.Close();
+                        lectorLog.Close();
                     }
                     catch (System.IO.FileNotFoundException) {}
 
@@ -415,8 +415,6 @@ namespace VelvaTro
 
                     if (lineasLogAct.Count > 0)
                     {
-                        int cantLineas = lineasLogAct.Count;
-
                         for (int i = 0; i < lineasLogAct.Count; i++)
                             file.WriteLine(lineasLogAct[i].ToString());
                     }
