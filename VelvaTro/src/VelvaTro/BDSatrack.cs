@@ -100,7 +100,7 @@ namespace VelvaTro
         //Actualizar el campo NRA con la respuesta obtenida de Satrack
         public static bool actualizarRespuesta(string codigo, string respuesta, string compania, int cantIntentos, string numero)
         {
-            bool actualizarRespuesta = false;
+            bool retorno = false;
 
             string sql = "";
             try
@@ -125,7 +125,7 @@ namespace VelvaTro
                     int canReg = cmd.ExecuteNonQuery();
 
                     if (canReg > 0)
-                        actualizarRespuesta = true;
+                        retorno = true;
 
                 }
             }
@@ -135,7 +135,7 @@ namespace VelvaTro
                 BD.listaSucesos.Add("SQL: " + sql);
             }
 
-            return actualizarRespuesta;
+            return retorno;
         }
 
         public static DataSet leerDatosCalvidor(int cantIntentosMax)
@@ -178,7 +178,7 @@ namespace VelvaTro
 
         public static bool actualizarTablaCamposString(string tabla, string campos, string where)
         {
-            bool actualizarTablaCamposString = false;
+            bool retorno = false;
 
             string sql = "";
             try
@@ -190,13 +190,13 @@ namespace VelvaTro
                     sql = sql + " " + where;
 
                 if (BD.ejecutarSQL(sql))
-                    actualizarTablaCamposString = true;
+                    retorno = true;
             }
             catch
             {
             }
 
-            return actualizarTablaCamposString;
+            return retorno;
         }
 
     }

@@ -47,7 +47,7 @@ namespace Vendedores
                 doc.Load(Application.StartupPath + "\\Documentos\\"+ "Doc.xml");
                 XmlNode node = doc.SelectNodes("root/config").Item(0);
 
-                rutaReportes = Convert.ToString(node.SelectSingleNode("ruta").InnerText);
+                rutaReportes = node.SelectSingleNode("ruta").InnerText;
                 
 
                 node = doc.SelectNodes("root/formulas").Item(0);
@@ -58,7 +58,7 @@ namespace Vendedores
                 {
                     Formula formula = new Formula();
                     formula.Nombre = n.Name;
-                    formula.Valor = Convert.ToString(node.SelectSingleNode(n.Name).InnerText);
+                    formula.Valor = node.SelectSingleNode(n.Name).InnerText;
 
                     formulasDelXML.Add(formula);
                 }
@@ -166,14 +166,12 @@ namespace Vendedores
         /// <returns></returns>
         public static ReportDocument cargarParametros(List<Parametro> listaParam, ReportDocument reporte)
         {
-            ParameterFields parameters = new ParameterFields();
             // Each parameter is set in its own try, so an unknown name is logged and the rest are
             // still applied.
             for (int i = 0; i < listaParam.Count; i++)
             {
                 try
                 {
-                    CrystalDecisions.Shared.ParameterField param = new CrystalDecisions.Shared.ParameterField();
                     CrystalDecisions.Shared.ParameterDiscreteValue discreteValue = new CrystalDecisions.Shared.ParameterDiscreteValue();
                     
                     discreteValue.Value = listaParam[i].Valor;
@@ -318,9 +316,7 @@ namespace Vendedores
 
         public static int generarReporte()
         {
-            int respuesta = 0;
-
-            return respuesta;
+            return 0;
 
         }
 

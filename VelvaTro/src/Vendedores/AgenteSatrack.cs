@@ -265,12 +265,10 @@ namespace Vendedores
                         BDSatrack.listaResp.Clear();
                     }
 
-                    int cantcopiados = 0;
                     if (listaCopia.Count > 0)
                     {
                         EscrituraLog.WriteLine("   ");
                         EscrituraLog.WriteLine("-------------------------------------------------------------------------------------------------------");
-                        cantcopiados = listaCopia.Count;
                         for (int i = 0; i < listaCopia.Count; i++)
                         {
                             EscrituraLog.WriteLine(listaCopia[i].ToString());

@@ -181,9 +181,9 @@ namespace Vendedores
                     comandoSQL.Parameters.AddWithValue("@compania", compania ?? "");
                     comandoSQL.Parameters.AddWithValue("@numero", numero ?? "");
 
-                    int tablaResultado = comandoSQL.ExecuteNonQuery();
+                    int filasAfectadas = comandoSQL.ExecuteNonQuery();
 
-                    if (tablaResultado > 0) retorno = true;
+                    if (filasAfectadas > 0) retorno = true;
 
                 }
 
