@@ -17,32 +17,32 @@ namespace VelvaTro
         public static void leerConfigXMLDoc()
         {
             //Carga fichero XML de configuración.
-            XmlDocument rutaXML = new XmlDocument();
+            XmlDocument docXML = new XmlDocument();
             // The list is reset before loading, so a failed read leaves it empty instead of
             // holding the previous configuration.
             BD.formulasDelXML = new List<Formula>();
             try
             {
-                rutaXML.Load(Application.StartupPath + @"\Documentos\Doc.xml");
+                docXML.Load(Application.StartupPath + @"\Documentos\Doc.xml");
 
                 //Obtenemos los nodos de Configuracion
-                XmlNode formula = rutaXML.SelectNodes("root/config").Item(0);
+                XmlNode nodo = docXML.SelectNodes("root/config").Item(0);
 
                 //Guardamos configuraciones generales.
-                BD.rutaReportes = Convert.ToString(formula.SelectSingleNode("ruta").InnerText);
+                BD.rutaReportes = nodo.SelectSingleNode("ruta").InnerText;
 
                 //Obtenemos lista de todas las formulas disponibles.
-                formula = rutaXML.SelectNodes("root/formulas").Item(0);
+                nodo = docXML.SelectNodes("root/formulas").Item(0);
                 // Every child of root/formulas becomes a Formula named after its element, in
                 // document order.
-                foreach (XmlNode item in formula)
+                foreach (XmlNode item in nodo)
                 {
-                    Formula F = new Formula();
-                    F.Nombre = item.Name;
+                    Formula formula = new Formula();
+                    formula.Nombre = item.Name;
                     // The value is read again by element name from the parent, so when two
                     // children share a name every copy gets the first one's text.
-                    F.Valor = Convert.ToString(formula.SelectSingleNode(item.Name).InnerText);
-                    BD.formulasDelXML.Add(F);
+                    formula.Valor = nodo.SelectSingleNode(item.Name).InnerText;
+                    BD.formulasDelXML.Add(formula);
                 }
             }
             catch (Exception ex)
@@ -220,7 +220,6 @@ namespace VelvaTro
             try
             {
                 BD.listaSucesos.Add("Cargando parametros...");
-                ParameterFields listaParametros = new ParameterFields();
                 if (listaParam != null)
                 {
                     BD.listaSucesos.Add("cantidad de parametros a cargar: " + listaParam.Count);
@@ -264,7 +263,6 @@ namespace VelvaTro
 
         public static ReportDocument cargarParametrosAdd(ReportDocument reporte, string nombre, string valor, ref bool error)
         {
-            ParameterFields listaParametros = new ParameterFields();
             try
             {
                 ParameterDiscreteValue values = new ParameterDiscreteValue();
@@ -287,7 +285,6 @@ namespace VelvaTro
             try
             {
                 BD.listaSucesos.Add("Cargando parametros subreporte...");
-                ParameterFields listaParametros = new ParameterFields();
                 if (listaParam != null)
                 {
                     for (int i = 0; i < listaParam.Count; i++)
@@ -470,8 +467,7 @@ namespace VelvaTro
         public static int generarReporte()
         {
             // This always returns 0.
-            int res = 0;
-            return res;
+            return 0;
         }
     }
 }

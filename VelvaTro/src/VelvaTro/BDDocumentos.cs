@@ -12,7 +12,6 @@ namespace VelvaTro
         {
             Boolean result = false;
             string sql = "";
-            string strerror = "";
 
             try
             {
@@ -29,7 +28,7 @@ namespace VelvaTro
                     parameter = new SqlParameter("email_cliente", log.email_cliente);
                     parameter.SqlDbType = System.Data.SqlDbType.VarChar;
                     cmd.Parameters.Add(parameter);
-                    parameter = new SqlParameter("fecha", Convert.ToDateTime(log.fecha));
+                    parameter = new SqlParameter("fecha", log.fecha);
                     parameter.SqlDbType = System.Data.SqlDbType.SmallDateTime;
                     cmd.Parameters.Add(parameter);
                     parameter = new SqlParameter("error", log.error);
@@ -63,7 +62,6 @@ namespace VelvaTro
 
         public static DataTable buscarFormato(string tipoDoc, string idCia)
         {
-            string strerror = "";
             string sql = "";
             DataTable tabla = new DataTable();
             DataTable resulTabla = new DataTable();
@@ -149,10 +147,8 @@ namespace VelvaTro
 
         public static DataTable leerLogGrid(DateTime fechaIni, DateTime fechaFin, string orden, int inactivo, int enviado, string cliente)
         {
-            String strerror = "";
             DataTable tabla = new DataTable();
             string sql = "";
-            string filtro = "";
             string filtroActivo = "";
             string filtroEnviado = "";
             string filtroCliente = "";
@@ -228,7 +224,6 @@ namespace VelvaTro
 
             accion = accion.ToUpper();
             string sql = "";
-            String strerror = "";
             try
             {
                 using (SqlConnection conn = new SqlConnection(BD.cadenaConexion))
@@ -270,7 +265,7 @@ namespace VelvaTro
                     parameter = new SqlParameter("cant_intentos", log.cant_intentos);
                     parameter.SqlDbType = System.Data.SqlDbType.Int;
                     cmd.Parameters.Add(parameter);
-                    parameter = new SqlParameter("fecha", Convert.ToDateTime(log.fecha));
+                    parameter = new SqlParameter("fecha", log.fecha);
                     parameter.SqlDbType = System.Data.SqlDbType.SmallDateTime;
                     cmd.Parameters.Add(parameter);
                     parameter = new SqlParameter("error", log.error);

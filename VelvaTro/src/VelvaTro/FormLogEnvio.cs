@@ -280,7 +280,7 @@ namespace VelvaTro
                 
         private void MostrarLog()
         {
-            string campoVal = "";
+            string msgError = "";
             string numReg = "";
             // 1 asks for all rows, and 0, when the checkbox is ticked, asks for unsent ones only.
             int estadoEnvio = 1;//mostrar todos
@@ -288,7 +288,7 @@ namespace VelvaTro
             try
             {
                 string DESCACS = "DESC";
-                int diasLog = 0;
+                int inactivo = 0;
                 DateTime fechaDesde, fechaHasta;
                 string textoCliente;
 
@@ -296,7 +296,7 @@ namespace VelvaTro
                     DESCACS = "ASC";
                 // -1 is passed on every manual query, while the initial load passes 0. The meaning
                 // of this argument lies in leerLogGrid.
-                diasLog = -1;
+                inactivo = -1;
                 fechaDesde = dateTimePicker1.Value;
                 fechaHasta = dateTimePicker2.Value;
                                 
@@ -307,7 +307,7 @@ namespace VelvaTro
                 
 
                 //Leer datos del log
-                listaLog = BDDocumentos.leerLogGrid(fechaDesde, fechaHasta, DESCACS, diasLog, estadoEnvio, textoCliente);     
+                listaLog = BDDocumentos.leerLogGrid(fechaDesde, fechaHasta, DESCACS, inactivo, estadoEnvio, textoCliente);     
         
                 // The grid binds to the static table, and resend iterates that same table, so
                 // resend always works on what the last query loaded.
@@ -315,9 +315,9 @@ namespace VelvaTro
             }
             catch (Exception me)
             {
-                campoVal = "Error mostrando log de envíos. " + me.Message + " " + me.InnerException + " Pos error: " + numReg;
-                BD.listaSucesos.Add(campoVal);
-                System.Windows.Forms.MessageBox.Show(campoVal, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                msgError = "Error mostrando log de envíos. " + me.Message + " " + me.InnerException + " Pos error: " + numReg;
+                BD.listaSucesos.Add(msgError);
+                System.Windows.Forms.MessageBox.Show(msgError, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
 
@@ -344,7 +344,7 @@ namespace VelvaTro
         private void FormLogEnvio_Load(object sender, EventArgs e)
         {
             string numReg = "";
-            string campoVal = "";
+            string msgError = "";
 
             try
             {
@@ -376,8 +376,8 @@ namespace VelvaTro
             catch (Exception me)
             {
                 // Load errors are only logged, not shown, so the form still opens.
-                campoVal = "Error mostrando log de envíos. " + me.Message + " " + me.InnerException + " Pos error: " + numReg;
-                BD.listaSucesos.Add(campoVal);                
+                msgError = "Error mostrando log de envíos. " + me.Message + " " + me.InnerException + " Pos error: " + numReg;
+                BD.listaSucesos.Add(msgError);                
             }
         }
 
@@ -569,20 +569,20 @@ namespace VelvaTro
 
                                     //enviar documento----------------------------------
                                     logRepClase logRepGeneral = new logRepClase(0, "", "", "", DateTime.Today, 0, false, "", false, 0, "", "", "", "", 0);
-                                    int enviarDoc = 0;
+                                    int resultadoEnvio = 0;
                                     if (origen < 4)
                                     {
-                                        f.enviarDoc(true, origen, ref enviarDoc, ref logRepGeneral);
+                                        f.enviarDoc(true, origen, ref resultadoEnvio, ref logRepGeneral);
                                     }
                                     if(origen == 4)
                                     {
-                                        f.enviarNomina(true, ref enviarDoc, ref logRepGeneral);
+                                        f.enviarNomina(true, ref resultadoEnvio, ref logRepGeneral);
                                     }
 
                                     // A result of 1 is the only success value. Any other value
                                     // leaves the row unsent and uncounted, and nothing is written
                                     // for it here.
-                                    if (enviarDoc == 1)
+                                    if (resultadoEnvio == 1)
                                     {
                                         contEnviados++;
 
