@@ -179,9 +179,9 @@ namespace VelvaTro
                     }
                 }
             }
-            catch (Exception mensaje)
+            catch (Exception ex)
             {
-                BD.listaSucesos.Add("Error en aplicación " + BD.aplicacion.ToLower() + ". Detalle del error: " + mensaje.Message);
+                BD.listaSucesos.Add("Error en aplicación " + BD.aplicacion.ToLower() + ". Detalle del error: " + ex.Message);
             }
 
             licenciaOK = true;
