@@ -352,8 +352,7 @@ namespace VelvaTro
                      
 
                     //crear correo y enviar correo
-                    System.Net.Mail.MailMessage mensaje = new System.Net.Mail.MailMessage();
-                    mensaje = crearCorreo(correo);
+                    System.Net.Mail.MailMessage mensaje = crearCorreo(correo);
                     if (enviarMensage(correo, mensaje))
                     {
                         logAl.enviado = true;
@@ -477,8 +476,7 @@ namespace VelvaTro
                     logAl.fecha = System.DateTime.Today; 
 
                     //crear correo y enviar correo
-                    System.Net.Mail.MailMessage mensaje = new System.Net.Mail.MailMessage();
-                    mensaje = crearCorreo(correo);
+                    System.Net.Mail.MailMessage mensaje = crearCorreo(correo);
                     if (enviarMensage(correo, mensaje))
                     {
                         logAl.enviado = true;
@@ -623,8 +621,7 @@ namespace VelvaTro
                                     logAl.cant_rep = alarma.cant_rep;
 
                                     //crear correo y enviar correo
-                                    System.Net.Mail.MailMessage mensaje = new System.Net.Mail.MailMessage();
-                                    mensaje = crearCorreo(correo);
+                                    System.Net.Mail.MailMessage mensaje = crearCorreo(correo);
                                     if (enviarMensage(correo, mensaje))
                                     {
                                         logAl.enviado = true;
@@ -790,8 +787,7 @@ namespace VelvaTro
                             log.inactivo = true;
 
                         //crear correo y enviar correo
-                        System.Net.Mail.MailMessage mensaje = new System.Net.Mail.MailMessage();
-                        mensaje = crearCorreo(correo);
+                        System.Net.Mail.MailMessage mensaje = crearCorreo(correo);
                         if (enviarMensage(correo, mensaje))
                         {
                             log.enviado = true;
@@ -1105,8 +1101,7 @@ namespace VelvaTro
 
             try
             {
-                System.Net.Mail.MailMessage mensaje = new System.Net.Mail.MailMessage();
-                mensaje = crearCorreo(correo);
+                System.Net.Mail.MailMessage mensaje = crearCorreo(correo);
                 resp = enviarMensage(correo, mensaje);
             }
             catch (Exception ex)
