@@ -723,15 +723,15 @@ public class BD
                 ArrayList lista = new ArrayList();
                 try
                 {
-                    StreamReader fSalida = new StreamReader(Environment.CurrentDirectory + "\\" + path);
+                    StreamReader lectorLog = new StreamReader(Environment.CurrentDirectory + "\\" + path);
                     string dato = "";
                     while (dato != null)
                     {
-                        dato = fSalida.ReadLine();
+                        dato = lectorLog.ReadLine();
                         if (dato != null)
                             lista.Add(dato);
                     }
-                    fSalida.Close();
+                    lectorLog.Close();
                 }
                 catch (FileNotFoundException)
                 {
@@ -751,11 +751,11 @@ public class BD
                     sw.WriteLine("   ");
                     sw.WriteLine("<-------------------> fin ejecución fecha " + DateTime.Now.ToString() + " <---------------------------------->   ");
 
-                    int cantidadltima = 0;
+                    int cantidadAnterior = 0;
                     if (lista.Count > 0)
                     {
-                        cantidadltima = lista.Count;
-                        if (cantidadltima < 20000)
+                        cantidadAnterior = lista.Count;
+                        if (cantidadAnterior < 20000)
                         {
                             for (int i = 0; i < lista.Count; i++)
                                 sw.WriteLine(lista[i].ToString());
