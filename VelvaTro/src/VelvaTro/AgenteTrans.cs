@@ -257,7 +257,7 @@ namespace VelvaTro
                             }
                             catch (Exception ex)
                             {
-                                mensaError = "Error comparando variables de la tabla " + tabla + ". " + ex.Message + " POS: " + pos.ToString() + ". Llave: " + llaveid + ". Valor i =" + i.ToString() + " Valor j = " + j.ToString();
+                                mensaError = "Error comparando variables de la tabla " + tabla + ". " + ex.Message + " POS: " + pos + ". Llave: " + llaveid + ". Valor i =" + i.ToString() + " Valor j = " + j.ToString();
                                 BD.listaSucesos.Add(mensaError);
                                 mensa = mensa + mensaError + "\r\n";
                                 BDTrans.GuardarLog("ERROR", "", "", mensaError, false, "", cod, llaveid, "");
@@ -295,7 +295,7 @@ namespace VelvaTro
                         }
                         catch (Exception ex)
                         {
-                            mensaError = "Error recorriendo columnas de la tabla " + tabla + ". " + ex.Message + " POS: " + pos.ToString();
+                            mensaError = "Error recorriendo columnas de la tabla " + tabla + ". " + ex.Message + " POS: " + pos;
                             BD.listaSucesos.Add(mensaError);
                             mensa = mensa + mensaError + "\r\n";
                             BDTrans.GuardarLog("ERROR", "", "", mensaError, false, "", cod, llaveid, "");
@@ -508,7 +508,7 @@ namespace VelvaTro
                     }
                     catch (Exception ex)
                     {
-                        mensaError = "Error enviando " + tabla + ": " + ex.Message + " POS: " + pos.ToString();
+                        mensaError = "Error enviando " + tabla + ": " + ex.Message + " POS: " + pos;
                         mensa = mensa + mensaError + "\r\n";
                         BDTrans.GuardarLog("ERROR", "", "", mensaError, false, "", cod, llaveid, "ERROR");
                     }
@@ -516,7 +516,7 @@ namespace VelvaTro
             }
             catch (Exception ex)
             {
-                mensaError = "Error en ejecución de método " + tabla + ": " + ex.Message + " POS: " + pos.ToString();
+                mensaError = "Error en ejecución de método " + tabla + ": " + ex.Message + " POS: " + pos;
                 mensa = mensa + mensaError + "\r\n";
                 BD.listaSucesos.Add(mensaError);
                 BDTrans.GuardarLog("ERROR", "", "", mensaError, false, strsql, cod, "", "");

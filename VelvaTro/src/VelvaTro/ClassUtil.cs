@@ -67,8 +67,7 @@ namespace VelvaTro
             try
             {
                 string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                string ver = System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileVersion;
-                return ver;
+                return System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileVersion;
             }
             catch
             {
@@ -81,8 +80,7 @@ namespace VelvaTro
             try
             {
                 string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                int ver = System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileMinorPart;
-                return ver;
+                return System.Diagnostics.FileVersionInfo.GetVersionInfo(path).FileMinorPart;
             }
             catch
             {
@@ -104,7 +102,7 @@ namespace VelvaTro
                 int diaInt = fecha.Day;
                 string dia = diaInt.ToString();
                 if (dia.Length == 1) dia = "0" + dia;
-                string fechaInt = anio.ToString() + mes.ToString() + dia;
+                string fechaInt = anio.ToString() + mes + dia;
 
                 return fechaInt;
             }
